@@ -1,0 +1,12 @@
+/// <summary>
+/// Unrelated to AnimationOrTween.Direction despite the shared name; the values do not correspond.
+/// </summary>
+public enum Direction
+{
+    FromUp,
+    FromBelow,
+    FromLeft,
+    FromRight,
+    FromSelf,
+    FromUnknow
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 玩家
+/// </summary>
+public class Player
+{
+   
+}
