@@ -23,7 +23,7 @@ public class CoinManager : MonoBehaviour, IMessageObserver
 			{
 				return null;
 			}
-			for (int i = CoinManager.mgrs.Count - 1; i >= 0; i++)
+			for (int i = CoinManager.mgrs.Count - 1; i >= 0; i--)
 			{
 				if (CoinManager.mgrs[i] != null)
 				{
@@ -578,7 +578,7 @@ public class DrawPolyMesh : DrawMeshBase
 	protected override void DrawMesh()
 	{
 		this.ResetMesh();
-		this.DrawMesh();
+		this.DrawPolygon(this.points);
 	}
 
 	private void DrawPolygon(List<Vector3> tempPoints)

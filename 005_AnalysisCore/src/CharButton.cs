@@ -304,9 +304,9 @@ public class CharButton : MonoRecyclableObject
             if (rewardLayer.childCount == 0)
             {
                 string itemName = string.Empty;
-                // Modes other than Classic and Daily leave the name empty, and the prefab is still
+                // Modes other than Normal and Daily leave the name empty, and the prefab is still
                 // loaded with it.
-                if (GameApp.Mode == GameMode.Classic)
+                if (GameApp.Mode == GameMode.Normal)
                     itemName = "NormalCoinItem";
                 else if (GameApp.Mode == GameMode.Daily)
                     itemName = "PuzzleStarItem";

@@ -419,8 +419,8 @@ public class GTADataMgr : Singleton<GTADataMgr> {
         _comboCount = 0;
         _comboMaxLength = 0;
 
-        // The begin event is sent only in Core mode, while the counters reset in every mode.
-        if (GameApp.Mode == GameMode.Core) {
+        // The begin event is sent only in Normal mode, while the counters reset in every mode.
+        if (GameApp.Mode == GameMode.Normal) {
             GTAForWord.LogLevelBegin(levelId, type, coinCount);
         }
     }
@@ -473,8 +473,8 @@ public class GTADataMgr : Singleton<GTADataMgr> {
         if (_isLevelStart) {
             _levelDurationTime += tickTime;
 
-            if (GameApp.Mode == GameMode.Core) {
-                // The extra total goes to LevelDataMgr in Core mode and to DailyPuzzleMgr in Daily
+            if (GameApp.Mode == GameMode.Normal) {
+                // The extra total goes to LevelDataMgr in Normal mode and to DailyPuzzleMgr in Daily
                 // mode; in any other mode only _levelDurationTime grows.
                 LevelDataMgr.Instance.AddToTopLevelDuration(tickTime);
             }

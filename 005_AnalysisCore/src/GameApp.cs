@@ -15,13 +15,6 @@ using SelbeRix.Utils.SimpleJSON;
 using SelbeRix.WebView;
 using UnityEngine;
 
-public enum GameMode
-{
-    Normal = 0,
-    Demo = 1,
-    Daily = 2
-}
-
 /// <summary>
 /// App-wide root object that starts services, tracks time spent in the background and restarts the
 /// game after a long pause.

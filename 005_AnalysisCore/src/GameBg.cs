@@ -103,7 +103,7 @@ public class GameBg : MonoBehaviour, IMessageObserver
     public IList<string> ListNotificationInterests()
     {
         IList<string> notiList = new List<string>();
-        notiList.Add(MsgEvents.msg_level_on_load);
+        notiList.Add(GameEventType.Msg_LevelOnLoad);
         return notiList;
     }
 
@@ -111,7 +111,7 @@ public class GameBg : MonoBehaviour, IMessageObserver
     {
         switch (notification.Name)
         {
-            case MsgEvents.msg_level_on_load:
+            case GameEventType.Msg_LevelOnLoad:
                 UpdateGameBg();
                 break;
             default:

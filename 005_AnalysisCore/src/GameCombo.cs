@@ -107,12 +107,12 @@ public class GameCombo : MonoBehaviour, IMessageObserver {
 
     void showCombo() {
         showComboEncourageTip();
-        // Sound steps up one enum value per extra correct answer, starting at COMBO_GREAT for
-        // count 2 and capped at COMBO_AMAZING; e.g. count 4 gives COMBO_GREAT + 2. Relies on the
+        // Sound steps up one enum value per extra correct answer, starting at combo1 for
+        // count 2 and capped at combo4; e.g. count 4 gives combo3. Relies on the
         // praise sounds being consecutive in Audios.
-        var newSoundIndex = (int) Audios.COMBO_GREAT + _continuousRightAnswerCount - 2;
-        if (newSoundIndex > (int) Audios.COMBO_AMAZING) {
-            newSoundIndex = (int) Audios.COMBO_AMAZING;
+        var newSoundIndex = (int) Audios.combo1 + _continuousRightAnswerCount - 2;
+        if (newSoundIndex > (int) Audios.combo4) {
+            newSoundIndex = (int) Audios.combo4;
         }
 
         AudioUtils.PlaySound(((Audios) Enum.ToObject(typeof(Audios), newSoundIndex)).ToString());

@@ -1282,7 +1282,7 @@ public class GameController : MonoBehaviour, IMessageObserver
                 CharButton charButton = GetCharButtonByID(cellId);
                 if (charButton.NormalCoin != null)
                 {
-                    ParticlesMngr.instance.PlayFlyCoinAnim(charButton.transform, CoinManager.Current.coinIcon, wait_time: 0.2f);
+                    ParticlesMngr.instance.PlayFlyCoinAnim(charButton.transform, CoinManager.Current.coinIcon, 1, CurveManager.instance.coinFly, null, internalTime: 0.2f);
                 }
                 else if (charButton.PuzzleStar != null)
                 {

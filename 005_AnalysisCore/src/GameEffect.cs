@@ -237,13 +237,13 @@ public class GameEffect : MonoBehaviour, IMessageObserver
     {
         IList<string> notiList = new List<string>
         {
-            MsgEvents.msg_effect_level_start,
-            MsgEvents.msg_level_on_load,
-            MsgEvents.msg_normal_level_win,
-            MsgEvents.msg_levelinitdropover,
-            MsgEvents.msg_on_puzzle_star_coin_appear,
-            MsgEvents.msg_on_answer_correct,
-            MsgEvents.msg_onReleaseFromLastLetter,
+            GameEventType.Msg_Effect_LevelStart,
+            GameEventType.Msg_LevelOnLoad,
+            GameEventType.Msg_LevelWin,
+            GameEventType.Msg_LevelInitDropDownOver,
+            GameEventType.Msg_OnPuzzleStarCoinAppear,
+            GameEventType.Msg_OnAnswerCorrect,
+            GameEventType.Msg_OnReleaseFromLastLetter,
         };
         return notiList;
     }
@@ -252,10 +252,10 @@ public class GameEffect : MonoBehaviour, IMessageObserver
     {
         switch (notification.Name)
         {
-            case MsgEvents.msg_effect_level_start:
+            case GameEventType.Msg_Effect_LevelStart:
                 StartCoroutine(PlayEffectLevelStart());
                 break;
-            case MsgEvents.msg_level_on_load:
+            case GameEventType.Msg_LevelOnLoad:
 	            // Normal mode takes weather from the current pack, every other mode from the
 	            // current month.
 	            WeatherType weatherType = WeatherType.None;
@@ -270,9 +270,9 @@ public class GameEffect : MonoBehaviour, IMessageObserver
 	            }
                 ShowWeather(weatherType);
                 break;
-            case MsgEvents.msg_normal_level_win:
+            case GameEventType.Msg_LevelWin:
                 break;
-            case MsgEvents.msg_levelinitdropover:
+            case GameEventType.Msg_LevelInitDropDownOver:
             {
                 // Reward marks fly in only in normal mode.
                 if(GameApp.Mode == GameMode.Normal)
@@ -281,12 +281,12 @@ public class GameEffect : MonoBehaviour, IMessageObserver
                 }
             }
             break;
-             case MsgEvents.msg_on_puzzle_star_coin_appear:
+             case GameEventType.Msg_OnPuzzleStarCoinAppear:
                 {
                     StartCoroutine(PuzzleStarCoinAppearEffect());
                 }
             break;
-            case MsgEvents.msg_onReleaseFromLastLetter:
+            case GameEventType.Msg_OnReleaseFromLastLetter:
                 break;
             default:
                 break;

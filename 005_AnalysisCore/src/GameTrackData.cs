@@ -16,7 +16,7 @@ public class GameTrackData : IGameTrackData
     {
         get
         {
-            if(GameApp.Mode == GameMode.World)
+            if(GameApp.Mode == GameMode.Normal)
             {
                 return Singleton<LevelDataMgr>.Instance.CurrentLevelID;
             }else if(GameApp.Mode == GameMode.Daily)
@@ -31,7 +31,7 @@ public class GameTrackData : IGameTrackData
     {
         get
         {
-            if (GameApp.Mode == GameMode.World)
+            if (GameApp.Mode == GameMode.Normal)
             {
                 return Singleton<LevelDataMgr>.Instance.TopLevelID;
             }

@@ -447,7 +447,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
         if (GameApp.Mode == GameMode.Daily)
         {
             int monthlyID = Singleton<DailyPuzzleMgr>.Instance.DailyPuzzleDataRecord.currentMonthlyID;
-            DictDailyPuzzleMonthInfo puzzleMonthInfo = DictDailyPuzzleMgr.GetPuzzleMonthByID(monthlyID);
+            DictPuzzleMonth puzzleMonthInfo = DictDailyPuzzleMgr.GetPuzzleMonthByID(monthlyID);
             colorThemeID = puzzleMonthInfo.colorTheme;
         }
         var theme = (ColorThemeType)colorThemeID;
@@ -930,12 +930,12 @@ public class GameUI : MonoBehaviour,IMessageObserver
                 {
                     if ((ItemSourceType)resultTable["source"] == ItemSourceType.FromRewardVideo)
                     {
-                        Singleton<GTADataMgr>.Instance.OnUseItem(ItemType.shuffle, 1, ItemSourceType.FromRewardVideo, isNoSolution: true);
+                        Singleton<GTADataMgr>.Instance.OnUseItem(ItemType.shuffle, 1, ItemSourceType.FromRewardVideo, isGameStuck: true);
                         Singleton<GTADataMgr>.Instance.OnLevelShuffle(LevelShuffleType.byNoSolutionSawAds);
                     }
                     else
                     {
-                        Singleton<GTADataMgr>.Instance.OnUseItem(ItemType.shuffle, 1, ItemSourceType.FromSpendingCoin, isNoSolution: true);
+                        Singleton<GTADataMgr>.Instance.OnUseItem(ItemType.shuffle, 1, ItemSourceType.FromSpendingCoin, isGameStuck: true);
                         Singleton<GTADataMgr>.Instance.OnLevelShuffle(LevelShuffleType.byNoSolutionSpendCoin);
                     }
                     gameController.Shuffle();

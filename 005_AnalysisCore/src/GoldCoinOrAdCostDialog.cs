@@ -113,9 +113,9 @@ public class GoldCoinOrAdCostDialog : BaseView
         {
             AdsManager.ShowRewardVideo(_adsTag, (RewardVideoStatus obj) =>
             {
-                // Only a Success status records a result; for any other status the dialog stays
+                // Only a Successed status records a result; for any other status the dialog stays
                 // open.
-                if(obj == RewardVideoStatus.Success)
+                if(obj == RewardVideoStatus.Successed)
                 {
                     _resultTable.Add("result", true);
                     _resultTable.Add("source", ItemSourceType.FromRewardVideo);

@@ -117,7 +117,7 @@ public class HintController : MonoBehaviour,IMessageObserver
             }
         }
 
-        if (GameMode.Classic == GameApp.Mode)
+        if (GameMode.Normal == GameApp.Mode)
         {
             GameNotificationMgr.Instance.NextAnswerTip = _curWord;
         }

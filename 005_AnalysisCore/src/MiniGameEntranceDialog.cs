@@ -132,7 +132,6 @@ public class MiniGameEntranceDialog : BaseView {
     public override void OnEnterAnimationOver()
     {
         base.OnEnterAnimationOver();
-        RemoveFocusBlock();
 
         UpdateByTranmitVO();
     }

@@ -502,7 +502,7 @@ public class MiniGameFindNewWord : BaseView {
         // The coin reward is credited at once; the fly animation is only for show and goes to the
         // coin manager moved under this view.
         ItemDataMgr.Instance.AddItem(ItemType.coin, reward, ItemSourceType.FromMiniGame, (MiniGameID)gameID);
-        ParticlesMngr.instance.PlayFlyCoinAnim(wordItem.transform, CoinManager.Current.coinIcon.transform, reward, CurveManager.instance.coinFly, delay: 0.2f);//预制在GameCanvas下的CoinManager
+        ParticlesMngr.instance.PlayFlyCoinAnim(wordItem.transform, CoinManager.Current.coinIcon.transform, reward, CurveManager.instance.coinFly, null, internalTime: 0.2f);//预制在GameCanvas下的CoinManager
         
         SetCloseBtn();
         if (IsWin())

@@ -55,7 +55,6 @@ public class MiniGameQuitDialog : BaseView {
     public override void OnEnterAnimationOver()
     {
         base.OnEnterAnimationOver();
-        RemoveFocusBlock();
     }
 
     public override void OnExitAnimationOver()

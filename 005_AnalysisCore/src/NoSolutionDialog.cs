@@ -92,7 +92,7 @@ public class NoSolutionDialog : BaseView
 			AdsManager.ShowRewardVideo(_adsTag,
 				(canShowReward) =>
 				{
-					if (canShowReward == RewardVideoStatus.Watched)
+					if (canShowReward == RewardVideoStatus.Successed)
 					{
 						// Add throws if the key already exists, so the reward path is meant to
 						// finish only once per dialog.

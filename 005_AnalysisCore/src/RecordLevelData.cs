@@ -4,7 +4,10 @@ using UnityEngine;
 [Serializable]
 public class RecordTopLevelData
 {
-    public string topLevelContent;
+    /// <summary>
+    /// "{}" means no saved board; it is also what ResetTopLevelData and initRecordData write.
+    /// </summary>
+    public string topLevelContent = "{}";
     /// <summary>
     /// Words already found in the top level, kept so the level can be resumed.
     /// </summary>
@@ -16,14 +19,18 @@ public class RecordTopLevelData
     public List<int> rewardContentList = new List<int>();
 }
 
+/// <summary>
+/// Persisted progress record, serialized whole to JSON under one storage key; topLevelData holds
+/// state only for the highest unlocked level, so replaying an earlier level never touches it.
+/// </summary>
 [Serializable]
 public class RecordLevelData
 {
-    public int curLevel = 0;  // 用第二种模式的算法之后，需要保存
+    public int curLevel = 1;  // 用第二种模式的算法之后，需要保存
     /// <summary>
     /// Only the level number is stored here; its progress lives in topLevelData.
     /// </summary>
-    public int topLevel = 0;  // 只保存关卡号
+    public int topLevel = 1;  // 只保存关卡号
 
     public RecordTopLevelData topLevelData = new RecordTopLevelData();
 

@@ -157,9 +157,10 @@ namespace SelbeRix.Word.WordMJ
             if (!string.IsNullOrEmpty(reverseKeyIndex))
             {
                 List<int> reverseKeyList = new List<int>();
-                string[] indexNode = null;
-                // '_' is checked first. A string with both separators is split on '_', so an entry
-                // like "1,2" then fails to parse.
+                // A single index with neither separator is one entry. '_' is checked first. A
+                // string with both separators is split on '_', so an entry like "1,2" then fails
+                // to parse.
+                string[] indexNode = new string[] { reverseKeyIndex };
                 if (reverseKeyIndex.Contains("_"))
                 {
                     indexNode = reverseKeyIndex.Split('_');
@@ -168,8 +169,6 @@ namespace SelbeRix.Word.WordMJ
                 {
                     indexNode = reverseKeyIndex.Split(',');
                 }
-                // A single index with neither separator leaves indexNode null, so it returns an
-                // empty list rather than that one value.
                 if (indexNode != null && indexNode.Length > 0)
                 {
                     for (int i = 0; i < indexNode.Length; i++)
@@ -292,8 +291,9 @@ namespace SelbeRix.Word.WordMJ
             }
             for (int i = 0; i < num; i++)
             {
-                // Each pick comes from the first nums slots, which hold the values not yet taken.
-                int freeIndex = random.Next(0, nums - 1);
+                // Each pick comes from the first nums slots, which hold the values not yet taken;
+                // the upper bound of Next is exclusive, so every one of them can be picked.
+                int freeIndex = random.Next(0, nums);
                 newIndexArray[i] = indexArray[freeIndex];
                 // The last unpicked value fills the picked slot, so the values still to draw stay
                 // packed at the front. For example, min 2 and max 5 start as {2,3,4}.

@@ -1,0 +1,4 @@
+// WordDB imports SelbeRix.Word.Language; nothing in it is used yet.
+namespace SelbeRix.Word.Language
+{
+}

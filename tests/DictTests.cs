@@ -1,0 +1,43 @@
+using Xunit;
+
+// The dictionary managers (Resources/Data/dict_*) as the game's own managers read them.
+public class DictTests
+{
+    public DictTests()
+    {
+        DictLevelMgr.LoadDictData();
+        DictLocalizationMgr.LoadDictData();
+        DictGameConstMgr.LoadDictData();
+    }
+
+    [Fact]
+    public void LevelResolvesItsPackBoardAndPlaceInPack()
+    {
+        var levels = Singleton<LevelDataMgr>.Instance;
+        levels.CurrentLevelID = 8;
+        Assert.Equal(3, levels.CurDictPack.id);
+        Assert.Equal(2, levels.CurDictBoard.id);
+        Assert.Equal(1, DictLevelMgr.GetLevelIndexInPack(levels.CurrentLevelID));
+        Assert.False(levels.CheckLastLevelOfPack());
+        levels.CurrentLevelID = 9;
+        Assert.True(levels.CheckLastLevelOfPack());
+        Assert.Equal(12, DictLevelMgr.GetLevelTotalCount());
+    }
+
+    [Fact]
+    public void ItemCostsComeFromTheConstants()
+    {
+        var items = Singleton<ItemDataMgr>.Instance;
+        Assert.Equal(DictGameConstMgr.GetValueByKey<int>("hintCost"), items.HintCostAfterDiscount());
+        Assert.Equal(30, items.HintCostAfterDiscount());
+        Assert.Equal(20, items.ShuffleCostAfterDiscount());
+        Assert.Equal(60, items.ClueCostAfterDiscount());
+    }
+
+    [Fact]
+    public void MissingLocalizationKeyGivesEmptyText()
+    {
+        Assert.Equal("", DictLocalizationMgr.GetText("no_such_key"));
+        Assert.Equal("Level 3", string.Format(DictLocalizationMgr.GetText("level_summary_level_tip"), 3));
+    }
+}
