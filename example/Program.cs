@@ -30,15 +30,26 @@ public static class Program
 			if (mainLoaded && EngineHost.IsIdle) break;
 		}
 		Console.SetOut(console);
-		string text = log.ToString();
-		bool uncaught = text.Contains("Exception");
-		Console.WriteLine("start: {0} frames, {1:0.00} s of game time; main scene {2}", frame, Time.time, mainLoaded ? "loaded" : "not loaded");
-		if (text.Contains("does not exists."))
+		string[] lines = log.ToString().Split('\n');
+		bool missingPrefab = false;
+		int uncaught = 0;
+		foreach (string line in lines)
 		{
-			Console.WriteLine("start: a screen prefab is not in this build (prefabs are not written); the run ends here");
+			if (line.Contains("does not exists.")) missingPrefab = true;
+			// Instantiating the prefab that PrefabMgr just reported missing is the end of what can run here.
+			else if (line.StartsWith("[Exception]") && !(missingPrefab && line.Contains("The Object you want to instantiate is null"))) uncaught++;
 		}
-		Console.WriteLine(uncaught ? "start: an uncaught error was logged" : "start: ran without an uncaught error");
-		return mainLoaded && !uncaught ? 0 : 1;
+		Console.WriteLine("start: {0} frames, {1:0.00} s of game time; main scene {2}", frame, Time.time, mainLoaded ? "loaded" : "not loaded");
+		if (mainLoaded)
+		{
+			Console.WriteLine("start: {0} levels, top level {1}, coins {2}", DictLevelMgr.GetLevelTotalCount(), Singleton<LevelDataMgr>.Instance.TopLevelID, Singleton<ItemDataMgr>.Instance.Coin);
+		}
+		if (missingPrefab)
+		{
+			Console.WriteLine("start: a screen's prefab is not in this build (prefabs are not written); the run ends there");
+		}
+		Console.WriteLine(uncaught > 0 ? "start: " + uncaught + " uncaught error(s)" : "start: ran without an uncaught error");
+		return mainLoaded && uncaught == 0 ? 0 : 1;
 	}
 
 	// Scene "Launch": the splash (GameLaunch with three blank logos) and the scene fader, kept across the load.

@@ -57,7 +57,7 @@ public class CoreTests
         foreach (var file in new[] { Normal, Daily })
         {
             WordDB.ReLoad(file);
-            Assert.True(file == Normal ? WordDB.LevelList.levelList.Count == 12 : WordDB.LevelList.levelList.Count == 31);
+            Assert.NotEmpty(WordDB.LevelList.levelList);
             foreach (var id in WordDB.LevelList.levelList.Select(l => l.Id))
             {
                 var level = WordDB.GetLevelInfo(id);

@@ -24,9 +24,9 @@ public class GameMgrTests : IMessageObserver
         Singleton<ItemDataMgr>.Instance.InitData();
     }
 
-    public void handleNotification(MessageEvent note) { _messages.Add(note); }
+    void IMessageObserver.handleNotification(MessageEvent note) { _messages.Add(note); }
 
-    public IList<string> ListNotificationInterests()
+    IList<string> IMessageObserver.ListNotificationInterests()
     {
         return new List<string> { "msg_on_collect_extra_word", "msg_teach_first_extra_word", "msg_on_get_extra_word_reward" };
     }

@@ -44,10 +44,9 @@ public class RecordDailyPuzzleData
 }
 
 /// <summary>
-/// One puzzle a day, by the device clock. The shipped daily levels are one month of puzzles, ids
-/// yyyymmdd up to DictGameConstMgr.GetLastDailyPuzzleLevelID(); today's puzzle is the one of that
-/// month with today's day of month (Dec 13 plays 20180713), while the calendar and the month's
-/// look follow today. The player's first day plays the teaching puzzle instead. Stars found on the
+/// One puzzle a day, by the device clock: today's puzzle is the daily level whose id is today's
+/// date (yyyymmdd), up to DictGameConstMgr.GetLastDailyPuzzleLevelID(). The player's first day
+/// plays the teaching puzzle instead. Stars found on the
 /// board add to the month's count when the puzzle is passed, and each of the month's four star
 /// thresholds wins a fridge magnet.
 /// </summary>
@@ -359,10 +358,10 @@ public class DailyPuzzleMgr : Singleton<DailyPuzzleMgr>
         }
     }
 
-    // Today's real date, yyyymmdd, as the record holds it: its month and the puzzle's day of month.
+    // Today's date, yyyymmdd, as the record holds it.
     private int _todayID()
     {
-        return _dailyPuzzleData.currentMonthlyID * 100 + GetCurDay();
+        return _dailyPuzzleData.currentDayID;
     }
 
     /// <summary>
@@ -371,7 +370,7 @@ public class DailyPuzzleMgr : Singleton<DailyPuzzleMgr>
     private void _updateToday()
     {
         DateTime now = DateTime.Now;
-        int dayID = DictGameConstMgr.GetLastDailyPuzzleLevelID() / 100 * 100 + now.Day;
+        int dayID = Utility.GetDayID(now);
         int monthID = Utility.GetMonthID(now);
         if (_dailyPuzzleData.currentDayID == dayID && _dailyPuzzleData.currentMonthlyID == monthID)
         {

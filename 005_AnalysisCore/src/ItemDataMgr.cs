@@ -21,7 +21,7 @@
 
         public void InitData()
         {
-            Debugger.LogD("LevelDataMgr InitData...");
+            Debugger.LogD("ItemDataMgr InitData...");
             _loadDataFromRecord();
         }
 
