@@ -97,13 +97,13 @@ public class CompensationMessage : MonoBehaviour {
         for (int i = 0; i < jsonActionsList.Count; i++) {
             var rewardItem = new CommonRewardItemData();
             var dictItem = jsonActionsList[i];
-            // Matched by substring in this order, so an action containing both "coin" and "level"
+            // Matched by substring in this order, so an action containing both "coin" and "Level"
             // counts as coin; unmatched actions are skipped.
             if (dictItem["action"].ToString().Contains("coin")) {
                 rewardItem.itemType = ItemType.coin;
                 rewardItem.value = dictItem["value"].AsInt;
                 result.Add(rewardItem);
-            }else if(dictItem["action"].ToString().Contains("level")) {
+            }else if(dictItem["action"].ToString().Contains("Level")) {
                 rewardItem.itemType = ItemType.topLevel;
                 rewardItem.value = dictItem["value"].AsInt;
                 result.Add(rewardItem);

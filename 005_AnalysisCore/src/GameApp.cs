@@ -281,6 +281,7 @@ public class GameApp : MonoBehaviour, IMessageObserver
         if (pause)
         {
             _appEnterBackgroundTime = DateTime.Now;
+            GameNotificationMgr.Instance.AddAllNotifications();
         }
         if (!pause)
         {

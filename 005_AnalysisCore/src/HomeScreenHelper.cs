@@ -211,7 +211,7 @@ public class HomeScreenHelper : MonoBehaviour
         {
             CommonRewardItemData itemData = new CommonRewardItemData();
             JSONNode node = array[i];
-            // Matches on a substring of the serialized action, so "topLevel" falls under "level".
+            // Matches on a substring of the serialized action, so "topLevel" falls under "Level".
             // Coin is tested first. Unmatched actions are skipped.
             if (node["action"].ToString().Contains("coin"))
             {
@@ -219,7 +219,7 @@ public class HomeScreenHelper : MonoBehaviour
                 itemData.value = node["value"].AsInt;
                 itemDataList.Add(itemData);
             }
-            else if (node["action"].ToString().Contains("level"))
+            else if (node["action"].ToString().Contains("Level"))
             {
                 itemData.itemType = ItemType.topLevel;
                 itemData.value = node["value"].AsInt;

@@ -24,10 +24,15 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
 
-        // Destroys every object (calling OnDestroy), forgets the registered scenes, and sets Time back to 0.
+        // An asset the host built, which Resources.Load answers under path. A prefab is a GameObject kept under an
+        // inactive parent, so that it does not run itself while its copies do.
+        public static void RegisterAsset(string path, Object asset) => Resources.s_assets[path] = asset;
+
+        // Destroys every object (calling OnDestroy), forgets the registered scenes and assets, and sets Time back to 0.
         public static void Reset()
         {
             PlayerLoop.Reset();
+            Resources.s_assets.Clear();
             Time.Reset();
             Input.Reset();
         }

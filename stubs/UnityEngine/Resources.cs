@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine: Resources and TextAsset. Text data is read from
 // <AppContext.BaseDirectory>/Resources/<path>.<any extension>; sprites, clips, prefabs and the like are not
-// there and load as null.
+// there and load as null, unless the host registered one (EngineHost.RegisterAsset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, TextAsset> s_loaded = new Dictionary<string, TextAsset>();
+        internal static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -29,8 +30,10 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (string.IsNullOrEmpty(path) || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (string.IsNullOrEmpty(path)) return null;
             path = path.Replace('\\', '/').Trim('/');
+            if (s_assets.TryGetValue(path, out var asset) && asset != null && systemTypeInstance.IsInstanceOfType(asset)) return asset;
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (s_loaded.TryGetValue(path, out var cached)) return cached;
             var full = Path.Combine(Root, path);
             var dir = Path.GetDirectoryName(full);
