@@ -22,10 +22,6 @@ public class PlayAidsTests
         finally
         {
             Console.SetOut(console);
-            // PlayFixture hands prefabs to PrefabMgr's pool, which outlives EngineHost.Reset: emptied so that no
-            // later test gets a destroyed one in place of its own asset.
-            ((System.Collections.IDictionary)typeof(PrefabMgr).GetField("prefabPool", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .GetValue(Singleton<PrefabMgr>.Instance)).Clear();
         }
         return log.ToString();
     }
@@ -66,30 +62,14 @@ public class PlayAidsTests
         public List<object> Bodies(string name) => Events.Where(e => e.Name == name).Select(e => e.Body).ToList();
     }
 
-    // As Unity's UnitySynchronizationContext: what an awaited Task.Run hands back runs on the main thread, between
-    // frames. The engine stand-in has none (see the report); GameController.StartShuffleAsync needs it.
-    sealed class FrameContext : SynchronizationContext
-    {
-        readonly ConcurrentQueue<(SendOrPostCallback, object)> _posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
-        public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue((d, state));
-        public void Run() { while (_posted.TryDequeue(out var work)) work.Item1(work.Item2); }
-    }
-
-    // Steps frames, with the work awaited tasks hand back, until done (at most 10 s of real time, for Task.Delay).
+    // Steps frames until done (at most 10 s of real time): the shuffle's awaited Task.Run runs on a worker thread,
+    // and the engine hands its continuation back to the main thread in the loop, as Unity does.
     static void RunUntil(Func<bool> done)
     {
-        var previous = SynchronizationContext.Current;
-        var context = new FrameContext();
-        SynchronizationContext.SetSynchronizationContext(context);
-        try
+        for (var watch = Stopwatch.StartNew(); !done() && watch.Elapsed.TotalSeconds < 10; Thread.Sleep(5))
         {
-            for (var watch = Stopwatch.StartNew(); !done() && watch.Elapsed.TotalSeconds < 10; Thread.Sleep(5))
-            {
-                context.Run();
-                EngineHost.Step();
-            }
+            EngineHost.Step();
         }
-        finally { SynchronizationContext.SetSynchronizationContext(previous); }
     }
 
     // Runs a shuffle to its end: the board given back and the screen's input unblocked.

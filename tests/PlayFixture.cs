@@ -82,21 +82,17 @@ public static class PlayFixture
             particle.transform.SetParent(Holder, false);
             particles.indexedParticles[type] = particle;
         }
-        var thumbs = (Dictionary<string, Sprite>)typeof(SpriteMgr)
-            .GetField("packThumbPool", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<SpriteMgr>.Instance);
-        thumbs["blank.png"] = new Sprite();
+        EngineHost.RegisterAsset("Sprites/PackThumb/game_bg_thumb_set_1", new Sprite { name = "blank.png" });
         var tween = MonoSingleton<GameTween>.Instance;
         tween.test_char_init_audio_interval = 3;
         tween.character_button_init_frame_interval = 1;
     }
 
-    // Hands an inactive object to PrefabMgr as the asset "Prefabs/<path>" (Resources holds no prefabs here).
+    // Hands an object kept under the inactive holder to Resources as the prefab "Prefabs/<path>".
     public static void RegisterPrefab(string path, GameObject prefab)
     {
         prefab.transform.SetParent(Holder, false);
-        var pool = (Dictionary<string, GameObject>)typeof(PrefabMgr)
-            .GetField("prefabPool", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<PrefabMgr>.Instance);
-        pool[path] = prefab;
+        EngineHost.RegisterAsset(PrefabMgr.FolderPrefabs + path, prefab);
     }
 
     // A dialog prefab: the dialog's script with its engine-typed fields filled; returns the script.

@@ -52,8 +52,7 @@ public class ProgressTests
         coins.coinIcon = Go("Icon", coins.transform).transform;
         new GameObject("Curves").AddComponent<CurveManager>().coinFly = new CurveFlyConfig();
         // The pack thumbs atlas (art, not here) as blank sprites.
-        var thumbs = (Dictionary<string, Sprite>)typeof(SpriteMgr).GetField("packThumbPool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Singleton<SpriteMgr>.Instance);
-        for (int i = 1; i <= 4; i++) thumbs["game_bg_thumb_" + i + ".png"] = new Sprite();
+        EngineHost.RegisterAsset("Sprites/PackThumb/game_bg_thumb_set_1", new Sprite { name = "game_bg_thumb_1.png" });
         EngineHost.Step();
         foreach (var type in new[] { ParticleType.fx_lock, ParticleType.fx_jinbi_trail, ParticleType.fx_jinbi_hit })
         {

@@ -68,11 +68,6 @@ public class StartAndSdkTests
         string dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
         GameApp.Mode = GameMode.Normal;
-        // No prefab is in this build: forget any that another test handed to PrefabMgr's pool.
-        foreach (string path in new[] { "Screens/LaunchScreen", "Screens/HomeScreen", "Screens/PlayGroundScreen", "Dialogs/CheatDialog" })
-        {
-            Singleton<PrefabMgr>.Instance.cleanMaterial(path);
-        }
         EngineHost.RegisterScene(GameConst.SceneName_Launch, BuildLaunch);
         EngineHost.RegisterScene(GameConst.SceneName_Main, BuildMain);
         SceneManager.LoadScene(GameConst.SceneName_Launch);

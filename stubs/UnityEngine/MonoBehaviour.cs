@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -254,8 +255,26 @@ namespace UnityEngine
         }
 
         // ---- one frame ----
+        // As in Unity, the continuation of an await begun on the main thread runs on the main thread, in the loop.
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<SendOrPostCallback, object>> m_queue =
+                new System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<SendOrPostCallback, object>>();
+            public override void Post(SendOrPostCallback d, object state) => m_queue.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
+            internal void Run()
+            {
+                for (int n = m_queue.Count; n > 0 && m_queue.TryDequeue(out var work); n--)
+                {
+                    try { work.Key(work.Value); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+            }
+        }
+        static readonly MainThreadContext s_mainThread = new MainThreadContext();
+
         internal static void Step(float deltaTime)
         {
+            SynchronizationContext.SetSynchronizationContext(s_mainThread);
             Time.Advance(deltaTime);
             s_inStep = true;
             try
@@ -270,6 +289,7 @@ namespace UnityEngine
 
                 foreach (var c in s_coroutines.ToArray())
                     if (!c.m_done && c.m_waitFor == null && Time.frameCount >= c.m_resumeFrame && Time.time >= c.m_resumeTime) Advance(c);
+                s_mainThread.Run();
 
                 foreach (var inv in s_invokes.ToArray())
                 {
@@ -318,6 +338,7 @@ namespace UnityEngine
             GameObject.s_all.Clear();
             s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_pendingDestroy.Clear();
             s_scenes.Clear(); s_pendingScene = null; s_inStep = false;
+            SynchronizationContext.SetSynchronizationContext(s_mainThread);
         }
 
         internal static void SendToAll(string message, bool value)
