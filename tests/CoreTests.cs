@@ -7,10 +7,16 @@ using SelbeRix.Word.WordMJ;
 using Xunit;
 
 // The word-puzzle core (002) as 005 calls it, on the shipped Resources/WordGameData files.
-public class CoreTests
+public class CoreTests : System.IDisposable
 {
     const string Normal = "WordGameData/LevelDataJson";
     const string Daily = "WordGameData/LevelDataJson_DailyPuzzle";
+
+    // The database is left as LevelDataMgr last loaded it, since it reloads only on a change of mode.
+    public void Dispose()
+    {
+        WordDB.ReLoad(Singleton<LevelDataMgr>.Instance.CurWordDBContentType == WordDBContentType.DailyPuzzle ? Daily : Normal);
+    }
 
     static LevelInfo Level(int id, string file = Normal)
     {

@@ -221,8 +221,9 @@ public class StartAndSdkTests
     [Fact]
     public void KeyPathRecoderMarksDeadEndsAndStopsPast100Paths()
     {
-        WordDB.ReLoad("WordGameData/LevelDataJson");
-        MapInfo map = WordDB.GetLevelInfo(2).GetMapAnalytics().MapCloneInfo;
+        GameWorld.Start();
+        Singleton<LevelDataMgr>.Instance.LoadLevel(GameMode.Normal, 2);
+        MapInfo map = Singleton<LevelDataMgr>.Instance.CurLevelInfo.GetMapAnalytics().MapCloneInfo;
 
         var stuck = (MapInfo)map.Clone();
         stuck.Keys.ForEach(k => k.State = KeyState.Used);
