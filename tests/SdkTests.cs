@@ -10,7 +10,6 @@ using SelbeRix.Utils.SimpleJSON;
 using Xunit;
 
 // The SelbeRix SDK's own classes: DataStorage, SimpleJSON, DeviceService's id chain, consent changes.
-// (DeviceType is not tested: the engine stand-in's Screen has fixed values.)
 public class SdkTests
 {
     private readonly string dir;

@@ -245,7 +245,7 @@ public class StartAndSdkTests
     }
 
     // DeviceService over the Android bridge stand-in: country (read once), install and update times as seconds
-    // since them, phone for the stand-in's 1080x1920 screen at 420 dpi (2.6 x 4.6 inches).
+    // since them, phone for the stand-in's 1080x1920 screen at 420 dpi (2.6 x 4.6 inches), tablet past 5 inches.
     [Fact]
     public void DeviceServiceReadsCountryInstallTimesAndPhoneClass()
     {
@@ -258,6 +258,9 @@ public class StartAndSdkTests
         Assert.Equal(1, device.DeviceType);
         Assert.Equal(1, device.DeviceModelClass);
         Assert.Equal(SystemInfo.deviceModel + " " + SystemInfo.operatingSystem, device.OSVersion);
+        EngineHost.SetScreen(1536, 2048, 264f);
+        Assert.Equal(2, device.DeviceType);
+        EngineHost.Reset();
     }
 
     // The Utility helpers' rules as the game calls them (daily reward weights, random reward cells, day ids,

@@ -24,6 +24,14 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
 
+        // The device's screen, in pixels and dots per inch.
+        public static void SetScreen(int width, int height, float dpi)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            Screen.dpi = dpi;
+        }
+
         // An asset the host built, which Resources.Load answers under path. A prefab is a GameObject kept under an
         // inactive parent, so that it does not run itself while its copies do.
         public static void RegisterAsset(string path, Object asset) => Resources.s_assets[path] = asset;
@@ -35,6 +43,7 @@ namespace UnityEngine
             Resources.s_assets.Clear();
             Time.Reset();
             Input.Reset();
+            SetScreen(1080, 1920, 420f);
         }
     }
 }

@@ -49,11 +49,12 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
     }
 
+    // A phone's screen unless the host sets another (EngineHost.SetScreen).
     public static class Screen
     {
-        public static int width => 1080;
-        public static int height => 1920;
-        public static float dpi => 420f;
+        public static int width { get; internal set; } = 1080;
+        public static int height { get; internal set; } = 1920;
+        public static float dpi { get; internal set; } = 420f;
     }
 
     public static class SystemInfo
