@@ -101,7 +101,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine("[Log] " + message);
         public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.Out.WriteLine("[Error] " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Out.WriteLine("[Exception] " + exception.ToString().Replace(Environment.NewLine, " | "));
     }
 

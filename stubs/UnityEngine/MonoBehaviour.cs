@@ -34,7 +34,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => PlayerLoop.s_invokes.Add(new PlayerLoop.Invocation(this, methodName, Time.time + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate)
             => PlayerLoop.s_invokes.Add(new PlayerLoop.Invocation(this, methodName, Time.time + time, repeatRate));
-        public void CancelInvoke(string methodName) => PlayerLoop.s_invokes.RemoveAll(i => i.Owner == this && i.Name == methodName);
         public bool IsInvoking(string methodName) => PlayerLoop.s_invokes.Any(i => i.Owner == this && i.Name == methodName);
     }
 

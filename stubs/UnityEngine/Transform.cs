@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
 
         public Vector3 position
         {
@@ -72,7 +71,6 @@ namespace UnityEngine
             else if (wasActive && !isActive) PlayerLoop.OnHierarchyDeactivated(gameObject);
         }
 
-        public int GetSiblingIndex() => (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if ((object)m_parent == null) return;
@@ -81,7 +79,6 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         // Finds a descendant by a "a/b/c" path of child names (inactive ones too).
         public Transform Find(string n)
