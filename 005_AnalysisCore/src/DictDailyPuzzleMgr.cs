@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -54,6 +55,7 @@ public static class DictDailyPuzzleMgr
         {
             s_magnetMap[magnet.id] = magnet;
         }
+        Debugger.LogD("DictDailyPuzzleMgr LoadDictData: " + s_monthMap.Count + " months, " + s_magnetMap.Count + " magnets");
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,6 +32,7 @@ public static class DictGameConstMgr
         {
             s_valueMap[row.key] = row.value;
         }
+        Debugger.LogD("DictGameConstMgr LoadDictData: " + s_valueMap.Count + " constants");
     }
 
     /// <summary>

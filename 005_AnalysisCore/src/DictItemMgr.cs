@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -36,6 +37,7 @@ public static class DictItemMgr
         {
             s_itemMap[item.id] = item;
         }
+        Debugger.LogD("DictItemMgr LoadDictData: " + s_itemMap.Count + " items");
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -38,6 +39,7 @@ public static class DictLevelMgr
         {
             s_boardMap[board.id] = board;
         }
+        Debugger.LogD("DictLevelMgr LoadDictData: " + s_levelMap.Count + " levels, " + s_packMap.Count + " packs");
     }
 
     public static int GetLevelTotalCount()

@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +31,7 @@ public static class DictLocalizationMgr
         {
             s_textMap[row.key] = row.value;
         }
+        Debugger.LogD("DictLocalizationMgr LoadDictData: " + s_textMap.Count + " texts");
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -53,6 +54,7 @@ public static class DictMiniGameMgr
         {
             s_wordSetMap[wordSet.type] = wordSet.words;
         }
+        Debugger.LogD("DictMiniGameMgr LoadDictData: " + s_miniGameMap.Count + " games, " + s_wordSetMap.Count + " word sets");
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using SelbeRix.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -34,6 +35,7 @@ public static class DictShopItemMgr
         {
             s_shopItemMap[item.id] = item;
         }
+        Debugger.LogD("DictShopItemMgr LoadDictData: " + s_shopItemMap.Count + " shop items");
     }
 
     public static DictShopItem getShopItemByID(string iapKey)
