@@ -16,8 +16,7 @@ public static class Program
 		var console = Console.Out;
 		Console.SetOut(new Tee(console, log));
 
-		EngineHost.RegisterScene(GameConst.SceneName_Launch, BuildLaunch);
-		EngineHost.RegisterScene(GameConst.SceneName_Main, BuildMain);
+		RegisterScenes();
 		SceneManager.LoadScene(GameConst.SceneName_Launch);
 
 		int frame = 0;
@@ -50,6 +49,13 @@ public static class Program
 		}
 		Console.WriteLine(uncaught > 0 ? "start: " + uncaught + " uncaught error(s)" : "start: ran without an uncaught error");
 		return mainLoaded && uncaught == 0 ? 0 : 1;
+	}
+
+	// The two scenes the code loads by name.
+	public static void RegisterScenes()
+	{
+		EngineHost.RegisterScene(GameConst.SceneName_Launch, BuildLaunch);
+		EngineHost.RegisterScene(GameConst.SceneName_Main, BuildMain);
 	}
 
 	// Scene "Launch": the splash (GameLaunch with three blank logos) and the scene fader, kept across the load.

@@ -35,16 +35,6 @@ public class DailyAndMiniGameTests
         return go;
     }
 
-    private static string Capture(Action body)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { body(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     [Fact]
     public void MiniGamePaysItsEntranceThenRewardsRightPicksUntilAWrongPickEndsIt()
     {
@@ -55,7 +45,7 @@ public class DailyAndMiniGameTests
         MiniGameFindNewWord game = null;
         MiniGameEntranceDialog entrance = null;
 
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             BuildCanvas();
             mini.AddMiniCoin(dict.entranceCost + 5);
@@ -146,7 +136,7 @@ public class DailyAndMiniGameTests
         PlayFixture.Play play = null;
         int stars = 0, coins = 0;
 
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             // HomeScreen.On_btn_dailyPuzzle_Click, then the play screen in daily mode.
             string locKey;

@@ -5,14 +5,7 @@ public class DictTests
 {
     public DictTests()
     {
-        // As GameApp.InitDictData loads them.
-        DictLevelMgr.LoadDictData();
-        DictLocalizationMgr.LoadDictData();
-        DictGameConstMgr.LoadDictData();
-        DictShopItemMgr.LoadDictData();
-        DictItemMgr.LoadDictData();
-        DictMiniGameMgr.LoadDictData();
-        DictDailyPuzzleMgr.LoadDictData();
+        GameWorld.Start();
     }
 
     [Fact]
@@ -44,14 +37,5 @@ public class DictTests
     {
         Assert.Equal("", DictLocalizationMgr.GetText("no_such_key"));
         Assert.Equal("Level 3", string.Format(DictLocalizationMgr.GetText("level_summary_level_tip"), 3));
-    }
-
-    [Fact]
-    public void MiniGameEntranceCostComesFromItsTable()
-    {
-        // No mini-game coins: the entrance cost refuses entry and no game record is made.
-        var miniGames = new MiniGamesMgr();
-        miniGames.EnterMiniGame(MiniGameID.FindNewWord, MiniGameOpenSrc.InGame);
-        Assert.Null(miniGames.CurMiniGameData);
     }
 }

@@ -17,6 +17,17 @@ public static class GameWorld
         return saveDir;
     }
 
+    // Runs the body with Console.Out (where the engine writes its log) captured; returns what was written.
+    public static string Capture(Action body)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { body(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     // Steps the player loop for the given span of game time, a frame at a time.
     public static void Run(float seconds)
     {

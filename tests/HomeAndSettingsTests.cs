@@ -124,13 +124,9 @@ public class HomeAndSettingsTests : IDisposable
 
     static string Capture(Action body)
     {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { body(); }
-        finally { Console.SetOut(console); }
-        Assert.DoesNotContain("[Exception]", log.ToString());
-        return log.ToString();
+        string log = GameWorld.Capture(body);
+        Assert.DoesNotContain("[Exception]", log);
+        return log;
     }
 
     static T Top<T>() where T : Component => GameViewMgr.Instance.GetTopDialog()?.GetComponent<T>();

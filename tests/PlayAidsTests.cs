@@ -13,19 +13,6 @@ using Xunit;
 // auto-tip, on the play screen that PlayFixture builds, through the buttons' and messages' entry methods.
 public class PlayAidsTests
 {
-    static string Capture(Action body)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { body(); }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     // Opens the play screen on level id as the player's top level and lets the level start.
     static PlayFixture.Play OpenLevel(int id, float run = 3f)
     {
@@ -122,7 +109,7 @@ public class PlayAidsTests
     [Fact]
     public void HintIsPaidWithAnItemThenWithCoinsAtTheDiscountThenRefused()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             var play = OpenLevel(6);
@@ -175,7 +162,7 @@ public class PlayAidsTests
     [Fact]
     public void ClueIsRefusedThenPaidInCoinsAndShowsTheThemeNameForGood()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             string dir = GameWorld.Start();
             var play = OpenLevel(6);
@@ -211,7 +198,7 @@ public class PlayAidsTests
     [Fact]
     public void ShuffleWithAnItemThenWithCoinsKeepsEveryUnusedWordOnTheBoard()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             var play = OpenLevel(6);
@@ -247,7 +234,7 @@ public class PlayAidsTests
     [Fact]
     public void StuckBoardIsShuffledByItselfOrOffersCoinsOrARestart()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             var levels = Singleton<LevelDataMgr>.Instance;
@@ -299,7 +286,7 @@ public class PlayAidsTests
     [Fact]
     public void Level1TeachesItsTwoWordsThenWelcomes()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             Dialog<TitleAndContentDialog>("TitleAndContentDialog");
@@ -332,7 +319,7 @@ public class PlayAidsTests
     [Fact]
     public void Levels2To4TeachClueHintAndShuffleAndGridRewardsOnceAndTheIdleTipTracesTheHint()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             string dir = GameWorld.Start();
             var events = Singleton<EventDataMgr>.Instance;
@@ -417,7 +404,7 @@ public class PlayAidsTests
     [Fact]
     public void FirstBonusWordOpensItsTutorialOverTheCollectionOnce()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             PlayFixture.AddButton(Dialog<ExtraWordCollectionDialog>("ExtraWordCollectionDialog"), "btnGetReward", "ButtonReward");

@@ -9,16 +9,6 @@ using Xunit;
 // loaded; bonus words found on the board and their reward collected. The screen is built by PlayFixture.
 public class PlayTests
 {
-    static string Capture(Action body)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { body(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     // Level 5 (rain, snow, cloud, wind, fog) as the top level, on the play screen, its start played out.
     static PlayFixture.Play OpenLevel5()
     {
@@ -36,7 +26,7 @@ public class PlayTests
     [Fact]
     public void Level1LoadsDesignedAndAHalfPlayedLevelLoadsSaved()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             var play = PlayFixture.Open();
@@ -73,7 +63,7 @@ public class PlayTests
     [Fact]
     public void RightWordsAreFoundWrongOnesRefusedAndTheWonLevelLeadsToTheNext()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             GameWorld.Start();
             var summary = PlayFixture.RegisterDialog<LevelSummaryDialog>("LevelSummaryDialog");
@@ -130,7 +120,7 @@ public class PlayTests
     [Fact]
     public void BonusWordsTracedOnTheBoardFillTheBarAndItsRewardIsCollected()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             // A player with 8 bonus words toward the bar (the game's own save record).
             string saves = GameWorld.Start();

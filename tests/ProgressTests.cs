@@ -11,17 +11,6 @@ using Xunit;
 // the shop and its purchases, and the save kept across a new start.
 public class ProgressTests
 {
-    // Runs the body with Console.Out captured; returns what was written.
-    private static string Capture(Action body)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { body(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     private static GameObject Go(string name, Transform parent)
     {
         var go = new GameObject(name);
@@ -115,7 +104,7 @@ public class ProgressTests
         Assert.Equal(2, levels.TopDictPack.id);
 
         LevelSelectScreen2 screen = null;
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             BuildSceneParts();
             // As GameViewMgr.GotoScreenByName("LevelSelectScreen2") brings the screen in.
@@ -154,7 +143,7 @@ public class ProgressTests
         Assert.True(board1.levels[2].future.activeSelf);
         Assert.True(screen.IsFocused);
 
-        log = Capture(() =>
+        log = GameWorld.Capture(() =>
         {
             // A locked pack and a board past the top one do nothing; nor does a level still to come.
             board2.themesBehaviours[0].OnPointerClick(null);
@@ -288,7 +277,7 @@ public class ProgressTests
         int coins = items.Coin;
         Hashtable back = null;
         DailyRewardDialog dialog = null;
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             CoinManager counter = BuildSceneParts();
             // The dialog as its prefab holds it, brought in as GameViewMgr.PopupDialogByDef does.
@@ -342,7 +331,7 @@ public class ProgressTests
         ShopDialog shop = null;
         PackageDialog package = null;
         bool packageClosed = false;
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             BuildSceneParts();
             // Shop rows as the prefab holds them, each naming its product.

@@ -87,17 +87,7 @@ public class SdkTests
     {
         AdsService.Init(new AdClientMopub(false));
         GameAnalytics.Init(new GTAService(), null);
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            AppService.SetGdprOpen(true, true);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        string log = GameWorld.Capture(() => AppService.SetGdprOpen(true, true));
 
         Assert.True(AppService.IsGdprOpen() && AppService.IsUserSetGdpr());
         Assert.Contains("gdpr open: True", log.ToString());          // AdsGDPRObserver -> AdsService -> client

@@ -20,32 +20,6 @@ using Xunit;
 // Android bridge stand-in, the Utility helpers).
 public class StartAndSdkTests
 {
-    // Scene "Launch": the splash with three blank logos and the scene fader (as Program.BuildLaunch).
-    static void BuildLaunch()
-    {
-        var root = new GameObject("Launch");
-        root.SetActive(false);
-        var launch = root.AddComponent<GameLaunch>();
-        launch.imageBgForColor = new GameObject("Bg").AddComponent<Image>();
-        launch.LaunchImgs = Enumerable.Range(0, 3).Select(i => new GameObject("Logo" + i).AddComponent<Image>()).ToArray();
-        launch.bgColor = new[] { Color.white, Color.white, Color.white };
-        launch.m_colorCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        new GameObject("FadeTransition").AddComponent<FadeTransition>();
-        root.SetActive(true);
-    }
-
-    // Scene "MainNew": GameApp, and GameViewMgr with its screen and dialog parents (as Program.BuildMain).
-    static void BuildMain()
-    {
-        new GameObject("GameApp").AddComponent<GameApp>();
-        var root = new GameObject("GameViewMgr");
-        root.SetActive(false);
-        var viewMgr = root.AddComponent<GameViewMgr>();
-        viewMgr.m_screenParent = new GameObject("Screens").transform;
-        viewMgr.m_dialogParent = new GameObject("Dialogs").transform;
-        root.SetActive(true);
-    }
-
     // Steps until scene "MainNew" is up (a GameViewMgr other than `old`) and its launch-screen load has run.
     static GameViewMgr StepUntilMain(GameViewMgr old = null)
     {
@@ -68,8 +42,7 @@ public class StartAndSdkTests
         string dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
         GameApp.Mode = GameMode.Normal;
-        EngineHost.RegisterScene(GameConst.SceneName_Launch, BuildLaunch);
-        EngineHost.RegisterScene(GameConst.SceneName_Main, BuildMain);
+        Program.RegisterScenes();
         SceneManager.LoadScene(GameConst.SceneName_Launch);
         return dir;
     }
@@ -83,15 +56,6 @@ public class StartAndSdkTests
         EngineHost.Step();
     }
 
-    static string Capture(Action run)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { run(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
 
     static int Exceptions(string log) => log.Split('\n').Count(l => l.StartsWith("[Exception]"));
 
@@ -108,7 +72,7 @@ public class StartAndSdkTests
     public void StartScenesBringTheGameUpAndEnterLevelOne()
     {
         GameViewMgr mgr = null;
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             StartScenes();
             mgr = StepUntilMain();
@@ -148,7 +112,7 @@ public class StartAndSdkTests
         var listener = new Listener();
         MessageEventMgr.Instance.RegisterObserver(listener);
 
-        string log = Capture(() => Assert.Throws<ArgumentException>(() => mgr.PopupDialogByDef(GameViewMgr.CheatDialog)));
+        string log = GameWorld.Capture(() => Assert.Throws<ArgumentException>(() => mgr.PopupDialogByDef(GameViewMgr.CheatDialog)));
         Assert.Contains("Prefabs/Dialogs/CheatDialog does not exists.", log);
         Assert.Empty(listener.Heard);
         Assert.Null(mgr.GetTopDialog());
@@ -185,7 +149,7 @@ public class StartAndSdkTests
     [Fact]
     public void ShortPauseKeepsTheGameAndARestartReloadsItOverTheSaves()
     {
-        string log = Capture(() =>
+        string log = GameWorld.Capture(() =>
         {
             StartScenes();
             var mgr = StepUntilMain();
@@ -290,7 +254,7 @@ public class StartAndSdkTests
         Assert.Equal(new List<int> { 1, 2, 3 }, Utility.splitStringToIntList("1,,2,3"));
 
         Assert.NotNull(Utility.loadText("dict_questionare"));
-        string log = Capture(() => Assert.Null(Utility.loadText("no_such_file")));
+        string log = GameWorld.Capture(() => Assert.Null(Utility.loadText("no_such_file")));
         Assert.Contains("error in loadText file: no_such_file", log);
     }
 }
