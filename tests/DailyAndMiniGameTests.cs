@@ -128,9 +128,9 @@ public class DailyAndMiniGameTests
         string dir = GameWorld.Start();
         var daily = Singleton<DailyPuzzleMgr>.Instance;
         var items = Singleton<ItemDataMgr>.Instance;
-        // A returning player: first daily day earlier this month, 4 stars already this month.
+        // A returning player: first daily day yesterday, 4 stars already this month.
         daily.OnEnterDailyPuzzle();
-        daily.DailyPuzzleDataRecord.firstDayID = daily.DailyPuzzleDataRecord.currentMonthlyID * 100 + 1;
+        daily.DailyPuzzleDataRecord.firstDayID = Utility.GetDayID(DateTime.Now.AddDays(-1));
         daily.CurrentMonthlyData().starCount = 4;
         daily.SaveDataToRecord();
         PlayFixture.Play play = null;
