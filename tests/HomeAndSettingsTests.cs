@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using SelbeRix.Mail;
 using SelbeRix.Notification;
 using SelbeRix.Utils;
 using UnityEngine;
@@ -266,12 +267,14 @@ public class HomeAndSettingsTests : IDisposable
     }
 
     [Fact]
-    public void HomeQueueShowsComebackGoldThenPackageThenDailyRewardWithNoMail()
+    public void HomeQueueShowsMailThenComebackGoldThenPackageThenDailyReward()
     {
         string dir = GameWorld.Start();
         Singleton<LevelDataMgr>.Instance.TopLevelID = 5;
         GameNotificationMgr.Instance.AddAllNotifications();   // what the last session left when it paused
         ScheduledDaysAgo(5);                                   // day 5 copies day 4: 200 gold
+        MailService.AddMail(new MailData { title = "Sorry", message = "A gift for the outage", mailSource = "server", mailId = "m1",
+            actions = "[{\"action\":\"coin\",\"value\":300},{\"action\":\"topLevel\",\"value\":8}]" });
         var items = Singleton<ItemDataMgr>.Instance;
         int coins = items.Coin;
         Capture(() =>
@@ -280,10 +283,18 @@ public class HomeAndSettingsTests : IDisposable
             GameWorld.Run(1.5f);
             Assert.Null(GameViewMgr.Instance.GetTopDialog());  // the queue waits 2 s
             GameWorld.Run(0.6f);
-            var c = Top<CompensationMessageDialog>();          // no mail, so the come-back gold comes first
+            var c = Top<CompensationMessageDialog>();          // the mail first: paid on open and marked read
+            Assert.Equal("A gift for the outage", c.textContent.text);
+            Assert.Equal("+300", c.rewardItemList[0].textContent.text);
+            Assert.Equal(coins + 300, items.Coin);
+            Assert.Equal(8, Singleton<LevelDataMgr>.Instance.TopLevelID);
+            Assert.Empty(MailService.GetAllUnreadMail());
+            c.On_btnClaim_Click(null);
+            GameWorld.Run(2.5f);
+            c = Top<CompensationMessageDialog>();              // then the come-back gold
             Assert.Equal("Welcome back! Here is a gift for you.", c.textContent.text);
             Assert.Equal("+200", c.rewardItemList[0].textContent.text);
-            Assert.Equal(coins + 200, items.Coin);             // paid on open
+            Assert.Equal(coins + 500, items.Coin);
             c.On_btnClaim_Click(null);
             GameWorld.Run(2.5f);
             Assert.Equal("PackageDialog", GameViewMgr.Instance.GetTopDialog().name);
@@ -293,7 +304,7 @@ public class HomeAndSettingsTests : IDisposable
             Assert.Equal("DailyRewardDialog", GameViewMgr.Instance.GetTopDialog().name);
         });
 
-        // Back home the same day: no second come-back gold.
+        // Back home the same day: no mail and no second come-back gold.
         GameWorld.Start(dir);
         Capture(() =>
         {
@@ -301,7 +312,7 @@ public class HomeAndSettingsTests : IDisposable
             GameWorld.Run(2.1f);
             Assert.Equal("PackageDialog", GameViewMgr.Instance.GetTopDialog().name);
         });
-        Assert.Equal(coins + 200, items.Coin);
+        Assert.Equal(coins + 500, items.Coin);
     }
 
     [Fact]
