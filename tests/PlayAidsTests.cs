@@ -82,9 +82,9 @@ public class PlayAidsTests
             Word(play, HintPath(play)));
     }
 
-    // Saves, as the level's own record, its current board with the letters moved between cells so that no word
-    // can be traced (a stuck board), as the next load of the top level reads it.
-    static void SaveStuckBoard()
+    // Saves, as the level's own record (the normal level's unless save is given), its current board with the letters
+    // moved between cells so that no word can be traced (a stuck board), as the next load of the top level reads it.
+    static void SaveStuckBoard(Action save = null)
     {
         var levels = Singleton<LevelDataMgr>.Instance;
         var maps = levels.CurLevelInfo.Maps;
@@ -94,15 +94,22 @@ public class PlayAidsTests
         {
             var order = letters.OrderBy(_ => random.Next()).ToList();
             for (int i = 0; i < maps.Count; i++) maps[i].UnitId = order[i];
-            var check = levels.GetInitLevelInfoByID(levels.CurrentLevelID);
+            var check = levels.GetInitLevelInfoByID(levels.CurLevelInfo.Id);
             check.Init(levels.CurLevelInfo.GetDataString());
             if (check.Hint().Count == 0) break;
             Assert.True(tries < 1000, "no stuck board found");
         }
-        levels.SaveTopLevelContent();
+        (save ?? (() => levels.SaveTopLevelContent()))();
     }
 
     static int[] HintPath(PlayFixture.Play play) => play.Hint.HintWordPath.ToArray();
+
+    // Steps frames until a dialog of that script opens (at most 10 s of game time); returns it.
+    static T Opened<T>() where T : Component
+    {
+        for (int frame = 0; Open<T>() == null && frame < 600; frame++) EngineHost.Step();
+        return Open<T>();
+    }
 
     static string Word(PlayFixture.Play play, IEnumerable<int> cells) => string.Concat(cells.Select(id => PlayFixture.Button(play, id).character));
 
@@ -155,6 +162,41 @@ public class PlayAidsTests
             Assert.Equal(29, items.Coin);
             Assert.False(play.Hint.UsedHintThisStep);
             Assert.NotNull(Open<ShopDialog>());
+        });
+        Assert.DoesNotContain("[Exception]", log);
+    }
+
+    [Fact]
+    public void HintUsedTwiceIsPaidOnceAndALetterHintReplaysItsLetter()
+    {
+        string log = GameWorld.Capture(() =>
+        {
+            GameWorld.Start();
+            var play = OpenLevel(6);
+            var items = Singleton<ItemDataMgr>.Instance;
+            Func<int[], IEnumerable<int>> hinted = path => path.Where(id => PlayFixture.Button(play, id).hintImage.gameObject.activeSelf);
+
+            // A second use while the word is being shown is refused, and not paid.
+            items.AddItem(ItemType.hint, 2, ItemSourceType.FromTeach);
+            var path = HintPath(play);
+            play.Hint.UseHint(true);
+            play.Hint.UseHint(true);
+            GameWorld.Run(0.6f * path.Length);
+            Assert.Equal(1, items.Hint);
+            Assert.Equal(path, hinted(path));
+
+            // Letter by letter, the replay each second shows the same first letter, never the next ones.
+            GameConst.HintWholeWord = false;
+            try
+            {
+                PlayFixture.Trace(play, path);
+                GameWorld.Run(2f);
+                path = HintPath(play);
+                play.Hint.UseHint(true);
+                GameWorld.Run(path.Length + 1.5f);
+                Assert.Equal(new[] { path[0] }, hinted(path));
+            }
+            finally { GameConst.HintWholeWord = true; }
         });
         Assert.DoesNotContain("[Exception]", log);
     }
@@ -279,6 +321,75 @@ public class PlayAidsTests
                 Assert.Equal(3, heard.Bodies("msg_game_got_stuck").Count);
             }
             finally { GameConst.AutoShuffleOnGameStuck = true; }
+        });
+        Assert.DoesNotContain("[Exception]", log);
+    }
+
+    [Fact]
+    public void StuckDailyPuzzleDeclinedRestartsTheDailyPuzzle()
+    {
+        string log = GameWorld.Capture(() =>
+        {
+            GameWorld.Start();
+            var levels = Singleton<LevelDataMgr>.Instance;
+            var daily = Singleton<DailyPuzzleMgr>.Instance;
+            levels.TopLevelID = 6;
+            levels.CurrentLevelID = 6;
+            levels.LoadLevel(GameMode.Normal, 6);
+            levels.SaveTopLevelContent();
+            int rewards = levels.CurrentLevelRewardLeft();
+            GameApp.Mode = GameMode.Daily;
+            daily.OnEnterDailyPuzzle();
+            daily.IsTeachDailyPuzzleGame = true;
+            var play = PlayFixture.Open();
+            foreach (ColorThemeSprite theme in GameSprites.Instance.colorThemeArray)
+            {
+                theme.btnCircleBg = PlayFixture.Child(GameSprites.Instance.transform, "btnCircleBg", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+            }
+            GameWorld.Run(3f);
+            int puzzle = levels.CurLevelInfo.Id;
+            GameConst.AutoShuffleOnGameStuck = false;
+            try
+            {
+                // Stuck, the no-solution dialog declined: the daily puzzle loads again; the normal level keeps its rewards.
+                Dialog<NoSolutionDialog>("NoSolutionDialog");
+                SaveStuckBoard(daily.SaveTopLevelContent);
+                play.Controller.LoadLevelFromWordSDK(GameMode.Daily, LoadLevelType.Normal);
+                GameWorld.Run(3f);
+                Open<NoSolutionDialog>().On_ButtonRestart_Click(null);
+                GameWorld.Run(3f);
+                Assert.Equal(puzzle, levels.CurLevelInfo.Id);
+                Assert.Equal(rewards, levels.CurrentLevelRewardLeft());
+            }
+            finally { GameConst.AutoShuffleOnGameStuck = true; }
+        });
+        Assert.DoesNotContain("[Exception]", log);
+    }
+
+    [Fact]
+    public void TeachDialogsClosedAtOnceGiveTheirButtonsBack()
+    {
+        string log = GameWorld.Capture(() =>
+        {
+            // Level 3: "OK" tapped as the hint and shuffle buttons are handed over; they stay on the play screen.
+            string dir = GameWorld.Start();
+            Dialog<HintAndShuffleTeachDialog>("HintAndShuffleTeachDialog");
+            var play = OpenLevel(3, 0f);
+            var parent = play.UI.btnHint.transform.parent;
+            Opened<HintAndShuffleTeachDialog>().On_ButtonOk_Click(null);
+            GameWorld.Run(2f);
+            Assert.Null(Open<HintAndShuffleTeachDialog>());
+            Assert.All(new[] { play.UI.btnHint, play.UI.btnShuffle }, b => Assert.Same(parent, b.transform.parent));
+
+            // Level 4: the reward tutorial closed at once leaves its letters on the board, live.
+            GameWorld.Start(dir);
+            Dialog<LevelGridRewardTeachDialog>("LevelGridRewardTeachDialog");
+            Dialog<DailyRewardDialog>("DailyRewardDialog");
+            play = OpenLevel(4, 0f);
+            Opened<LevelGridRewardTeachDialog>().On_Close_Click(null);
+            GameWorld.Run(2f);
+            var board = play.Controller.UsingCharButtonList.First(b => !b.WithReward).transform.parent;
+            Assert.All(play.Controller.UsingCharButtonList.Where(b => b.WithReward), b => Assert.True(b.transform.parent == board && b.triggerArea.gameObject.activeSelf));
         });
         Assert.DoesNotContain("[Exception]", log);
     }

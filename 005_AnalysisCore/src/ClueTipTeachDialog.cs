@@ -10,6 +10,7 @@ public class ClueTipTeachDialog : BaseView {
 
 	private Button _btnShowClue;
 	private Transform _btnParentOriginal;
+	private bool _exiting;
 
 
 
@@ -52,6 +53,9 @@ public class ClueTipTeachDialog : BaseView {
 		}
 
 		GameUtils.WaitForSecondsDo (0.5f, () =>{
+			// closed within the delay: the button is already back
+			if (_exiting)
+				return;
 			_btnShowClue.transform.SetParent(btnParentLayer, true);
 		});
 
@@ -76,6 +80,7 @@ public class ClueTipTeachDialog : BaseView {
 	public override void RunAnimationOnExit ()
 	{
 		base.RunAnimationOnExit ();
+		_exiting = true;
 		_btnShowClue.transform.SetParent (_btnParentOriginal, true);
 		DialogAnim anim = this.GetComponent<DialogAnim> ();
 		anim.Exit ();

@@ -942,12 +942,15 @@ public class GameUI : MonoBehaviour,IMessageObserver
                 }
                 else
                 {
-                    // Declining clears the remaining level rewards and restarts the level, always
-                    // in Normal mode.
-                    Singleton<LevelDataMgr>.Instance.ClearLevelRewardLeft();
+                    // Declining restarts the level in the active mode; a normal level's remaining
+                    // rewards are cleared first.
+                    if (GameApp.Mode == GameMode.Normal)
+                    {
+                        Singleton<LevelDataMgr>.Instance.ClearLevelRewardLeft();
+                    }
                     Singleton<GTADataMgr>.Instance.OnLevelEnd(LevelEndType.back);
-                    gameController.LoadLevelFromWordSDK(GameMode.Normal, LoadLevelType.Restart);
-                    if (Singleton<LevelDataMgr>.Instance.IsTopLevel())
+                    gameController.LoadLevelFromWordSDK(GameApp.Mode, LoadLevelType.Restart);
+                    if (GameApp.Mode == GameMode.Normal && Singleton<LevelDataMgr>.Instance.IsTopLevel())
                     {
                         Singleton<GTADataMgr>.Instance.OnPassOrRestartTopLevel(EndLevelType.Restart, Singleton<LevelDataMgr>.Instance.GetTopLevelDuration());
                     }
@@ -1167,6 +1170,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
                 OnLevelWin();
                 break;
             case "msg_on_answer_correct":
+                _timeSinceLastCorrectAnswer = 0;
                 break;
 
             case "msg_game_got_stuck":

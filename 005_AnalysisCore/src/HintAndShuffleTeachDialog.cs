@@ -14,6 +14,7 @@ public class HintAndShuffleTeachDialog : BaseView
 
     private List<Button> _btnList;
     private Transform _btnParentOriginal;
+    private bool _exiting;
 
     // Use this for initialization
     void Start()
@@ -46,9 +47,11 @@ public class HintAndShuffleTeachDialog : BaseView
         // The list must not be empty; every button is put back under the first button's original
         // parent.
         _btnParentOriginal = _btnList[0].transform.parent;
-        // Waits 0.5 seconds before lifting the buttons. World positions are kept, so the buttons
-        // stay where they are on screen.
+        // Waits 0.5 seconds before lifting the buttons, unless the dialog has closed meanwhile. World
+        // positions are kept, so the buttons stay where they are on screen.
         GameUtils.WaitForSecondsDo(0.5f,()=> {
+            if (_exiting)
+                return;
             foreach (Button btn in _btnList)
             {
                 btn.transform.SetParent(btnParentLayer, true);           
@@ -74,6 +77,7 @@ public class HintAndShuffleTeachDialog : BaseView
     public override void RunAnimationOnExit()
     {
         base.RunAnimationOnExit();
+        _exiting = true;
 
         // Assumes ReorderCharButton ran first; if it did not, _btnList is null and this loop
         // throws.

@@ -238,9 +238,10 @@ public class HintController : MonoBehaviour,IMessageObserver
         //判断是否有提示
         //判断提示是否为空
         
-        if (_hitWordPath.Count <= 0 || string.IsNullOrEmpty(_curWord) || _nextHintedIndex >= _curWord.Length)
+        if (_hitWordPath.Count <= 0 || string.IsNullOrEmpty(_curWord) || _nextHintedIndex >= _curWord.Length || (GameConst.HintWholeWord && _usedHintThisStep))
         {
-            // Nothing to reveal: there is no word, or every letter is already shown.
+            // Nothing to reveal: there is no word, or every letter is already shown (in whole-word
+            // mode, once a hint ran this step, while the word is still being shown too).
             return;
         }
 
@@ -300,17 +301,18 @@ public class HintController : MonoBehaviour,IMessageObserver
                 coroutineForHint = null;
             }
 
-            this.coroutineForHint = StartCoroutine(_hint());
+            this.coroutineForHint = StartCoroutine(_hint(true));
             
         }
     }
 
-    IEnumerator _hint()
+    IEnumerator _hint(bool replay = false)
     {
         string strPressed = string.Empty;
         Hashtable table = new Hashtable();
         // Whole-word mode reveals every letter 0.5 s apart in the first button's colour and
-        // broadcasts the growing word as if pressed. The other mode reveals one letter per call.
+        // broadcasts the growing word as if pressed. The other mode reveals one letter per use, and
+        // a replay shows again the letters revealed so far.
         if (GameConst.HintWholeWord)
         {
             int colorIndex = gameController.GetCharButtonByID(_hitWordPath[0]).ColorIndex;
@@ -337,9 +339,12 @@ public class HintController : MonoBehaviour,IMessageObserver
         }
         else
         {
-            CharButton target = gameController.GetCharButtonByID(_hitWordPath[_nextHintedIndex++]);
-            ExcuteHintEffect(target, -1);
-            _hintedCharButtonList.Add(target);
+            for (int i = replay ? 0 : _nextHintedIndex++; i < _nextHintedIndex; i++)
+            {
+                CharButton target = gameController.GetCharButtonByID(_hitWordPath[i]);
+                ExcuteHintEffect(target, -1);
+                _hintedCharButtonList.Add(target);
+            }
         }
 
         // Set only after the reveal finishes, so the 1 s replay timer in Update counts from here.

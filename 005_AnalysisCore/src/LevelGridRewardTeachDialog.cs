@@ -13,6 +13,7 @@ public class LevelGridRewardTeachDialog : BaseView {
 	public Transform btnParentLayer;
 	private List<CharButton> charButtonList;
 	private Transform _btnParentOriginal;
+	private bool _exiting;
 
     // Use this for initialization
     void Start ()
@@ -51,6 +52,9 @@ public class LevelGridRewardTeachDialog : BaseView {
 		// The list must not be empty; index 0 sets the parent the buttons go back to.
 		_btnParentOriginal = charButtonList[0].transform.parent;
         GameUtils.WaitForSecondsDo(0.5f,()=> {
+            // Closed within the delay: the buttons are already back and live.
+            if (_exiting)
+                return;
             foreach (CharButton btn in charButtonList)
             {
                 btn.transform.SetParent(btnParentLayer, true);
@@ -81,6 +85,7 @@ public class LevelGridRewardTeachDialog : BaseView {
 	public override void RunAnimationOnExit ()
 	{
 		base.RunAnimationOnExit ();
+        _exiting = true;
 
         // Checked here, so closing before ReorderCharButton has run does nothing to the buttons.
         if (charButtonList != null && charButtonList.Count > 0)
@@ -88,8 +93,6 @@ public class LevelGridRewardTeachDialog : BaseView {
             foreach (CharButton btn in charButtonList)
             {
                 btn.transform.SetParent(_btnParentOriginal, true);
-                // If the dialog closes within the 0.5 second delay, the delayed lift still runs
-                // afterwards and leaves the buttons lifted with triggers off.
                 btn.SetTriggerEnable(true);
             }
         }
