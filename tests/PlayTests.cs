@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -162,6 +163,65 @@ public class PlayTests
             Assert.Equal(0f, extra.getRewardProgressPercentage());
             Assert.Equal(10, extra.CollectCountTotal);
             Assert.True(play.PlayGround.IsFocused);
+        });
+        Assert.DoesNotContain("[Exception]", log);
+    }
+
+    [Fact]
+    public void TheBoardsTilesCellsAndBackgroundsHoldUpWhenReused()
+    {
+        string log = GameWorld.Capture(() =>
+        {
+            GameWorld.Start();
+            var play = OpenLevel5();
+
+            // A hinted tile handed out again by the pool, pressed, then let go: plain, not hinted.
+            var tile = PlayFixture.Button(play, 1001);
+            tile.OnHinted();
+            tile.IRecycledReset();
+            tile.InitWithButtonID(1001);
+            tile.OnEffectivePress(0);
+            tile.OnCancelPress();
+            Assert.Equal(CharButton.State.Unpressed, tile.state);
+
+            // A letter that starts no word, pressed with no colour given: pressed, with its effect.
+            tile = PlayFixture.Button(play, 1002);
+            tile.OnEffectivePress();
+            Assert.Equal(CharButton.State.Pressed, tile.state);
+            Assert.Equal(1, tile.coverImage.transform.childCount);
+
+            // A cell's world position is its local one placed through the grid, wherever the grid is.
+            var grid = play.Controller.basicGrid;
+            grid.transform.localPosition = new Vector3(100, 0, 0);
+            Assert.Equal(grid.transform.TransformPoint(grid.GetCell3DPositon(tile.real_coordinate, true)),
+                grid.GetCell3DPositon(tile.real_coordinate, false));
+
+            // A map with no filled cell: no outline, and nothing drawn.
+            var outline = (CellBgController4)play.Controller.cellBgController;
+            var mesh = outline.polyMesh.GetComponent<MeshFilter>();
+            Assert.NotNull(mesh.mesh);
+            outline.GenerateByMapArr(new int[3, 3]);
+            Assert.Null(mesh.mesh);
+
+            // The piece background: a second layout replaces the first one's pieces (one cell: 8).
+            var pieces = new GameObject("CellBg2").AddComponent<CellBgController2>();
+            var piece = new GameObject("Piece");
+            pieces.pointPrefabs = Enumerable.Repeat(piece, 16).ToArray();
+            pieces.horiPrefabs = pieces.vertPrefabs = Enumerable.Repeat(piece, 8).ToArray();
+            pieces.bgLayer = new GameObject("BgLayer").transform;
+            pieces.gameController = play.Controller;
+            pieces.GenerateByMapArr(new int[,] { { 1, 1 }, { 0, 1 } });
+            pieces.GenerateByMapArr(new int[,] { { 1 } });
+            Assert.Equal(8, pieces.bgLayer.childCount);
+
+            // A cell item set up again: a corner absent the first time shows the second time.
+            var item = PlayFixture.Wire(new GameObject("CellBgItem3").AddComponent<CellBgItem3>());
+            item.edgeSprs = new Sprite[3];
+            item.cornerSprs = new Sprite[8];
+            var init = typeof(CellBgItem3).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic);
+            init.Invoke(item, new object[] { new CellBgController3.GridInfo() });
+            init.Invoke(item, new object[] { new CellBgController3.GridInfo { topLeft = CellBgController3.CornerDetail.HasTop } });
+            Assert.True(item.topLeft.gameObject.activeSelf);
         });
         Assert.DoesNotContain("[Exception]", log);
     }

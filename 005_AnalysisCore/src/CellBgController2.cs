@@ -88,6 +88,7 @@ public class CellBgController2 : MonoBehaviour {
 	//2. 第二遍进行权重数据填充
 	//mapArr 值 0 代表空 1 代表填
 	public void GenerateByMapArr(int[,] mapArr) {
+		ClearAllBgs();
 		//1. 初始化edge corner 的数组
 		InitArray(mapArr);
 		//2. 计算edge corner满屏的数据，有两个网格重合
@@ -99,6 +100,7 @@ public class CellBgController2 : MonoBehaviour {
 	private void ClearAllBgs() {
 		while (allGameObjects.Count > 0) {
 			DestroyImmediate(allGameObjects[0]);
+			allGameObjects.RemoveAt(0);
 		}
 	}
 
@@ -132,6 +134,7 @@ public class CellBgController2 : MonoBehaviour {
 			go.transform.SetParent(bgLayer);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = GetVertEdgePosition(item.x, item.y);
+			allGameObjects.Add(go);
 		}
 	}
 
@@ -145,6 +148,7 @@ public class CellBgController2 : MonoBehaviour {
 			go.transform.SetParent(bgLayer);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = GetHoriEdgePosition(item.x, item.y);
+			allGameObjects.Add(go);
 		}
 	}
 
@@ -158,6 +162,7 @@ public class CellBgController2 : MonoBehaviour {
 			go.transform.SetParent(bgLayer);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = GetPointPosition(item.x, item.y);
+			allGameObjects.Add(go);
 		}
 	}
 

@@ -254,6 +254,11 @@ public class CellBgController4 : CellBgControllerBase
         CalcAndRemoveNotConnectPoints();
 
         startPoint = GetFirstPoint();
+        // A map with no filled cell leaves no outline point: nothing to walk or draw.
+        if (startPoint == null)
+        {
+            return;
+        }
         curPoint = startPoint;
 
         StartRun();

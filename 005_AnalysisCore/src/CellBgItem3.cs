@@ -95,12 +95,12 @@ public class CellBgItem3 : MonoBehaviour {
         // The CornerDetail value indexes cornerSprs directly, so the array must cover every
         // non-zero value.
         int cornerNum = (int)corner;
-        // Zero means no corner and hides the image; nothing turns it back on, so a reused cell
-        // keeps it hidden.
+        // Zero means no corner and hides the image; any other value shows it again.
         if (cornerNum == 0) {
             img.gameObject.SetActive(false);
             return;
         }
+        img.gameObject.SetActive(true);
         img.sprite = cornerSprs[(int)corner];
         switch (pos) {
             case CornerPos.TopLeft:

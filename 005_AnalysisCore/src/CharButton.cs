@@ -161,16 +161,16 @@ public class CharButton : MonoRecyclableObject
 
 	public void Init()
 	{
+		// Captures the prefab's cover scale before any Reset writes it;
+		// onNewAddEffecttivePress and Reset restore the cover to this value.
+		_coverScaleOriginal = coverImage.transform.localScale;
 		// Reset runs twice: once so SetReward and the rest start from a clean tile, and again
-		// after the cover scale is captured so the cover is restored to that captured scale.
+		// once they are done.
 		Reset();
         SetUnrecyclable();
 		SetExposed();
         SetReward(false, true);
 		ButtonID = 0;
-		// Captures the prefab's cover scale the first time the tile is initialised;
-		// onNewAddEffecttivePress and Reset restore the cover to this value.
-		_coverScaleOriginal = coverImage.transform.localScale;
 		Reset();
     }
 
@@ -249,6 +249,7 @@ public class CharButton : MonoRecyclableObject
     public void Reset()
     {
         _state = State.Free;
+        hinted = false;
         
 		// Clearing the colour makes UpdateCharBottomBg fall back to the normal bottom until
 		// InitWithButtonID assigns a first-letter colour.
@@ -389,7 +390,8 @@ public class CharButton : MonoRecyclableObject
 			}
 			else
 			{
-				colorIndex = _colorIndex;
+				// A tile with no first-letter colour takes the first colour.
+				colorIndex = _colorIndex != -1 ? _colorIndex : 0;
 			}
 
             textChar.color = MonoSingleton<GameTween>.Instance.CharacterButtonPressedColor;
@@ -397,9 +399,7 @@ public class CharButton : MonoRecyclableObject
 
 			// 清除之前这个效果。
             Utility.RemoveAllChildren(coverImage.transform);
-          	// colorIndex indexes pressedEffect directly; if neither the argument nor _colorIndex
-          	// was set, this is -1, so a non-first letter pressed without an explicit colour
-          	// depends on the array accepting that index.
+          	// colorIndex indexes pressedEffect directly.
           	GameObject effect = GameObject.Instantiate(GameEffect.Instance.pressedEffect[colorIndex]);
 			effect.SetActive(true);
 			effect.transform.SetParent(coverImage.transform, false);

@@ -239,7 +239,7 @@ public class Grid2D : MonoBehaviour
         }
         else
         {
-            return GetCellPositionSimply(coordinate, local);
+            return GetCellPosBeforeScaleHexa(coordinate, false);
         }        
     }
 
@@ -302,7 +302,7 @@ public class Grid2D : MonoBehaviour
 
 
 
-        return pos;
+        return local ? (Vector3)pos : transform.TransformPoint(pos);
     }
 
     Vector3 GetCell3DPositon(int xID, int yID, bool local)
