@@ -33,6 +33,16 @@ public class DictTests
     }
 
     [Fact]
+    public void LevelStatisticFindsTheStartPackOfATopLevel()
+    {
+        Assert.Equal("pack2", LevelStatistic.Instance.GetStartPackByTopLevel(26, out int packIndex));
+        Assert.Equal(1, packIndex);
+        // No level reached yet: no pack.
+        Assert.Null(LevelStatistic.Instance.GetStartPackByTopLevel(0, out packIndex));
+        Assert.Equal(-1, packIndex);
+    }
+
+    [Fact]
     public void MissingLocalizationKeyGivesEmptyText()
     {
         Assert.Equal("", DictLocalizationMgr.GetText("no_such_key"));

@@ -141,6 +141,8 @@ public class ProgressTests
         Assert.True(board1.levels[0].past.activeSelf);
         Assert.True(board1.levels[1].current.activeSelf);
         Assert.True(board1.levels[2].future.activeSelf);
+        // Only the level still to come shows the lock.
+        Assert.Equal(new[] { false, false, true }, board1.levels.ConvertAll(l => l.lockImg.activeSelf));
         Assert.True(screen.IsFocused);
 
         log = GameWorld.Capture(() =>
@@ -162,6 +164,13 @@ public class ProgressTests
             board1.levels[2].OnPointerClick(null);
             Assert.Equal(3, levels.CurrentLevelID);
             Assert.False(screen.IsFocused);
+            // A level missing from the pack's list hides its item; a missing level item is passed over.
+            LevelItemBehaviour item = board1.levels[2];
+            pack1.myLevels[1] = null;
+            board1.levels[2] = null;
+            pack1.ShowInfo();
+            Assert.False(board1.levels[1].gameObject.activeSelf);
+            board1.levels[2] = item;
             GameWorld.Run(0.5f);
         });
         // The screen hands on to the play screen once the transition is black.
@@ -333,7 +342,7 @@ public class ProgressTests
         bool packageClosed = false;
         string log = GameWorld.Capture(() =>
         {
-            BuildSceneParts();
+            CoinManager counter = BuildSceneParts();
             // Shop rows as the prefab holds them, each naming its product.
             shop = Ui<ShopDialog>("ShopDialog", null);
             shop.oneOffTittle = Go("OneOff", shop.transform);
@@ -384,6 +393,12 @@ public class ProgressTests
             Assert.True(shop.allItems[1].gameObject.activeSelf);
             // The coins fly to the counter, then the package dialog closes.
             GameWorld.Run(4f);
+
+            // Delivered while no coin counter is shown, a purchase is still credited and counted.
+            counter.gameObject.SetActive(false);
+            new GameIAPDelegate().OnPurchaseArrived("pkg_coin_1");
+            Assert.Equal(coins + 800, items.Coin);
+            Assert.Equal(2, events.IapSuccessTimes);
         });
         Assert.DoesNotContain("[Exception]", log);
         Assert.True(packageClosed);
@@ -427,5 +442,19 @@ public class ProgressTests
         Assert.Equal(LoadLevelResultType.Saved, levels.LoadLevel(GameMode.Normal, 2));
         Assert.False(Singleton<ExtraWordMgr>.Instance.CheckNewExtraWord("GAME"));
         Assert.True(EventDataMgr.IsEventTriggered(Utility.GetDailyRewardMarkString()));
+    }
+
+    // The cell background's outline (CellBgController4 hands DrawPolyMesh the board's outline): a
+    // line in world space runs round the whole outline and back to its start.
+    [Fact]
+    public void PolygonOutlineIsDrawnWholeAndKeepsItsPoints()
+    {
+        GameWorld.Start();
+        var go = new GameObject("PolyMesh", typeof(MeshFilter), typeof(LineRenderer));
+        var poly = go.AddComponent<DrawPolyMesh>();
+        poly.lineRenderer = go.GetComponent<LineRenderer>();
+        poly.SetPolyPoints(new List<Vector3> { new Vector3(0, 0), new Vector3(100, 0), new Vector3(100, 100), new Vector3(0, 100) }, false);
+        Assert.Equal(4, poly.points.Count);
+        Assert.Equal(5, poly.lineRenderer.positionCount);
     }
 }

@@ -438,8 +438,9 @@ public class DrawPolyMesh : DrawMeshBase
 		{
 			return;
 		}
+		inputPoints = new List<Vector3>(inputPoints);
 		inputPoints.Add(inputPoints[0]);
-		this.linePathPosList = inputPoints;
+		this.linePathPosList = new List<Vector3>(inputPoints);
 		if (this.lineRenderer.useWorldSpace)
 		{
 			this.ConvertPositions(inputPoints);
@@ -909,7 +910,7 @@ public class GameIAPDelegate : IIAPDelegate
 			EventDataMgr.TriggerEvent(string.Format("{0}_bought", iapKey));
 		}
 		MessageEventMgr.Instance.SendNotification("onIapSuccess", null, string.Empty);
-		if (shopItemByID.coin > 0)
+		if (shopItemByID.coin > 0 && CoinManager.Current != null)
 		{
 			ParticlesMngr.instance.PlayFlyCoinAnim(null, CoinManager.Current.coinIcon.transform, 6, CurveManager.instance.coinFly, delegate()
 			{

@@ -416,8 +416,10 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
         // Set from CurrentLevelID, which the line above just made 1, so a fresh record starts with
         // cur == top == 1.
         _recordLevelData.topLevel = CurrentLevelID;
-        // "{}" means no saved board, so the next top-level load uses the designed layout.
-        _recordLevelData.topLevelData.topLevelContent = "{}";
+        // A new top-level record ("{}" content: no saved board), so the next top-level load uses
+        // the designed layout; the loaded/clue flags and the theme follow the new top level.
+        _recordLevelData.topLevelData = new RecordTopLevelData();
+        UpdateOnTopLevelChanged();
         SaveLevelProgress();
     }
 

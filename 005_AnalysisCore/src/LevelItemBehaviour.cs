@@ -90,8 +90,8 @@ public class LevelItemBehaviour : MonoBehaviour, IPointerClickHandler
         {
             unlocked = true;
         }
-        // lockImg is shown only on past levels and hidden for current and future ones.
-        if (state == past)
+        // lockImg is shown only on future levels and hidden for past and current ones.
+        if (state == future)
         {
             lockImg.SetActive(true);
         }

@@ -117,6 +117,8 @@ public class LevelSelectBoard : MonoBehaviour, IPointerClickHandler
 		if (rectTrf == null) {
 			rectTrf = transform as RectTransform;
 		}
+		// A resize still running is stopped, so only this one sets the height.
+		rectTrf.DOKill();
 		time = time == -1f ? 0.3f : time;
 		if (time == 0)
 		{
@@ -153,6 +155,8 @@ public class LevelSelectBoard : MonoBehaviour, IPointerClickHandler
 		{
 			rectTrf = transform as RectTransform;
 		}
+		// A resize still running is stopped, so only this one sets the height.
+		rectTrf.DOKill();
 		time = time == -1f ? 0.3f : time;
 		if (time == 0)
 		{

@@ -73,9 +73,9 @@ public class LevelStatistic
     {
         int perLevelPack = 25;
         // 25 levels per pack. Gives ceiling(topLevel/25) − 1 as a zero-based index: level 25 → 0,
-        // 26 → 1, 1000 → 39. Levels past 1000 give -1 and null.
+        // 26 → 1, 1000 → 39. Level 0 and levels past 1000 give -1 and null.
         int index = topLevel / perLevelPack + (topLevel % perLevelPack == 0 ? 0 : 1) - 1;
-        if (Instance.packs.Count > index)
+        if (index >= 0 && Instance.packs.Count > index)
         {
             packIndex = index;
             return Instance.packs[index];

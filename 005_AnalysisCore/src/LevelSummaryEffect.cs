@@ -68,9 +68,9 @@ public class LevelSummaryEffect : MonoBehaviour {
         AudioUtils.PlayLongSound(Audios.jiesuan_taiyang.ToString());
         view.UpdateByViewVO();
         progressImg.DOFillAmount(newFillAmount, 0.5f);
-        // Compared against 0.99 instead of 1, so a completed pack still counts despite float
-        // rounding. The box opens only when this level finishes the pack.
-        if (newFillAmount >= 0.99f)
+        // newIndex / levelCount is exactly 1 when this level finishes the pack, and below 1 on any
+        // earlier level. The box opens only when this level finishes the pack.
+        if (newFillAmount >= 1f)
         {
             // Matches the 0.5s fill tween, so the box opens after the bar is full.
             yield return new WaitForSeconds(0.5f);

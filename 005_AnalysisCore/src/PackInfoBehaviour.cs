@@ -137,12 +137,12 @@ public class PackInfoBehaviour : MonoBehaviour, IPointerClickHandler
 			{
 				levels[i].SetLevelData(myLevels[i]);
 			}
-			else
+			else if (levels[i] != null)
 			{
 				levels[i].gameObject.SetActive(false);
 			}
 
-			if(myLevels[i].id == Singleton<LevelDataMgr>.Instance.TopLevelID) {
+			if(myLevels[i] != null && myLevels[i].id == Singleton<LevelDataMgr>.Instance.TopLevelID) {
 				topFound = true;
 			}
 
