@@ -304,12 +304,16 @@ public class HomeAndSettingsTests : IDisposable
             Assert.Equal("DailyRewardDialog", GameViewMgr.Instance.GetTopDialog().name);
         });
 
-        // Back home the same day: no mail and no second come-back gold.
+        // Back home the same day: a mail that only removes ads (no value, as in its example); no second come-back gold.
         GameWorld.Start(dir);
+        MailService.AddMail(new MailData { title = "Sorry", message = "No ads", mailSource = "server", mailId = "m2", actions = "[{\"action\":\"noads\"}]" });
         Capture(() =>
         {
             BuildHome();
             GameWorld.Run(2.1f);
+            Assert.True(Singleton<EventDataMgr>.Instance.IsNoAds);
+            Top<CompensationMessageDialog>().On_btnClaim_Click(null);
+            GameWorld.Run(2.5f);
             Assert.Equal("PackageDialog", GameViewMgr.Instance.GetTopDialog().name);
         });
         Assert.Equal(coins + 500, items.Coin);

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Services the game leans on: the backdoor commands of the cheat dialog, analytics of a level,
-// localized texts, and ads as GameApp starts them.
+// localized texts, ads as GameApp starts them, and the screens' banner and effects.
 public class ServicesTests : IMessageObserver
 {
     private readonly List<string> _messages = new List<string>();
@@ -194,6 +194,77 @@ public class ServicesTests : IMessageObserver
         Assert.Contains("[GTA] level_indiedata {param_1=0, param_2=" + level.GetTopLevelExtraWordCount() + ", param_8=0}", log);
         Assert.Contains("[GTA] level_end type=Win, coin=" + coin + ", time=" + level.GetTopLevelDuration() + "," + level.GetTopLevelDurationBeforePass() + ",0", log);
         Assert.Contains("[GTA] toplevel_totaltime {param_1=" + (int)EndLevelType.Pass + ", param_2=" + coin + ", param_3=" + level.GetTopLevelDuration(), log);
+
+        // Two replays of a passed level, each shuffled once after passing: each reports its own one.
+        level.TopLevelID = 3;
+        level.CurrentLevelID = 1;
+        log = Capture(_ =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                gta.OnLevelBegin(1, LevelBeginType.Retry, coin);
+                gta.OnLevelShuffle(LevelShuffleType.AfterPassLevel);
+                gta.OnLevelEnd(LevelEndType.Win);
+            }
+        });
+        Assert.Equal(2, log.Split("[GTA] level_indiedata {param_1=1,").Length - 1);
+        EngineHost.Reset();
+    }
+
+    // The banner, the effects and the star emitter of the screens, the count-down of a discount and
+    // a pack thumbnail missing from its atlas.
+    [Fact]
+    public void BannerEffectsStarsCountDownAndThumbnailShowAsAsked()
+    {
+        GameWorld.Start();
+        var pm = new GameObject("ParticlesMngr").AddComponent<ParticlesMngr>();
+        pm.particleLayer = pm.transform;
+        pm.messageBody = new GameObject("message").AddComponent<RectTransform>();
+        pm.messageText = pm.messageBody.gameObject.AddComponent<Text>();
+        var parent = new GameObject("parent").transform;
+        EngineHost.RegisterAsset(ParticlesMngr.DYNAMIC_PARTICLE_PATH + "fx_lock", new GameObject("fx_lock"));
+        var star = new GameObject("star");
+        star.AddComponent<Image>();
+        star.AddComponent<StarPartical>();
+        var stars = MonoSingleton<UIParticalSystem>.Instance;
+        stars.star_prefab = star;
+        stars.star_colors = new[] { Color.white };
+        stars.interval = 0.1f;
+        var countDown = new GameObject("countDown").AddComponent<CountDownTime>();
+        countDown.text = countDown.gameObject.AddComponent<Text>();
+        string log = Capture(_ =>
+        {
+            EngineHost.Step();
+            // A queued message, then an urgent one: the banner holds the urgent one, a later message shows.
+            pm.AddMsg("queued", 0);
+            GameWorld.Run(0.2f);
+            pm.ShowUrgentMsg("urgent");
+            GameWorld.Run(1.5f);
+            Assert.Equal(pm.messageOffsetY, pm.messageBody.anchoredPosition.y, 1);
+            pm.AddMsg("later", 0);
+            Assert.Equal("later", pm.messageText.text);
+
+            // An effect loaded from its folder, and one from the pool: both shown under the parent.
+            Assert.Same(parent, pm.PlayParticleAt(Vector3.zero, ParticleType.fx_lock, parent, false).transform.parent);
+            GameObject pooled = pm.PlayParticleAt(Vector3.zero, ParticleType.fx_lock, parent, true);
+            Assert.True(pooled.activeInHierarchy && pooled.transform.parent == parent);
+
+            // Emission started twice, then ended: no star lives on.
+            stars.StartEmit(Vector3.zero, 10f, 0.1f);
+            stars.StartEmit(Vector3.zero, 10f, 0.1f);
+            GameWorld.Run(0.5f);
+            stars.EndEmit();
+            GameWorld.Run(2f);
+            Assert.DoesNotContain(stars.pool.object_list, s => s.gameObject.activeSelf);
+
+            countDown.SetLeftTime(TimeSpan.FromSeconds(2));
+            GameWorld.Run(1.1f);
+            Assert.Equal("00:00:01", countDown.text.text);
+            GameWorld.Run(3f);
+            Assert.Equal("00:00:00", countDown.text.text);
+        });
+        Assert.DoesNotContain("[Exception]", log);
+        Assert.Null(new SpriteMgr().loadPackThumbAtlasSprite("no_such_set", "no_such_thumb", true));
         EngineHost.Reset();
     }
 

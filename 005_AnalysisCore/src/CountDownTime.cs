@@ -7,15 +7,18 @@ public class CountDownTime : MonoBehaviour {
     private TimeSpan leftTime;
 
     private void CountDown() {
-        // Each call takes one second off the stored time.
+        // Each call takes one second off the stored time, down to zero.
+        if (leftTime <= TimeSpan.Zero)
+            return;
         leftTime = TimeSpan.FromSeconds(this.leftTime.TotalSeconds - 1);
-        // No zero padding, so 1 h 5 m 3 s shows as "1:5:3", unlike the hh:mm:ss used in
-        // SetLeftTime.
-        text.text = string.Format("{0}:{1}:{2}", leftTime.Hours, leftTime.Minutes, leftTime.Seconds);
+        text.text = leftTime.ToString(@"hh\:mm\:ss");
     }
 
     public void SetLeftTime(TimeSpan timeSpan) {
         this.leftTime = timeSpan;
         text.text = timeSpan.ToString(@"hh\:mm\:ss");
+        // Ticks once a second from the first call on.
+        if (!IsInvoking("CountDown"))
+            InvokeRepeating("CountDown", 1f, 1f);
     }
 }

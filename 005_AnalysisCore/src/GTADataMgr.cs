@@ -41,8 +41,8 @@ public class GTADataMgr : Singleton<GTADataMgr> {
     private int _shuffleCountByCoin;
     private int _shuffleCountByAds;
     /// <summary>
-    /// Counts only shuffles after passing a level (see OnLevelShuffle). OnLevelBegin does not reset
-    /// it, so it builds up across levels until OnLevelLoad resets it.
+    /// Counts only shuffles after passing a level (see OnLevelShuffle). OnLevelBegin resets it with
+    /// the other per-level counters.
     /// </summary>
     private int _shuffleCountByAuto;    // 和服务器商讨，记内部Shuffle的次数
 
@@ -404,8 +404,7 @@ public class GTADataMgr : Singleton<GTADataMgr> {
      * 关卡开始（包括从解锁关卡和进入未通关关卡，开始和重玩）
      */
     public void OnLevelBegin(int levelId, LevelBeginType type, string coinCount) {
-        // Resets the per-level counters but leaves _shuffleCountByAuto alone, so the auto-shuffle
-        // count sent on later levels includes earlier ones.
+        // Resets the per-level counters.
         _levelDurationTime = 0;
         _isLevelStart = true;
         _hintCount = 0;
@@ -413,6 +412,7 @@ public class GTADataMgr : Singleton<GTADataMgr> {
         _clueCountByAds = 0;
         _shuffleCountByCoin = 0;
         _shuffleCountByAds = 0;
+        _shuffleCountByAuto = 0;
         _gameStuckCount = 0;
         _extraWordCount = 0;
         _cellRewardCount = 0;

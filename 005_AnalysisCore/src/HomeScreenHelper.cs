@@ -228,7 +228,8 @@ public class HomeScreenHelper : MonoBehaviour
             else if (node["action"].ToString().Contains("noads"))
             {
                 itemData.itemType = ItemType.noads;
-                itemData.value = node["value"].AsInt;
+                // {"action":"noads"} carries no value and grants no-ads as 1 does.
+                itemData.value = node["value"] == null ? 1 : node["value"].AsInt;
                 itemDataList.Add(itemData);
             }
         }

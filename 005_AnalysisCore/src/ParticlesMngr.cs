@@ -54,6 +54,7 @@ public class ParticlesMngr : MonoBehaviour
 
     private Sequence _sequence;
     private bool isCastingMsg;
+    private Coroutine _msgCoroutine;
 
     // Use this for initialization
     void Start ()
@@ -168,17 +169,19 @@ public class ParticlesMngr : MonoBehaviour
     public GameObject PlayParticleAt(Vector3 wordPosition, ParticleType type, Transform parent,bool addInPool,string path = DYNAMIC_PARTICLE_PATH)
     {
         GameObject particle = null;
-        // Only the pooled branch uses the type's preloaded or dynamic prefab. The other branch
-        // loads `path` as given, parents the result to `parent`, and leaves destroying it to the
-        // caller.
+        // The pooled branch uses the type's preloaded or dynamic prefab. The other branch loads the
+        // type's prefab from the folder `path` and leaves destroying it to the caller. Both show it
+        // under `parent`.
         if (addInPool)
         {
             particle = particlePools[type].Get();
             AddParticleChild(particle, type);
+            particle.transform.SetParent(parent, false);
+            particle.SetActive(true);
         }
         else
         {
-            var particlePrefab = Resources.Load<GameObject>(path);
+            var particlePrefab = Resources.Load<GameObject>(path + type.ToString());
             if (particlePrefab != null)
             {
                 particle = Instantiate(particlePrefab,parent,false);
@@ -406,7 +409,12 @@ public class ParticlesMngr : MonoBehaviour
             _makeSequence();
         }
         _sequence.Restart(true);
-        StopCoroutine(CheckAndShowMsg());
+        if (_msgCoroutine != null)
+        {
+            StopCoroutine(_msgCoroutine);
+            _msgCoroutine = null;
+        }
+        isCastingMsg = false;
         if (clearOldMsgs)
         {
             msgQueue.Clear();
@@ -424,7 +432,7 @@ public class ParticlesMngr : MonoBehaviour
         if (!(msgQueue.Count > 0 || isCastingMsg))
         {
             msgQueue.Add(new SimpleMessage(message,0));
-            StartCoroutine(CheckAndShowMsg());
+            _msgCoroutine = StartCoroutine(CheckAndShowMsg());
         }
     }
 
@@ -438,7 +446,7 @@ public class ParticlesMngr : MonoBehaviour
         msgQueue.Add(new SimpleMessage(message, priority));
         if (!isCastingMsg)
         {
-            StartCoroutine(CheckAndShowMsg());
+            _msgCoroutine = StartCoroutine(CheckAndShowMsg());
         }
     }
 
@@ -451,7 +459,7 @@ public class ParticlesMngr : MonoBehaviour
         msgQueue.Add(msg);
         if (!isCastingMsg)
         {
-            StartCoroutine(CheckAndShowMsg());
+            _msgCoroutine = StartCoroutine(CheckAndShowMsg());
         }
     }
 
@@ -467,8 +475,7 @@ public class ParticlesMngr : MonoBehaviour
             yield return new WaitForSeconds(msgTimeConfig.y + msgTimeConfig.x);
             messageBody.DOAnchorPosY(0, msgTimeConfig.z);
             yield return new WaitForSeconds(msgTimeConfig.z);
-            // ShowUrgentMsg may clear the queue during the waits above, so the head is removed
-            // only if something is still queued.
+            // The head is removed only if something is still queued.
             if (msgQueue.Count > 0)
             {
                 msgQueue.RemoveAt(0);

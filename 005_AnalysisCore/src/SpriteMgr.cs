@@ -138,9 +138,8 @@ public class SpriteMgr : Singleton<SpriteMgr>
         else
         {
             Debug.LogError(spriteName + " is not exit");
-            // An unknown name falls back to an arbitrary pooled sprite. This throws if the pool is
-            // empty.
-            return new List<Sprite>(packThumbPool.Values)[0];
+            // An unknown name falls back to an arbitrary pooled sprite, or null if none is pooled.
+            return packThumbPool.Count > 0 ? new List<Sprite>(packThumbPool.Values)[0] : null;
         }
     }
     #endregion

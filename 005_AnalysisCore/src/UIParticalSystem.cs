@@ -121,6 +121,8 @@ public class UIParticalSystem : MonoSingleton<UIParticalSystem>
 	/// </summary>
 	public void StartEmit(Vector3 position,float area_range,float interval)
 	{
+		// A running emission is stopped first, so only one is ever left for EndEmit to stop.
+		EndEmit ();
 		emit_next_time = Time.time;
 		emit_coroutine = StartCoroutine (Emit (position,area_range));
 	}
