@@ -186,6 +186,9 @@ public class CoreTests : System.IDisposable
     public void Md5OfAKnownString()
     {
         Assert.Equal("900150983CD24FB0D6963F7D28E17F72", Md5.GetMD5HashFromString("abc"));
+        // Slip: a file was opened for writing too, so a read-only one (as /sys files are, even to root) gave no hash.
+        string readOnly = "/sys/class/net/lo/address";
+        Assert.Equal(Md5.GetMD5HashFromString(System.IO.File.ReadAllText(readOnly)), Md5.GetMD5HashFromFile(readOnly));
     }
 
     // Slip: Next(0, nums - 1) never picked the last free slot, so two keys always kept their order.

@@ -48,6 +48,7 @@ public class DailyAndMiniGameTests
         string log = GameWorld.Capture(() =>
         {
             BuildCanvas();
+            Singleton<LevelDataMgr>.Instance.TopLevelID = dict.unlockLevel; // the game is open from this level
             mini.AddMiniCoin(dict.entranceCost + 5);
             int coins = items.Coin;
             PlayFixture.RegisterDialog<MiniGameEntranceDialog>(GameViewMgr.MiniGameEntranceDialog).miniGameItemPrefab =
@@ -120,6 +121,41 @@ public class DailyAndMiniGameTests
         mini.EnterMiniGame(MiniGameID.FindNewWord, MiniGameOpenSrc.InGame);
         Assert.Equal(1, mini.CurMiniGameData.teachStep);
         Assert.Equal(5, mini.CurMiniGameData.totalScore);
+    }
+
+    [Fact]
+    public void MiniGameEntranceRefusesALockedGameAndItsTeachGivesTheItemsBack()
+    {
+        GameWorld.Start();
+        var mini = Singleton<MiniGamesMgr>.Instance;
+        DictMiniGame dict = DictMiniGameMgr.GetMiniGameByID(MiniGameID.FindNewWord);
+        string log = GameWorld.Capture(() =>
+        {
+            BuildCanvas();
+            Singleton<LevelDataMgr>.Instance.TopLevelID = dict.unlockLevel - 1;
+            mini.AddMiniCoin(dict.entranceCost);
+            PlayFixture.RegisterDialog<MiniGameEntranceDialog>(GameViewMgr.MiniGameEntranceDialog).miniGameItemPrefab =
+                ItemPrefab<MiniGameEntranceItem>("MiniGameEntranceItem");
+            PlayFixture.RegisterDialog<MiniGameEntranceTeachDialog>("MiniGameEntranceTeachDialog");
+            var entrance = (MiniGameEntranceDialog)GameViewMgr.Instance.PopupDialogByDef(GameViewMgr.MiniGameEntranceDialog);
+            GameWorld.Run(0.5f);
+
+            // Slip: a game above the top level, with coins enough, was neither greyed nor refused.
+            MiniGameEntranceItem item = entrance.GetComponentInChildren<MiniGameEntranceItem>();
+            Assert.False(item.tween.enabled);
+            item.OnClickStart();
+            Assert.Equal(dict.entranceCost, mini.GetMiniCoinCount());
+            Assert.Same(entrance, GameViewMgr.Instance.GetTopDialog());
+
+            // Slip: the teach closed within half a second took the items into itself when its wait ran out.
+            var teach = (MiniGameEntranceTeachDialog)GameViewMgr.Instance.PopupDialogByDef("MiniGameEntranceTeachDialog");
+            teach.ReorderHighLightLayer(entrance.miniGameItemContainer);
+            teach.On_Close_Click(null);
+            GameWorld.Run(1f);
+            Assert.Same(entrance.transform, entrance.miniGameItemContainer.parent);
+            Assert.True(item.btnStart.interactable);
+        });
+        Assert.DoesNotContain("[Exception]", log);
     }
 
     [Fact]

@@ -228,7 +228,7 @@ public class StartAndSdkTests
     }
 
     // The Utility helpers' rules as the game calls them (daily reward weights, random reward cells, day ids,
-    // the backdoor's id lists, the data loader's missing file).
+    // the backdoor's id lists, the data loader's missing file), and a move path's steps.
     [Fact]
     public void UtilityHelpersFollowTheirRules()
     {
@@ -245,6 +245,10 @@ public class StartAndSdkTests
         var two = Utility.getRandomList(cells, 2);
         Assert.Equal(2, two.Distinct().Count());
         Assert.All(two, c => Assert.Contains(c, cells));
+        // Slip: picks were told apart by value, so repeated values left too few to pick and it never returned.
+        Assert.Equal(3, Utility.getRandomList(new List<int> { 7, 7, 7, 8 }, 3).Count);
+        // Slip: a path that starts where it ends divided by its zero length.
+        Assert.Equal("2*3", new Vec2Path(new Vec2(2, 3), new Vec2(2, 3)).GetMidVecByIndex(0).ToString());
 
         var day = new DateTime(2024, 3, 9);
         Assert.Equal(20240309, Utility.GetDayID(day));

@@ -45,15 +45,15 @@ public class Md5
     }
 
     /// <summary>
-    /// FileMode.Open makes a missing file throw. The result has the same uppercase format as the
-    /// string version.
+    /// FileMode.Open makes a missing file throw; the file is opened for reading only. The result
+    /// has the same uppercase format as the string version.
     /// </summary>
     public static string GetMD5HashFromFile(string filePath)
     {
         try
         {
             //创建文件流
-            System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
+            System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
             //创建实例，MD5加密服务提供者
             MD5 md5 = new MD5CryptoServiceProvider();

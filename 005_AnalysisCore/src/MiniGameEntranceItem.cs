@@ -74,7 +74,7 @@ public class MiniGameEntranceItem : MonoBehaviour {
 
 
 	/// <summary>
-	/// Below the unlock level the button is left as it was and only an error is logged.
+	/// Below the unlock level the button is greyed and an error is logged; OnClickStart refuses it.
 	/// </summary>
 	void UpdateInfo()
 	{
@@ -92,6 +92,7 @@ public class MiniGameEntranceItem : MonoBehaviour {
 		}
 		else
 		{
+			SetBtnInteract(false);
 			SelbeRix.Utils.Debugger.LogDError("level unreached");
 		}
 
@@ -101,8 +102,10 @@ public class MiniGameEntranceItem : MonoBehaviour {
 
 	public void OnClickStart()
 	{
-		// A delegate whose Target is null, for example a static method, is never invoked here.
-		if (callOnClick != null&& callOnClick.Target != null)
+		// A delegate whose Target is null, for example a static method, is never invoked here,
+		// nor is a game above the top level.
+		if (callOnClick != null&& callOnClick.Target != null
+			&& Singleton<LevelDataMgr>.Instance.TopLevelID>=miniGameInfo.unlockLevel)
 		{
 			callOnClick(this);
 		}

@@ -16,6 +16,7 @@ public class MiniGameEntranceTeachDialog : BaseView
 	public Transform upperLayer;
 	private Transform _miniGameItemLayer;
 	private Transform _btnParentOriginal;
+	private bool _isExiting;
 	
 	private void Start()
 	{
@@ -38,8 +39,9 @@ public class MiniGameEntranceTeachDialog : BaseView
 
 	/// <summary>
 	/// After 0.5 s the entry layer moves to upperLayer with its world position kept, and its start
-	/// buttons are disabled so taps go to this dialog. Exit relies on this having been called,
-	/// because _miniGameItemLayer is used there.
+	/// buttons are disabled so taps go to this dialog; once exit has begun the layer stays where
+	/// exit put it back. Exit relies on this having been called, because _miniGameItemLayer is
+	/// used there.
 	/// </summary>
 	public void ReorderHighLightLayer(Transform miniGameItemParentLayer)
 	{
@@ -48,6 +50,10 @@ public class MiniGameEntranceTeachDialog : BaseView
 		
 		GameUtils.WaitForSecondsDo(0.5f, () =>
 		{
+			if (_isExiting)
+			{
+				return;
+			}
 			miniGameItemParentLayer.transform.SetParent(this.upperLayer, true);
 			SetMiniGameItemEnable(false);
 		});
@@ -87,6 +93,7 @@ public class MiniGameEntranceTeachDialog : BaseView
 	{
 		base.RunAnimationOnExit();
 		
+		_isExiting = true;
 		SetMiniGameItemEnable(true);
 		_miniGameItemLayer.SetParent(_btnParentOriginal, true);
 		DialogAnim dialogAnim = this.GetComponent<DialogAnim>();

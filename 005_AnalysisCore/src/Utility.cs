@@ -301,6 +301,7 @@ public class Utility:MonoBehaviour
 	public static List<T> getRandomList<T>(List<T> originList, int selectCount)
 	{
 		List<T> list = new List<T> ();
+		List<int> indexList = new List<int> ();
 		
 		if (selectCount <= 0) {
 			return list;
@@ -314,7 +315,8 @@ public class Utility:MonoBehaviour
 		while (true) {
 			int szOrigin = Random.Range(0, originCount);
 			T objItem = originList [szOrigin];
-			if (!list.Contains (objItem)) {
+			if (!indexList.Contains (szOrigin)) {
+				indexList.Add (szOrigin);
 				list.Add (objItem);
 				if (list.Count >= selectCount) {
 					break;

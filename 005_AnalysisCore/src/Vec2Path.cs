@@ -71,6 +71,10 @@ public class Vec2Path
 		{
 			return null;
 		}
+		if (Distance() == 0)
+		{
+			return new Vec2(from);
+		}
 		// Integer division: (0,0) to (3,3) at i=1 gives (1,1). From (0,0) to (2,4) the x step is
 		// 2/4 = 0.
 		return from + new Vec2((OffsetVec().x / Distance()) * i, (OffsetVec().y / Distance()) * i);

@@ -39,8 +39,9 @@ namespace SelbeRix.Word.WordMJ
                     content.id = WordMJTools.GetContentId(key.Index, j);
                     ExtendMapInfo.AddContentToTileInfo(mapInfo, tile, content);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    Debug.LogError(e);
                 }
             }
         }
