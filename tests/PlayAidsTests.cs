@@ -359,6 +359,7 @@ public class PlayAidsTests
                 Open<NoSolutionDialog>().On_ButtonRestart_Click(null);
                 GameWorld.Run(3f);
                 Assert.Equal(puzzle, levels.CurLevelInfo.Id);
+                Assert.False(play.Hint.CheckGameStuckNow());
                 Assert.Equal(rewards, levels.CurrentLevelRewardLeft());
             }
             finally { GameConst.AutoShuffleOnGameStuck = true; }

@@ -109,7 +109,8 @@ public class CompensationMessage : MonoBehaviour {
                 result.Add(rewardItem);
             } else if (dictItem["action"].ToString().Contains("noads")) {
                 rewardItem.itemType = ItemType.noads;
-                rewardItem.value = dictItem["value"].AsInt;
+                // {"action":"noads"} carries no value and grants no-ads as 1 does.
+                rewardItem.value = dictItem["value"] == null ? 1 : dictItem["value"].AsInt;
                 result.Add(rewardItem);
             }
         }

@@ -774,8 +774,8 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
         }
         else if (gameMode == GameMode.Daily)
         {
-            // Daily puzzles always resume from their record when it matches.
-            needLoadFromRecord = true;
+            // Daily puzzles resume from their record when it matches, unless restarted.
+            needLoadFromRecord = loadType == LoadLevelType.Normal;
         }
 
 
