@@ -598,8 +598,14 @@ public class DrawPolyMesh : DrawMeshBase
 		Polygon polygon = new Polygon(list);
 		DrawPolyMesh.PolygonInfo polygonInfo = new DrawPolyMesh.PolygonInfo("test", polygon);
 		polygonInfo.Triangulate();
+		if (polygonInfo.LastTriangulationException != null)
+		{
+			Debug.LogError("tri error!");
+			return;
+		}
 		try
 		{
+			this.dic.Clear();
 			this.mesh = new Mesh();
 			this.mesh.name = "Polygon";
 			IList<DelaunayTriangle> triangles = polygonInfo.Polygon.Triangles;

@@ -325,11 +325,8 @@ public class GameUI : MonoBehaviour,IMessageObserver
         var hintCount = Singleton<ItemDataMgr>.Instance.Hint;
 
         _buttonWithCountAndCostHint.SetItemCount(hintCount);
-        // The cost layer is only ever turned on here, never hidden again, when hints run out.
-        if (hintCount <= 0)
-        {
-            _buttonWithCountAndCostHint.ShowCostLayer(true);
-        }
+        // The cost layer shows only while hints have run out.
+        _buttonWithCountAndCostHint.ShowCostLayer(hintCount <= 0);
     }
 
     void UpdateTitleInfo()

@@ -72,7 +72,7 @@ public class Grid2D : MonoBehaviour
     void Start () {
         if (_helperTransform == null)
         {
-            var t = Object.Instantiate(new GameObject("_helper_transform", typeof(RectTransform)));
+            var t = new GameObject("_helper_transform", typeof(RectTransform));
             t.transform.SetParent(transform);
             _helperTransform = t.GetComponent<RectTransform>();
             if (_helperTransform == null)

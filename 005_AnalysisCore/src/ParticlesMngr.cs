@@ -294,9 +294,9 @@ public class ParticlesMngr : MonoBehaviour
                 {
                     go.gameObject.SetActive(false);
                 });
-                // Hiding follows delayTimeToHide, but the holder always goes back to the pool 1
-                // second after arrival, and its position is reset at that point.
-                GameUtils.WaitForSecondsDo(1.0f, () =>
+                // Hiding follows delayTimeToHide; the holder goes back to the pool 1 second after
+                // arrival, or after the hide if that comes later, and its position is reset then.
+                GameUtils.WaitForSecondsDo(Mathf.Max(1.0f, config.delayTimeToHide), () =>
                 {
                     particlePools[type].Release(go);
                     rect.position = realStartPos;
