@@ -86,8 +86,8 @@ namespace SelbeRix.Device.Android
                 // Screen.dpi is a float, so this divides in floating point and gives inches. For
                 // example, 1080 px at 440 dpi is about 2.45 in, which counts as a phone. If dpi is
                 // 0, the sizes become infinite and the device counts as a tablet (2).
-                float width = (float)(Screen.width / Screen.dpi);
-                float height = (float)(Screen.height / Screen.dpi);
+                float width = Screen.width / Screen.dpi;
+                float height = Screen.height / Screen.dpi;
 				if (width > 5f || height > 5f) {
 					return 2;
 				}
