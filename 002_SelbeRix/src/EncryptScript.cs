@@ -25,18 +25,14 @@ public class EncryptScript
         var headData = new char[head.Length + chars.Length];
         Buffer.BlockCopy(head, 0, headData, 0, head.Length * 2);
         Buffer.BlockCopy(chars, 0, headData, head.Length * 2, chars.Length * 2);
-        string s1 = new string(headData);
-        var d = Encoding.UTF8.GetBytes(s1);
-        return d;
+        return Encoding.UTF8.GetBytes(new string(headData));
     }
 
     public static string DecryptByKey(string content, string keyStr)
     {
 
         char[] key = keyStr.ToCharArray();
-        string result = string.Empty;
-        result = DecryptInner(content, key);
-        return result;
+        return DecryptInner(content, key);
     }
 
 
@@ -45,13 +41,13 @@ public class EncryptScript
     /// Text that does not start with the marker, including text shorter than it, comes back
     /// unchanged. Otherwise XOR with the same key reverses the encoding.
     /// </summary>
-    private static string DecryptInner(string t1, char[] key)
+    private static string DecryptInner(string content, char[] key)
     {
-        char[] ch = t1.ToCharArray();
-        bool account = true;
+        char[] ch = content.ToCharArray();
+        bool hasHead = true;
         if (ch.Length < head.Length)
         {
-            account = false;
+            hasHead = false;
         }
         else
         {
@@ -59,13 +55,13 @@ public class EncryptScript
             {
                 if (ch[i] != head[i])
                 {
-                    account = false;
+                    hasHead = false;
                     break;
                 }
             }
         }
 
-        if (account)
+        if (hasHead)
         {
             char[] valueWithoutHead = new char[ch.Length - head.Length];
             char[] data = new char[valueWithoutHead.Length];
@@ -79,7 +75,7 @@ public class EncryptScript
         }
         else
         {
-            return t1;
+            return content;
         }
     }
 

@@ -15,11 +15,11 @@ namespace Puzzles
 		/// Five int parameters sit side by side, so the compiler cannot catch swapped arguments;
 		/// check their order at every call.
 		/// </summary>
-		void Init(int maxLength, int freeCharacterCount, int letterLife, int rejectChance, int letterValueRateOffset, string language, List<SelbeRix.Word.KeyInfo> letters, List<SelbeRix.Word.ContentInfo> content);
+		void Init(int mapX, int mapY, int mapId, int id, int themeId, string themeName, List<SelbeRix.Word.KeyInfo> keys, List<SelbeRix.Word.ContentInfo> maps);
 
-		void ShuffleByTemplate(float width, float height, int templateIndex);
+		void ShuffleByTemplate(float shuffleNoKeyRateMin, float shuffleNoKeyRateMax, int shuffleCount);
 
-		void Shuffle(float width, float height, int count);
+		void Shuffle(float shuffleNoKeyRateMin, float shuffleNoKeyRateMax, int shuffleCount);
 
 		List<SelbeRix.Word.KeyInfo> Keys { get; }
 

@@ -26,13 +26,13 @@ namespace SelbeRix.Word
                         var hintList = map.GetContentInMap(map.Keys[i].UnitIds);
                         if (hintList != null && hintList.Count > 0)
                         {
-                            // Only arrangements whose first entry has TypeId 1 are kept, so every
+                            // Only arrangements whose first entry is an entrance are kept, so every
                             // arrangement must hold at least one entry. If two unused keys share
                             // the same unit ids, each one adds the results of its own call.
                             for (int j = 0; j < hintList.Count; j++)
                             {
                                 //只放单词类型的提示
-                                if (hintList[j][0].TypeId == 1)
+                                if (hintList[j][0].TypeId == (int)TypeContent.Entrance)
                                 {
                                     resultList.Add(hintList[j]);
                                 }
@@ -144,8 +144,7 @@ namespace SelbeRix.Word
         {
             // Only the first content entry at the tile's position is returned. If nothing sits
             // there, the list's default value is returned.
-            var content = map.CurrentMapContentList.Find(t => t.X == tileInfo.X && t.Y == tileInfo.Y);
-            return content;
+            return map.CurrentMapContentList.Find(t => t.X == tileInfo.X && t.Y == tileInfo.Y);
         }
 
 

@@ -83,12 +83,12 @@ namespace SelbeRix.Word
             // level as it is, and an archive for another id is ignored.
             if (!string.IsNullOrEmpty(archiveLevelData))
             {
-                string[] array = archiveLevelData.Split('#');
+                string[] parts = archiveLevelData.Split('#');
                 // A non-numeric first part makes int.Parse throw.
-                if (int.Parse(array[0]) == Id)
+                if (int.Parse(parts[0]) == Id)
                 {
-                    List<ContentInfo> maps = WordMJTools.GetMaps(array[1]);
-                    List<int[]> usedKeys = WordMJTools.GetKeysUnitIdsByJson(array[2]);
+                    List<ContentInfo> maps = WordMJTools.GetMaps(parts[1]);
+                    List<int[]> unusedKeys = WordMJTools.GetKeysUnitIdsByJson(parts[2]);
 
                     // Rebuilds with the saved tiles but keeps the current key list.
                     _wordMj.Init(MapX, MapY, MapId, Id, ThemeId, ThemeName, Keys, maps);
@@ -98,11 +98,11 @@ namespace SelbeRix.Word
                     {
                         Keys[i].State = KeyState.Used;
                     }
-                    if (usedKeys != null && usedKeys.Count > 0)
+                    if (unusedKeys != null && unusedKeys.Count > 0)
                     {
-                        for (int i = 0; i < usedKeys.Count; i++)
+                        for (int i = 0; i < unusedKeys.Count; i++)
                         {
-                            UsedKeyToUsed(usedKeys[i]);
+                            SetKeyUnused(unusedKeys[i]);
                         }
                     }
                 }
@@ -112,11 +112,11 @@ namespace SelbeRix.Word
         /// <summary>
         /// Frees at most one key per call: the first matching key still marked used.
         /// </summary>
-        void UsedKeyToUsed(int[] usedKeyUnitids)
+        void SetKeyUnused(int[] unusedKeyUnitIds)
         {
             for (int i = 0; i < Keys.Count; i++)
             {
-                if (WordMJTools.CheckUnitIdArrayEqual(usedKeyUnitids, Keys[i].UnitIds))
+                if (WordMJTools.CheckUnitIdArrayEqual(unusedKeyUnitIds, Keys[i].UnitIds))
                 {
                     if (Keys[i].State == KeyState.Used)
                     {
@@ -188,7 +188,7 @@ namespace SelbeRix.Word
             sb.Append(Id);
             sb.Append("#" + WordMJTools.ConvertLevelContentToString(_wordMj.CurrentMapInfo.CurrentMapContentList));
             // With no keys an empty list is still written, so the third part always exists.
-            List<int[]> json = new List<int[]>();
+            List<int[]> unusedKeys = new List<int[]>();
             if (_wordMj.CurrentMapInfo.Keys != null && _wordMj.CurrentMapInfo.Keys.Count > 0)
             {
                 for (var i = 0; i < _wordMj.CurrentMapInfo.Keys.Count; i++)
@@ -196,11 +196,11 @@ namespace SelbeRix.Word
                     if (_wordMj.CurrentMapInfo.Keys[i].State == KeyState.Unused)
                     {
 
-                        json.Add(_wordMj.CurrentMapInfo.Keys[i].UnitIds);
+                        unusedKeys.Add(_wordMj.CurrentMapInfo.Keys[i].UnitIds);
                     }
                 }
             }
-            sb.Append("#" + WordMJTools.ConvertLevelKeyToString(json));
+            sb.Append("#" + WordMJTools.ConvertLevelKeyToString(unusedKeys));
 
             return sb.ToString();
         }

@@ -69,24 +69,24 @@ namespace SelbeRix.Word
                 try
                 {
 
-                    var infoItem = mapStr.Split('#');
-                    var json = WordDB.GetLevelInfo(int.Parse(infoItem[0]));
+                    var parts = mapStr.Split('#');
+                    var savedLevel = WordDB.GetLevelInfo(int.Parse(parts[0]));
                     // An id not found in WordDB falls through to FAIL without creating a
                     // controller.
-                    if (json != null)
+                    if (savedLevel != null)
                     {
-                        MapX = json.MapX;
-                        MapY = json.MapY;
-                        MapId = json.MapId;
-                        Id = json.Id;
-                        ThemeId = json.ThemeId;
-                        ThemeName = json.ThemeName;
-                        var maps = WordMJTools.GetMaps(infoItem[1]);
+                        MapX = savedLevel.MapX;
+                        MapY = savedLevel.MapY;
+                        MapId = savedLevel.MapId;
+                        Id = savedLevel.Id;
+                        ThemeId = savedLevel.ThemeId;
+                        ThemeName = savedLevel.ThemeName;
+                        var maps = WordMJTools.GetMaps(parts[1]);
 
-                        var usedKeys = WordMJTools.GetKeysUnitIdsByJson(infoItem[2]);
+                        var unusedKeys = WordMJTools.GetKeysUnitIdsByJson(parts[2]);
 
                         wordMJController = new WordMJController();
-                        wordMJController.Init(MapX, MapY, MapId, Id, ThemeId, ThemeName, json.Keys, maps);
+                        wordMJController.Init(MapX, MapY, MapId, Id, ThemeId, ThemeName, savedLevel.Keys, maps);
                         //设置还没使用的状态
                         for (var i = 0; i < Keys.Count; i++)
                         {
@@ -95,13 +95,13 @@ namespace SelbeRix.Word
                             // every key unused.
                             Keys[i].State = KeyState.Used;
                         }
-                        if (usedKeys != null && usedKeys.Count > 0)
+                        if (unusedKeys != null && unusedKeys.Count > 0)
                         {
-                            for (var i = 0; i < usedKeys.Count; i++)
+                            for (var i = 0; i < unusedKeys.Count; i++)
                             {
                                 // Each saved entry reopens one matching key. An entry listed twice
                                 // reopens two keys with the same ids.
-                                SetKeyUnused(usedKeys[i]);
+                                SetKeyUnused(unusedKeys[i]);
                             }
                         }
                         return ResultType.SUCCESS;
@@ -203,7 +203,7 @@ namespace SelbeRix.Word
             var builderInfo = new StringBuilder();
             builderInfo.Append(this.Id.ToString());
             builderInfo.Append("#" + WordMJTools.ConvertLevelContentToString(wordMJController.CurrentMapInfo.CurrentMapContentList));
-            List<int[]> usedKeys = new List<int[]>();
+            List<int[]> unusedKeys = new List<int[]>();
             if (wordMJController.CurrentMapInfo.Keys != null && wordMJController.CurrentMapInfo.Keys.Count > 0)
             {
                 for (var i = 0; i < wordMJController.CurrentMapInfo.Keys.Count; i++)
@@ -212,11 +212,11 @@ namespace SelbeRix.Word
                     // before reopening the ones listed here.
                     if (wordMJController.CurrentMapInfo.Keys[i].State == KeyState.Unused)
                     {
-                        usedKeys.Add(wordMJController.CurrentMapInfo.Keys[i].UnitIds);
+                        unusedKeys.Add(wordMJController.CurrentMapInfo.Keys[i].UnitIds);
                     }
                 }
             }
-            builderInfo.Append("#" + WordMJTools.ConvertLevelKeyToString(usedKeys));
+            builderInfo.Append("#" + WordMJTools.ConvertLevelKeyToString(unusedKeys));
             return builderInfo.ToString();
         }
 
@@ -249,15 +249,15 @@ namespace SelbeRix.Word
         {
             // Map content and keys are cloned one by one, so playing the clone never changes this
             // level. KeyInfo.Clone copies State, so the clone keeps which words are already used.
-            LevelInfo currentLevel = new LevelInfo();
-            currentLevel.Id = Id;
-            currentLevel.MapX = MapX;
-            currentLevel.MapY = MapY;
-            currentLevel.MapId = MapId;
-            currentLevel.SortId = SortId;
-            currentLevel.ThemeId = ThemeId;
-            currentLevel.ThemeName = ThemeName;
-            currentLevel.wordMJController = new WordMJController();
+            LevelInfo clone = new LevelInfo();
+            clone.Id = Id;
+            clone.MapX = MapX;
+            clone.MapY = MapY;
+            clone.MapId = MapId;
+            clone.SortId = SortId;
+            clone.ThemeId = ThemeId;
+            clone.ThemeName = ThemeName;
+            clone.wordMJController = new WordMJController();
             List<ContentInfo> newmaps = new List<ContentInfo>();
             // A null map list becomes an empty list in the clone.
             if (Maps != null)
@@ -276,8 +276,8 @@ namespace SelbeRix.Word
                     newkeys.Add((KeyInfo)Keys[ki].Clone());
                 }
             }
-            currentLevel.wordMJController.Init(currentLevel.MapX, currentLevel.MapY, currentLevel.MapId, currentLevel.Id, currentLevel.ThemeId, currentLevel.ThemeName, newkeys, newmaps);
-            return currentLevel;
+            clone.wordMJController.Init(clone.MapX, clone.MapY, clone.MapId, clone.Id, clone.ThemeId, clone.ThemeName, newkeys, newmaps);
+            return clone;
         }
         #endregion
     }

@@ -55,7 +55,7 @@ namespace SelbeRix.Word
             // For example, 3 dead ends out of 12 paths gives 0.25. The constructor always adds the
             // root recorder, so the count is never zero unless the public list is changed
             // elsewhere.
-            result.DeathRate = (float)noPath / ((float)UseKeyPathRecoderList.Count);
+            result.DeathRate = (float)noPath / UseKeyPathRecoderList.Count;
             result.UseKeyPathRecoderList = this.UseKeyPathRecoderList;
             return result;
         }

@@ -45,14 +45,14 @@ namespace SelbeRix.Word.DB
                 // Resources.Load gives null for a missing asset, so reading bytes throws and lands
                 // in the catch below.
                 byte[] bytes = Resources.Load<TextAsset>(wordDBPath).bytes;
-                string xml = Encoding.UTF8.GetString(bytes);
+                string text = Encoding.UTF8.GetString(bytes);
                 // An empty asset leaves the data unloaded without logging anything.
-                if (xml != null && !string.IsNullOrEmpty(xml))
+                if (text != null && !string.IsNullOrEmpty(text))
                 {
                     // The asset holds encrypted text, so it must be decrypted before the JSON
                     // parse.
-                    string deStr = EncryptScript.DecryptByKey(xml, EncryptScript.DefaultKey);
-                    LevelList = JsonUtility.FromJson<LevelList>(deStr);
+                    string json = EncryptScript.DecryptByKey(text, EncryptScript.DefaultKey);
+                    LevelList = JsonUtility.FromJson<LevelList>(json);
                     // Built from LevelList, so this has to follow the parse.
                     _levelInfoList = CreateLevelInfoList(LevelList);
                     WordDB.IsLoad = true;

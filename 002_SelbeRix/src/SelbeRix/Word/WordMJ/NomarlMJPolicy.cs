@@ -33,7 +33,7 @@ namespace SelbeRix.Word.WordMJ
                     // it.
                     if (j == 0)
                     {
-                        content.TypeId = 1;//入口
+                        content.TypeId = (int)TypeContent.Entrance;//入口
                     }
                     content.UnitId = key.UnitIds[j];
                     content.id = WordMJTools.GetContentId(key.Index, j);

@@ -125,11 +125,11 @@ namespace SelbeRix.Word.WordMJ
                 {
                     // Every chain tile must have exactly one board content at its position;
                     // SingleOrDefault throws on two.
-                    var thContent = CurrentMapInfo.CurrentMapContentList.SingleOrDefault(t => t.X == tileInfo[i].X && t.Y == tileInfo[i].Y);
+                    var content = CurrentMapInfo.CurrentMapContentList.SingleOrDefault(t => t.X == tileInfo[i].X && t.Y == tileInfo[i].Y);
                     //第一个不是入口
                     if (i == 0)
                     {
-                        if (thContent.TypeId != (int)TypeContent.Entrance)
+                        if (content.TypeId != (int)TypeContent.Entrance)
                         {
                             return false;
                         }
@@ -137,24 +137,24 @@ namespace SelbeRix.Word.WordMJ
                     else
                     {
                         //除入口外其他有入口
-                        if (thContent.TypeId == (int)TypeContent.Entrance)
+                        if (content.TypeId == (int)TypeContent.Entrance)
                         {
                             return false;
                         }
                     }
                     if (i > 0)
                     {
-                        var preConent = CurrentMapInfo.CurrentMapContentList.SingleOrDefault(t => t.X == tileInfo[i - 1].X && t.Y == tileInfo[i - 1].Y);
+                        var prevContent = CurrentMapInfo.CurrentMapContentList.SingleOrDefault(t => t.X == tileInfo[i - 1].X && t.Y == tileInfo[i - 1].Y);
                         // A jump of more than one on either axis is never adjacent.
-                        if (Mathf.Abs(thContent.X - preConent.X) <= 1 && Mathf.Abs(thContent.Y - preConent.Y) <= 1)
+                        if (Mathf.Abs(content.X - prevContent.X) <= 1 && Mathf.Abs(content.Y - prevContent.Y) <= 1)
                         {
                             // Rows are offset by parity: from an odd row the diagonal neighbours
                             // sit at X and X+1, from an even row at X-1 and X. Example: from
                             // (3,1), (4,2) is adjacent but (2,2) is not.
-                            if (thContent.X - preConent.X == -1 && thContent.Y - preConent.Y == -1 && thContent.Y % 2 == 0 ||
-                                (thContent.X - preConent.X == -1 && thContent.Y - preConent.Y == 1 && thContent.Y % 2 == 0) ||
-                                (thContent.X - preConent.X == 1 && thContent.Y - preConent.Y == 1 && thContent.Y % 2 != 0) ||
-                                (thContent.X - preConent.X == 1 && thContent.Y - preConent.Y == -1 && thContent.Y % 2 != 0))
+                            if (content.X - prevContent.X == -1 && content.Y - prevContent.Y == -1 && content.Y % 2 == 0 ||
+                                (content.X - prevContent.X == -1 && content.Y - prevContent.Y == 1 && content.Y % 2 == 0) ||
+                                (content.X - prevContent.X == 1 && content.Y - prevContent.Y == 1 && content.Y % 2 != 0) ||
+                                (content.X - prevContent.X == 1 && content.Y - prevContent.Y == -1 && content.Y % 2 != 0))
                             {
                                 return false;
                             }

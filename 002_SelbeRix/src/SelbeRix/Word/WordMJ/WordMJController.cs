@@ -86,17 +86,17 @@ namespace SelbeRix.Word.WordMJ
 
             // Share of keys flagged reverse; for example, 2 of 5 keys gives 0.4. With no keys the
             // previous ratio is kept.
-            int reverseDefin = 0;
+            int reverseCount = 0;
             for (int i = 0; i < keys.Count; i++)
             {
                 if (keys[i].IsReverse)
                 {
-                    reverseDefin++;
+                    reverseCount++;
                 }
             }
             if (keys != null && keys.Count > 0)
             {
-                _reverseKeyRadio = (float)reverseDefin / keys.Count;
+                _reverseKeyRadio = (float)reverseCount / keys.Count;
             }
 
             // 获取地图模板列表
@@ -133,31 +133,30 @@ namespace SelbeRix.Word.WordMJ
             }
 
             // Keys are placed in random order, so their positions differ between shuffles.
-            int[] Ranks = GetKeyRandom(CurrentMapInfo.Keys);
-            int ThisTrundleIndex = 0;//当前关卡放置起始位置
-            for (int i = 0; i < Ranks.Length; i++)
+            int[] keyOrder = GetKeyRandom(CurrentMapInfo.Keys);
+            int templateIndex = 0;//当前关卡放置起始位置
+            for (int i = 0; i < keyOrder.Length; i++)
             {
-                int ThisNum = 0;//当前关卡钥匙字的数量
+                int keyLength = 0;//当前关卡钥匙字的数量
                 // Used keys are skipped and take no tiles, so unused keys pack from template tile
                 // 0 onward. Example: unused keys of 3 and then 4 letters take tiles 0-2 and 3-6.
-                if (CurrentMapInfo.Keys[Ranks[i]].State == KeyState.Unused)
+                if (CurrentMapInfo.Keys[keyOrder[i]].State == KeyState.Unused)
                 {
-                    AddKey(CurrentMapInfo.Keys[Ranks[i]], ThisTrundleIndex);
-                    ThisNum = CurrentMapInfo.Keys[Ranks[i]].UnitIds.Length;
+                    AddKey(CurrentMapInfo.Keys[keyOrder[i]], templateIndex);
+                    keyLength = CurrentMapInfo.Keys[keyOrder[i]].UnitIds.Length;
                 }
                 else
                 {
                     continue;
                 }
-                ThisTrundleIndex += ThisNum;
+                templateIndex += keyLength;
                 continue;
             }
         }
 
-        private int[] GetKeyRandom(List<KeyInfo> Keys)
+        private int[] GetKeyRandom(List<KeyInfo> keys)
         {
-            int[] ranks = WordMJTools.GetIndexRandomNum(0, Keys.Count);
-            return ranks;
+            return WordMJTools.GetIndexRandomNum(0, keys.Count);
         }
 
         private void AddKey(KeyInfo key,int index)
@@ -171,19 +170,18 @@ namespace SelbeRix.Word.WordMJ
         public MapAnalyticsResult GetMapAnalytics(MapInfo mapInfo)
         {
             MapInfoAnalyticsTool mapInfoAnalyticsTool = new MapInfoAnalyticsTool(mapInfo);
-            var r = mapInfoAnalyticsTool.GetResult();
-            return r;
+            return mapInfoAnalyticsTool.GetResult();
         }
 
         /// <summary>
         /// 回退到当前关卡最开始状态
         /// </summary>
-        private void GoToStart(MapAnalyticsResult mapInfoATResult)
+        private void GoToStart(MapAnalyticsResult analyticsResult)
         {
             // GoToMap then replaces CurrentMapInfo with a clone of the analysed start map and
             // empties the undo stack.
             CurrentMapInfo.CurrentMapContentList = null;
-            GoToMap(mapInfoATResult.MapCloneInfo);
+            GoToMap(analyticsResult.MapCloneInfo);
         }
 
         /// <summary>
@@ -216,33 +214,33 @@ namespace SelbeRix.Word.WordMJ
         {
             // Keeps only hints equal to the first word of a non-no-key path found by the analysis;
             // returns null when the analysis finds no paths.
-            MapAnalyticsResult mapInfoAnalyticsTool = GetMapAnalytics(CurrentMapInfo);
+            MapAnalyticsResult analyticsResult = GetMapAnalytics(CurrentMapInfo);
             if (
-                mapInfoAnalyticsTool != null &&
-                mapInfoAnalyticsTool.UseKeyPathRecoderList != null &&
-                mapInfoAnalyticsTool.UseKeyPathRecoderList.Count > 0)
+                analyticsResult != null &&
+                analyticsResult.UseKeyPathRecoderList != null &&
+                analyticsResult.UseKeyPathRecoderList.Count > 0)
             {
-                if (mapInfoAnalyticsTool.UseKeyPathRecoderList != null && mapInfoAnalyticsTool.UseKeyPathRecoderList.Count > 0)
+                if (analyticsResult.UseKeyPathRecoderList != null && analyticsResult.UseKeyPathRecoderList.Count > 0)
                 {
-                    List<List<ContentInfo[]>> thisHintkeyPath = new List<List<ContentInfo[]>>();
-                    for (int i = 0; i < mapInfoAnalyticsTool.UseKeyPathRecoderList.Count; i++)
+                    List<List<ContentInfo[]>> solvablePaths = new List<List<ContentInfo[]>>();
+                    for (int i = 0; i < analyticsResult.UseKeyPathRecoderList.Count; i++)
                     {
-                        if (!mapInfoAnalyticsTool.UseKeyPathRecoderList[i].isNokey)
+                        if (!analyticsResult.UseKeyPathRecoderList[i].isNokey)
                         {
-                            thisHintkeyPath.Add(mapInfoAnalyticsTool.UseKeyPathRecoderList[i].keyPathList);
+                            solvablePaths.Add(analyticsResult.UseKeyPathRecoderList[i].keyPathList);
                         }
                     }
                     List<ContentInfo[]> retSuperHint = new List<ContentInfo[]>();
                     List<ContentInfo[]> allKeyHint = ExtendMapInfo.Hint(CurrentMapInfo);
-                    if (thisHintkeyPath != null && thisHintkeyPath.Count > 0 && allKeyHint != null && allKeyHint.Count > 0)
+                    if (solvablePaths != null && solvablePaths.Count > 0 && allKeyHint != null && allKeyHint.Count > 0)
                     {
                         for (int i = 0; i < allKeyHint.Count; i++)
                         {
-                            for (int m = 0; m < thisHintkeyPath.Count; m++)
+                            for (int m = 0; m < solvablePaths.Count; m++)
                             {
                                 // [0] is the first word of each path, and a hint that matches
                                 // several paths is added only once.
-                                if (WordMJTools.CheckAllEqual(allKeyHint[i], thisHintkeyPath[m][0]))
+                                if (WordMJTools.CheckAllEqual(allKeyHint[i], solvablePaths[m][0]))
                                 {
                                     {
                                         if (!retSuperHint.Contains(allKeyHint[i]))

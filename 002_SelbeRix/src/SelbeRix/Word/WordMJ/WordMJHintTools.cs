@@ -41,13 +41,13 @@ namespace SelbeRix.Word.WordMJ
         /// <summary>
         /// 计算提示钥匙
         /// </summary>
-        /// <param name="unityId">要找的钥匙</param>
+        /// <param name="unitIds">要找的钥匙</param>
         /// <param name="mapInfo">地图信息</param>
         /// <param name="isWay8">是否8方向查找</param>
-        public void CalcHints(int[] unityId, MapInfo mapInfo, bool isWay8)
+        public void CalcHints(int[] unitIds, MapInfo mapInfo, bool isWay8)
         {
             _mapInfo = mapInfo;
-            _unitIds = unityId;
+            _unitIds = unitIds;
             _isWay8 = isWay8;
             // HintKeys is never cleared here, so a reused instance keeps the results of earlier
             // calls.
@@ -64,20 +64,20 @@ namespace SelbeRix.Word.WordMJ
             {
                 return;
             }
-            List<ContentInfo> tmp = new List<ContentInfo>();
+            List<ContentInfo> candidates = new List<ContentInfo>();
             if (curContentInfo == null)
             {
                 // The first letter must sit on an entrance tile.
-                tmp = _mapInfo.CurrentMapContentList.FindAll(t => t.UnitId == _unitIds[index] && t.TypeId == (int)TypeContent.Entrance);
+                candidates = _mapInfo.CurrentMapContentList.FindAll(t => t.UnitId == _unitIds[index] && t.TypeId == (int)TypeContent.Entrance);
             }
             else
             {
                 // Later letters must be on normal tiles that are not already in this chain and
                 // that neighbour the previous tile.
-                tmp = _mapInfo.CurrentMapContentList.FindAll(t => t.UnitId == _unitIds[index] && !nowKey.Contains(t) && t.TypeId == (int)TypeContent.Normal);
-                tmp = Option8(_isWay8, curContentInfo, tmp);
+                candidates = _mapInfo.CurrentMapContentList.FindAll(t => t.UnitId == _unitIds[index] && !nowKey.Contains(t) && t.TypeId == (int)TypeContent.Normal);
+                candidates = Option8(_isWay8, curContentInfo, candidates);
             }
-            if (tmp == null || !(tmp.Count > 0))
+            if (candidates == null || !(candidates.Count > 0))
             {
                 // Dead end: this partial chain is dropped from the results, matched by reference.
                 HintKeys.Remove(nowKey);
@@ -86,22 +86,22 @@ namespace SelbeRix.Word.WordMJ
             // Each matching entrance starts its own result array.
             if (index == 0)
             {
-                for (int i = 0; i < tmp.Count; i++)
+                for (int i = 0; i < candidates.Count; i++)
                 {
                     ContentInfo[] key = new ContentInfo[_unitIds.Length];
-                    key[0] = tmp[i];
+                    key[0] = candidates[i];
                     HintKeys.Add(key);
                     if (index < _unitIds.Length - 1)
                     {
-                        FindKey(index + 1, tmp[i], key);
+                        FindKey(index + 1, candidates[i], key);
                     }
                 }
             }
             else
             {
-                for (int i = 0; i < tmp.Count; i++)
+                for (int i = 0; i < candidates.Count; i++)
                 {
-                    if (tmp[i].TypeId == 1)
+                    if (candidates[i].TypeId == (int)TypeContent.Entrance)
                     {
                         continue;
                     }
@@ -111,21 +111,21 @@ namespace SelbeRix.Word.WordMJ
                     if (i == 0)
                     {
                         //在cur上添加
-                        nowKey[index] = tmp[i];
-                        FindKey(index + 1, tmp[i], nowKey);
+                        nowKey[index] = candidates[i];
+                        FindKey(index + 1, candidates[i], nowKey);
                     }
                     else
                     {
-                        ContentInfo[] key2 = new ContentInfo[_unitIds.Length];
+                        ContentInfo[] branchKey = new ContentInfo[_unitIds.Length];
 
                         //新生产一个基础上添加
                         for (int j = 0; j < index; j++)
                         {
-                            key2[j] = nowKey[j];
+                            branchKey[j] = nowKey[j];
                         }
-                        key2[index] = tmp[i];
-                        HintKeys.Add(key2);
-                        FindKey(index + 1, tmp[i], key2);
+                        branchKey[index] = candidates[i];
+                        HintKeys.Add(branchKey);
+                        FindKey(index + 1, candidates[i], branchKey);
                     }
                 }
             }

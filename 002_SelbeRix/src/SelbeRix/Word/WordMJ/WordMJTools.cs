@@ -122,15 +122,15 @@ namespace SelbeRix.Word.WordMJ
         /// <summary>
         /// 消除Key位置解析
         /// </summary>
-        /// <param name="jsonKeys"></param>
-        public static List<int[]> GetKeysUnitIdsByJson(string jsonKeys)
+        /// <param name="keysText"></param>
+        public static List<int[]> GetKeysUnitIdsByJson(string keysText)
         {
-            if (!string.IsNullOrEmpty(jsonKeys))
+            if (!string.IsNullOrEmpty(keysText))
             {
                 // The format is plain text, not JSON. Keys are split by '|' and unit ids by ','.
                 // For example, "1,2|3" gives {1,2} and {3}.
-                string[] keysNode = jsonKeys.Split('|');
-                List<int[]> listList = new List<int[]>();
+                string[] keysNode = keysText.Split('|');
+                List<int[]> keyUnitIds = new List<int[]>();
                 for (int i = 0; i < keysNode.Length; i++)
                 {
                     string[] unitIdNode = keysNode[i].Split(',');
@@ -141,9 +141,9 @@ namespace SelbeRix.Word.WordMJ
                         // because "" is not a number.
                         unitIdArray[j] = int.Parse(unitIdNode[j]);
                     }
-                    listList.Add(unitIdArray);
+                    keyUnitIds.Add(unitIdArray);
                 }
-                return listList;
+                return keyUnitIds;
             }
             return null;
         }
@@ -278,27 +278,27 @@ namespace SelbeRix.Word.WordMJ
         /// <returns></returns>
         public static int[] GetIndexRandomNum(int minValue, int maxValue)
         {
-            int num = Math.Abs(maxValue - minValue);
+            int count = Math.Abs(maxValue - minValue);
 
-            int nums = num;
-            int[] indexArray = new int[num];
-            int[] newIndexArray = new int[num];
-            int nn = 0;
+            int remaining = count;
+            int[] indexArray = new int[count];
+            int[] newIndexArray = new int[count];
+            int fillIndex = 0;
             for (int i = minValue; i < maxValue; i++)
             {
-                indexArray[nn] = i;
-                nn++;
+                indexArray[fillIndex] = i;
+                fillIndex++;
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
-                // Each pick comes from the first nums slots, which hold the values not yet taken;
+                // Each pick comes from the first remaining slots, which hold the values not yet taken;
                 // the upper bound of Next is exclusive, so every one of them can be picked.
-                int freeIndex = random.Next(0, nums);
+                int freeIndex = random.Next(0, remaining);
                 newIndexArray[i] = indexArray[freeIndex];
                 // The last unpicked value fills the picked slot, so the values still to draw stay
                 // packed at the front. For example, min 2 and max 5 start as {2,3,4}.
-                indexArray[freeIndex] = indexArray[nums - 1];
-                nums--;
+                indexArray[freeIndex] = indexArray[remaining - 1];
+                remaining--;
             }
             return newIndexArray;
         }
@@ -384,7 +384,6 @@ namespace SelbeRix.Word.WordMJ
         {
             if (contentInfo.Length == titleContentInfo.Length)
             {
-                bool same = true;
                 for (int i = 0; i < titleContentInfo.Length; i++)
                 {
                     if (titleContentInfo[i].UnitId != contentInfo[i].UnitId)
@@ -392,7 +391,7 @@ namespace SelbeRix.Word.WordMJ
                         return false;
                     }
                 }
-                return same;
+                return true;
             }
             return false;
         }
@@ -406,7 +405,6 @@ namespace SelbeRix.Word.WordMJ
         {
             if (contentInfo.Length == titleContentInfo.Length)
             {
-                bool same = true;
                 for (int i = 0; i < titleContentInfo.Length; i++)
                 {
                     // Unlike CheckUnitIdEqual, this compares with EqualsValue, not just UnitId.
@@ -415,7 +413,7 @@ namespace SelbeRix.Word.WordMJ
                         return false;
                     }
                 }
-                return same;
+                return true;
             }
             return false;
         }

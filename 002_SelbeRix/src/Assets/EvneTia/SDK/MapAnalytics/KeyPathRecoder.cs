@@ -39,44 +39,43 @@ namespace Assets.EvneTia.SDK.MapAnalytics
             {
                 return;
             }
-            var keypath = ExtendMapInfo.Hint(currentMap);
-            if (keypath != null && keypath.Count > 0)
+            var hints = ExtendMapInfo.Hint(currentMap);
+            if (hints != null && hints.Count > 0)
             {
                 // Snapshot taken before the first hint changes keyPathList and step, so sibling
                 // branches start from the same point.
-                var keyList1 = keyPathList.ToList();
-                int step1 = step;
-                for (int i = 0; i < keypath.Count; i++)
+                var pathBeforeHint = keyPathList.ToList();
+                int stepBeforeHint = step;
+                for (int i = 0; i < hints.Count; i++)
                 {
 
                     // Each hint works on its own clone, so branches never see each other's
                     // removals.
-                    var map1 = (MapInfo)(currentMap.Clone());
+                    var branchMap = (MapInfo)(currentMap.Clone());
                     try
                     {
                         if (i == 0)
                         {
-                            UseKey(map1, keypath[i]);
-                            keyPathList.Add(keypath[i]);
+                            UseKey(branchMap, hints[i]);
+                            keyPathList.Add(hints[i]);
                             step++;
-                            StartUseKey(map1);
+                            StartUseKey(branchMap);
                         }
                         else
                         {
-                            UseKey(map1, keypath[i]);
-                            var step2 = step1 + 1;
-                            var keyList = keyList1.ToList();
-                            keyList.Add(keypath[i]);
-                            KeyPathRecoder keyPathRecoder = new KeyPathRecoder(map1, UseKeyPathRecoderList, step2, keyList);
+                            UseKey(branchMap, hints[i]);
+                            var branchPath = pathBeforeHint.ToList();
+                            branchPath.Add(hints[i]);
+                            KeyPathRecoder keyPathRecoder = new KeyPathRecoder(branchMap, UseKeyPathRecoderList, stepBeforeHint + 1, branchPath);
                             UseKeyPathRecoderList.Add(keyPathRecoder);
-                            keyPathRecoder.StartUseKey(map1);
+                            keyPathRecoder.StartUseKey(branchMap);
 
                         }
                     }
-                    catch (Exception ee)
+                    catch (Exception e)
                     {
                         // A failing branch is logged and the remaining hints are still tried.
-                        Debug.Log("Exceptiom " + ee.Message);
+                        Debug.Log("Exceptiom " + e.Message);
                     }
                 }
             }
@@ -90,31 +89,31 @@ namespace Assets.EvneTia.SDK.MapAnalytics
             }
         }
 
-        void UseKey(MapInfo map1, ContentInfo[] keypath)
+        void UseKey(MapInfo map, ContentInfo[] word)
         {
-            int[] keyTilesArray = ExtendMapInfo.GetKeyInUnusedKeys(map1, keypath)[0];
-            RemoveMap(map1, keypath);
-            if (map1.Keys != null && map1.Keys.Count > 0)
+            int[] keyUnitIds = ExtendMapInfo.GetKeyInUnusedKeys(map, word)[0];
+            RemoveMap(map, word);
+            if (map.Keys != null && map.Keys.Count > 0)
             {
-                for (int ii = 0; ii < map1.Keys.Count; ii++)
+                for (int ii = 0; ii < map.Keys.Count; ii++)
                 {
                     // Every key with matching unit ids is marked used, not only the first one.
-                    if (WordMJTools.CheckUnitIdArrayEqual(map1.Keys[ii].UnitIds, keyTilesArray))
+                    if (WordMJTools.CheckUnitIdArrayEqual(map.Keys[ii].UnitIds, keyUnitIds))
                     {
-                        map1.Keys[ii].State = KeyState.Used;
+                        map.Keys[ii].State = KeyState.Used;
                     }
                 }
             }
         }
-        void RemoveMap(MapInfo map1, ContentInfo[] keypath)
+        void RemoveMap(MapInfo map, ContentInfo[] word)
         {
-            for (int ii = 0; ii < keypath.Length; ii++)
+            for (int ii = 0; ii < word.Length; ii++)
             {
-                for (int jj = 0; jj < map1.CurrentMapContentList.Count; jj++)
+                for (int jj = 0; jj < map.CurrentMapContentList.Count; jj++)
                 {
-                    if (keypath[ii].X == map1.CurrentMapContentList[jj].X && keypath[ii].Y == map1.CurrentMapContentList[jj].Y)
+                    if (word[ii].X == map.CurrentMapContentList[jj].X && word[ii].Y == map.CurrentMapContentList[jj].Y)
                     {
-                        map1.CurrentMapContentList.Remove(map1.CurrentMapContentList[jj]);
+                        map.CurrentMapContentList.Remove(map.CurrentMapContentList[jj]);
                     }
                 }
             }
