@@ -180,18 +180,18 @@ public class AnswerArea : MonoBehaviour, IMessageObserver
     bool checkFillAnother(string p_strAnswer)
     {
         // Estimated width of the new word: for 5 letters at 30 px, 30 * 7 = 210.
-        float padding = AnswerWordItem.FontSize * (p_strAnswer.Length + 2);
+        float newWordWidth = AnswerWordItem.FontSize * (p_strAnswer.Length + 2);
         float margin = rows[_rowIndex].GetComponent<HorizontalLayoutGroup>().padding.horizontal;
         int childrenCount = rows[_rowIndex].childCount;
-        float itemWidth = 0;
+        float usedRowWidth = 0;
         for (int i = 0; i < childrenCount; i++)
         {
             // Items that have not sized themselves yet still hold their default preferred width.
-            itemWidth += rows[_rowIndex].GetChild(i).GetComponent<LayoutElement>().preferredWidth + margin;
+            usedRowWidth += rows[_rowIndex].GetChild(i).GetComponent<LayoutElement>().preferredWidth + margin;
         }
 
         // The row's own preferred width is its capacity.
-        if (itemWidth + padding > rows[_rowIndex].GetComponent<LayoutElement>().preferredWidth)
+        if (usedRowWidth + newWordWidth > rows[_rowIndex].GetComponent<LayoutElement>().preferredWidth)
         {
             return false;
         }

@@ -71,7 +71,7 @@ public class AutoSlideTip : MonoBehaviour, IMessageObserver {
 			return;
 		}
 		_waitTime += Time.deltaTime;
-		if (_waitTime > 10) {
+		if (_waitTime > GameConst.AutoTip_WaitTime) {
 			tryStartSlideWord();
 		}
 	}
@@ -96,11 +96,11 @@ public class AutoSlideTip : MonoBehaviour, IMessageObserver {
 	private void _processOnInCorrectAnswer() {
 		_waitTime = 0;
 		_inCorrectTimes++;
-		if (_inCorrectTimes >= 5) {
+		if (_inCorrectTimes >= GameConst.AutoTip_InCorrectAnswerCount) {
 			_inCorrectTimes = 0;
 			_isAllowShowTip = true;
 			//防止出现答案是以特定顺序给出的情况，无限循环卡死紫屏
-			_waitTime += 10;
+			_waitTime += GameConst.AutoTip_WaitTime;
 		}
 	}
 
@@ -109,9 +109,9 @@ public class AutoSlideTip : MonoBehaviour, IMessageObserver {
 	/// it off.
 	/// </summary>
 	private void _processOnLevelLoad() {
-		if(Singleton<LevelDataMgr>.Instance.CurrentLevelID == 1){
+		if(Singleton<LevelDataMgr>.Instance.CurrentLevelID == GameConst.LevelID_Teach_SlideWord){
 			AutoSlideEnabled = false;
-		} else if (Singleton<LevelDataMgr>.Instance.CurrentLevelID <= 5) {
+		} else if (Singleton<LevelDataMgr>.Instance.CurrentLevelID <= GameConst.AutoTip_MaxLevelID) {
 			AutoSlideEnabled = true;
 			_enterNewCircle();
 		} else {
@@ -152,16 +152,16 @@ public class AutoSlideTip : MonoBehaviour, IMessageObserver {
 
 		List<Vector3> movePosPath = new List<Vector3>();
 		foreach (int id in moveIDPath) {
-			CharButton temp = gameController.GetCharButtonByID(id);
-			movePosPath.Add(temp.transform.localPosition);
+			CharButton charButton = gameController.GetCharButtonByID(id);
+			movePosPath.Add(charButton.transform.localPosition);
 		}
 		handTransform.DOLocalPath(movePosPath.ToArray(), total_tween_time, PathType.CatmullRom).SetEase(Ease.Linear);
 
 		// Letters are selected at even steps across the 0.6s path. With 4 letters, each one is
 		// entered 0.15s apart.
 		for (int i = 0; i < moveIDPath.Count; i++) {
-			CharButton temp = gameController.GetCharButtonByID(moveIDPath[i]);
-			gameController.AutoOnCharacterButtonPointerEnter(temp, false);
+			CharButton charButton = gameController.GetCharButtonByID(moveIDPath[i]);
+			gameController.AutoOnCharacterButtonPointerEnter(charButton, false);
 			yield return new WaitForSeconds(total_tween_time / (moveIDPath.Count));
 		}
 

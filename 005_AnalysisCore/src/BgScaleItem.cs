@@ -19,7 +19,7 @@ public class BgScaleItem : MonoBehaviour {
             if(GameApp.Instance.IsScreenMoreThinThanDesign()) {
                 // Ratio of screen aspect to the 1080x1920 design aspect, e.g. 1080x2340 gives
                 // 2340*1080/(1080*1920) ≈ 1.22.
-                var realScale = (float)Screen.height * 1080 / (float)(Screen.width * 1920);
+                var realScale = (float)Screen.height * GameConst.DesiginResolution_Width / (Screen.width * GameConst.DesiginResolution_Height);
                 bgLayer.localScale = realScale * Vector3.one;
             }
         }

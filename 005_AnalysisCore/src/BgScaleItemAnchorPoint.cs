@@ -8,7 +8,7 @@ public class BgScaleItemAnchorPoint : MonoBehaviour {
         // Same design-aspect check and ratio as BgScaleItem, so this point tracks a background
         // that was scaled.
         if(GameApp.Instance.IsScreenMoreThinThanDesign()) {
-            var realScale = (float)Screen.height * 1080 / (float)(Screen.width * 1920);
+            var realScale = (float)Screen.height * GameConst.DesiginResolution_Width / (Screen.width * GameConst.DesiginResolution_Height);
             // The local point is scaled by the target's own scale and the screen ratio, then
             // mapped through the scaled item's parent to world space.
             Vector2 pointPos = localPointInTarget * targetScale * realScale;

@@ -64,8 +64,7 @@ public class ButtonWithCountAndCostItem : MonoBehaviour {
 
     public void SetDiscount(int discountPercentage) {
         // The argument is the percentage paid, so 70 displays "-30%".
-        var realPercentageStr = "-" + (100 - discountPercentage).ToString() + "%";
-        textDiscount.text = realPercentageStr;
+        textDiscount.text = "-" + (GameConst.PercentageFull - discountPercentage).ToString() + "%";
     }
 
     public void CountDownClick(TimeSpan timeSpan) {

@@ -139,12 +139,12 @@ public class CellBgController : MonoBehaviour {
 	/// </summary>
 	private void GenerateCharBg(CellBgInfo item) {
 		//获得具体锚点坐标
-		CellBgItem obj = Instantiate(bgPrefab).GetComponent<CellBgItem>();
-		obj.Init(item);
-		obj.transform.SetParent(bgLayer);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = gameController.basicGrid.GetCell3DPositon(new Vec2(item.x, item.y), true);
-		allGameObjects.Add(obj.gameObject);
+		CellBgItem cellBgItem = Instantiate(bgPrefab).GetComponent<CellBgItem>();
+		cellBgItem.Init(item);
+		cellBgItem.transform.SetParent(bgLayer);
+		cellBgItem.transform.localScale = Vector3.one;
+		cellBgItem.transform.localPosition = gameController.basicGrid.GetCell3DPositon(new Vec2(item.x, item.y), true);
+		allGameObjects.Add(cellBgItem.gameObject);
 	}
 
 	//id i行索引 j列索引 mapArr 对应数据结果 i j 为摆放势，id索引 为序列单元格id
@@ -204,7 +204,7 @@ public class CellBgController : MonoBehaviour {
 			default:
 				break;
 		}
-		if (IsSaveIdx(targetI, targetJ, row, col)) {
+		if (IsSafeIdx(targetI, targetJ, row, col)) {
 			if (mapArr[targetI, targetJ] == 0) {
 				haveBoder = true;
 			}
@@ -233,8 +233,8 @@ public class CellBgController : MonoBehaviour {
 			return mapArr[i, j] == 1 ? AngleType.half : AngleType.none;
 		}
 
-		bool leftIdxSafe = IsSaveIdx(leftI, leftJ, row, col);
-		bool topIdxSafe = IsSaveIdx(topI, topJ, row, col);
+		bool leftIdxSafe = IsSafeIdx(leftI, leftJ, row, col);
+		bool topIdxSafe = IsSafeIdx(topI, topJ, row, col);
 		//topLeft 当点自己是空的时候
 		if (mapArr[i, j] == 0) {
 			//默认处理不需要样式
@@ -275,7 +275,7 @@ public class CellBgController : MonoBehaviour {
 	}
 
 	//是否是安全内存
-	private bool IsSaveIdx(int i, int j, int row, int col) {
+	private bool IsSafeIdx(int i, int j, int row, int col) {
 		return i >= 0 && i < row && j >= 0 && j < col;
 	}
 
@@ -286,8 +286,8 @@ public class CellBgController : MonoBehaviour {
 	private AngleType GetTopRightType(int i, int j, int row, int col, int[,] mapArr) {
 		AngleType type = AngleType.none;
 		//到目前格子的右格子
-		int leftI = i + 1;
-		int leftJ = j;
+		int rightI = i + 1;
+		int rightJ = j;
 
 		//到目前格格子的上格子
 		int topI = i;
@@ -298,13 +298,13 @@ public class CellBgController : MonoBehaviour {
 			return mapArr[i, j] == 1 ? AngleType.half : AngleType.none;
 		}
 
-		bool rightIdxSafe = IsSaveIdx(leftI, leftJ, row, col);
-		bool topIdxSafe = IsSaveIdx(topI, topJ, row, col);
+		bool rightIdxSafe = IsSafeIdx(rightI, rightJ, row, col);
+		bool topIdxSafe = IsSafeIdx(topI, topJ, row, col);
 		//topRight 当点自己是空的时候
 		if (mapArr[i, j] == 0) {
 			//默认处理不需要样式
 			type = AngleType.none;
-			if (rightIdxSafe && topIdxSafe && mapArr[leftI, leftJ] == 1 && mapArr[topI, topJ] == 1) {
+			if (rightIdxSafe && topIdxSafe && mapArr[rightI, rightJ] == 1 && mapArr[topI, topJ] == 1) {
 				type = AngleType.halfFlip;
 			}
 			return type;
@@ -314,7 +314,7 @@ public class CellBgController : MonoBehaviour {
 		type = AngleType.full;
 		if (rightIdxSafe && topIdxSafe) {
 			// 短路写法 :)
-			if (mapArr[leftI, leftJ] == 0 && mapArr[topI, topJ] == 0) {
+			if (mapArr[rightI, rightJ] == 0 && mapArr[topI, topJ] == 0) {
 				// =》右上边界
 				type = AngleType.half;
 			}
@@ -322,7 +322,7 @@ public class CellBgController : MonoBehaviour {
 		} else if (rightIdxSafe) {
 			//有右边界，没有有边界
 			type = AngleType.fullWithHengBoarder;
-			if (mapArr[leftI, leftJ] == 0) {
+			if (mapArr[rightI, rightJ] == 0) {
 				type = AngleType.half;
 			}
 		} else if (topIdxSafe) {
@@ -354,8 +354,8 @@ public class CellBgController : MonoBehaviour {
 			return mapArr[i, j] == 1 ? AngleType.half : AngleType.none;
 		}
 
-		bool leftIdxSafe = IsSaveIdx(leftI, leftJ, row, col);
-		bool btmIdxSafe = IsSaveIdx(btmI, btmJ, row, col);
+		bool leftIdxSafe = IsSafeIdx(leftI, leftJ, row, col);
+		bool btmIdxSafe = IsSafeIdx(btmI, btmJ, row, col);
 		//btmLeft 当点自己是空的时候
 		if (mapArr[i, j] == 0) {
 			//默认处理不需要样式
@@ -410,8 +410,8 @@ public class CellBgController : MonoBehaviour {
 			return mapArr[i, j] == 1 ? AngleType.half : AngleType.none;
 		}
 
-		bool rightIdxSafe = IsSaveIdx(rightI, rightJ, row, col);
-		bool btmIdxSafe = IsSaveIdx(btmI, btmJ, row, col);
+		bool rightIdxSafe = IsSafeIdx(rightI, rightJ, row, col);
+		bool btmIdxSafe = IsSafeIdx(btmI, btmJ, row, col);
 		//btmRight 当点自己是空的时候
 		if (mapArr[i, j] == 0) {
 			//默认处理不需要样式

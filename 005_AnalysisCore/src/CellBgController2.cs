@@ -171,21 +171,21 @@ public class CellBgController2 : MonoBehaviour {
 	/// </summary>
 	private Vector3 GetPointPosition(int x, int y) {
 		//web 默认尺寸 266
-		float normalSize = 266;
+		float normalSize = Grid2D.GridInterval;
 		Vector3 baseV = GetNormalPosition(x, y);
 		return baseV + new Vector3(-normalSize / 2, -normalSize / 2, 0);
 	}
 
 	private Vector3 GetHoriEdgePosition(int x, int y) {
 		//web 默认尺寸 266
-		float normalSize = 266;
+		float normalSize = Grid2D.GridInterval;
 		Vector3 baseV = GetNormalPosition(x, y);
 		return baseV + new Vector3(0, -normalSize / 2, 0);
 	}
 
 	private Vector3 GetVertEdgePosition(int x, int y) {
 		//web 默认尺寸 266
-		float normalSize = 266;
+		float normalSize = Grid2D.GridInterval;
 		Vector3 baseV = GetNormalPosition(x, y);
 		return baseV + new Vector3(-normalSize / 2, 0, 0);
 	}
@@ -196,7 +196,7 @@ public class CellBgController2 : MonoBehaviour {
 	/// </summary>
 	private Vector3 GetNormalPosition(int x, int y) {
 		//web 默认尺寸 266
-		float normalSize = 266;
+		float normalSize = Grid2D.GridInterval;
 		//计算行数列数，计算方式不用管是h还是v的
 		int rowCount = gameController.basicGrid.XCount;
 		int colCount = gameController.basicGrid.YCount;

@@ -137,7 +137,7 @@ public class CellBgController3 : MonoBehaviour
 
     private Vector3 GetLocalPos(int x,int y)
     {
-        float offset = 266;
+        float offset = Grid2D.GridInterval;
         Vector3 offfsetPos = new Vector3(-offset, -offset, 0);
         Vector3 pos = gameController.basicGrid.GetCell3DPositon(new Vec2(x,y), true);
         return pos + offfsetPos;
@@ -200,26 +200,26 @@ public class CellBgController3 : MonoBehaviour
     {
         bool result = false;
 
-        Vec2 temp = new Vec2(i, j);
+        Vec2 neighbour = new Vec2(i, j);
         switch (pos)
         {
             case EdgePos.Top:
-                temp.y = j + 1;
+                neighbour.y = j + 1;
                 break;
             case EdgePos.Btm:
-                temp.y = j - 1;
+                neighbour.y = j - 1;
                 break;
             case EdgePos.Left:
-                temp.x = i - 1;
+                neighbour.x = i - 1;
                 break;
             case EdgePos.Right:
-                temp.x = i + 1;
+                neighbour.x = i + 1;
                 break;
             default:
                 break;
         }
 
-        if (IsSafePos(temp.x, temp.y) && tempCalcArray[temp.x, temp.y] == 1)
+        if (IsSafePos(neighbour.x, neighbour.y) && tempCalcArray[neighbour.x, neighbour.y] == 1)
         {
             result = true;
         }
@@ -231,39 +231,39 @@ public class CellBgController3 : MonoBehaviour
     {
         CornerDetail result = CornerDetail.None;
 
-        List<Vec2> safePoses = new List<Vec2>();
+        List<Vec2> neighbourPoses = new List<Vec2>();
         // Each corner checks three neighbours in a fixed order: side, diagonal, other side. Index
         // 0, 1 and 2 become HasLeft, HasTopLeft and HasTop relative to that corner, not to the
         // board.
         switch (pos)
         {
             case CornerPos.TopLeft:
-                safePoses.Add(new Vec2(i - 1, j));
-                safePoses.Add(new Vec2(i - 1, j + 1));
-                safePoses.Add(new Vec2(i , j + 1));
+                neighbourPoses.Add(new Vec2(i - 1, j));
+                neighbourPoses.Add(new Vec2(i - 1, j + 1));
+                neighbourPoses.Add(new Vec2(i , j + 1));
                 break;
             case CornerPos.TopRight:
-                safePoses.Add(new Vec2(i , j + 1));
-                safePoses.Add(new Vec2(i + 1, j + 1));
-                safePoses.Add(new Vec2(i + 1, j));
+                neighbourPoses.Add(new Vec2(i , j + 1));
+                neighbourPoses.Add(new Vec2(i + 1, j + 1));
+                neighbourPoses.Add(new Vec2(i + 1, j));
                 break;
             case CornerPos.BtmLeft:
-                safePoses.Add(new Vec2(i - 1, j));
-                safePoses.Add(new Vec2(i - 1, j - 1));
-                safePoses.Add(new Vec2(i , j - 1));
+                neighbourPoses.Add(new Vec2(i - 1, j));
+                neighbourPoses.Add(new Vec2(i - 1, j - 1));
+                neighbourPoses.Add(new Vec2(i , j - 1));
                 break;
             case CornerPos.BtmRight:
-                safePoses.Add(new Vec2(i + 1, j));
-                safePoses.Add(new Vec2(i + 1, j - 1));
-                safePoses.Add(new Vec2(i, j - 1));
+                neighbourPoses.Add(new Vec2(i + 1, j));
+                neighbourPoses.Add(new Vec2(i + 1, j - 1));
+                neighbourPoses.Add(new Vec2(i, j - 1));
                 break;
             default:
                 break;
         }
 
-        for (int idx = 0, len = safePoses.Count; idx < len; idx++)
+        for (int idx = 0, len = neighbourPoses.Count; idx < len; idx++)
         {
-            if (IsSafePos(safePoses[idx].x, safePoses[idx].y) && tempCalcArray[safePoses[idx].x, safePoses[idx].y] == 1)
+            if (IsSafePos(neighbourPoses[idx].x, neighbourPoses[idx].y) && tempCalcArray[neighbourPoses[idx].x, neighbourPoses[idx].y] == 1)
             {
                 result |= GetCornerDetailType(idx);
             }
@@ -294,9 +294,7 @@ public class CellBgController3 : MonoBehaviour
 
     private CornerDetail GetCornerMatType(int i, int j, int[,] tempCalcArray, CornerPos pos)
     {
-        CornerDetail result = GetCornerDetail(i, j, tempCalcArray, pos);
-
-        return result;
+        return GetCornerDetail(i, j, tempCalcArray, pos);
     }
 
     private bool IsSafePos(int i,int j)

@@ -42,12 +42,12 @@ public class CellBgController4 : CellBgControllerBase
 
         public bool choosed;
 
-        public Point(int i,int j,PointType tempType)
+        public Point(int i,int j,PointType pointType)
         {
             this.i = i;
             this.j = j;
 
-            this.pointType = tempType;
+            this.pointType = pointType;
 
             this.convertCoor = null;
 
@@ -141,8 +141,8 @@ public class CellBgController4 : CellBgControllerBase
     public static int CalcGridCol { get; private set; }
     
     //单位
-    private float Interval_H = 245f;
-    private float Interval_V = 199f;
+    private float Interval_H = Grid2D.Interval_H;
+    private float Interval_V = Grid2D.Interval_V;
 
     private float radius;
 
@@ -194,8 +194,8 @@ public class CellBgController4 : CellBgControllerBase
 
         this.calcPointsArray = null;
 
-        Interval_H = 245;
-        Interval_V = 199;
+        Interval_H = Grid2D.Interval_H;
+        Interval_V = Grid2D.Interval_V;
         // The hex radius comes from the horizontal spacing: 245 / cos30 / 2 ≈ 141.45.
         this.radius = Interval_H / COS_30 / 2f;
 
@@ -209,7 +209,7 @@ public class CellBgController4 : CellBgControllerBase
 
         // Resets the walk step counter. Without this, a second generation could hit the 1000-step
         // cap early.
-        this.testInt = 0;
+        this.runStepCount = 0;
     }
 
     private int[,] GetOrigArray(int[,] mapArr)
@@ -273,9 +273,7 @@ public class CellBgController4 : CellBgControllerBase
         // the first and is left out of the polygon.
         for (int i = 0, len = pathList.Count - 1; i < len; i++)
         {
-            Vector3 tempPos = GetPoint(pathList[i].convertCoor, pathList[i].convertPos);
-
-            meshPathPosList.Add(tempPos);
+            meshPathPosList.Add(GetPoint(pathList[i].convertCoor, pathList[i].convertPos));
         }
     }
 
@@ -300,7 +298,7 @@ public class CellBgController4 : CellBgControllerBase
         this.pathList.Add(point);
     }
 
-    private int testInt = 0;
+    private int runStepCount = 0;
 
     /// <summary>
     /// Walks the outline by following a link and cutting it in both directions, so no edge is
@@ -320,7 +318,7 @@ public class CellBgController4 : CellBgControllerBase
                 break;
             }
 
-            if (testInt++ > 1000)
+            if (runStepCount++ > 1000)
             {
                 break;
             }
@@ -333,10 +331,10 @@ public class CellBgController4 : CellBgControllerBase
         {
             for (int j = 0, col = CalcGridCol; j < col; j++)
             {
-                Point temp = calcPointsArray[i, j];
+                Point point = calcPointsArray[i, j];
                 // convertPos 0 is PointPos.Down, so the walk starts at the first surviving Down
                 // point in scan order. It returns null when no outline points remain.
-                if (temp != null && temp.convertPos == 0)
+                if (point != null && point.convertPos == PointPos.Down)
                 {
                     return calcPointsArray[i, j];
                 }
@@ -400,7 +398,7 @@ public class CellBgController4 : CellBgControllerBase
         return gameController.basicGrid.GetCellPosBeforeScaleHexa(new Vec2(coordinate.y,coordinate.x), local);
     }
 
-    private Vector3 GetXXXXXTemp(Vec2 coordinate, bool local = true)
+    private Vector3 GetHexCellLocalPos(Vec2 coordinate, bool local = true)
     {
         Vector2 orignCoordinate = new Vector2(coordinate.y + 0.5f - (gridCol - 1) * 0.5f, coordinate.x + 0.5f - gridRow * 0.5f);
         Vector2 realPosition = new Vector2(orignCoordinate.x * Interval_H, orignCoordinate.y * Interval_V);
@@ -427,10 +425,10 @@ public class CellBgController4 : CellBgControllerBase
             case PointPos.Down:
                 result.y -= radius * pressYFactor;
 
-                bool hasBtm_Down_ = HasBtm(tempPoint);
+                bool hasBtm_Down = HasBtm(tempPoint);
                 bool hasBtmLeft_Down = HasBtmLeft(tempPoint);
                 bool hasValue_Down = HasValue(tempPoint);
-                if (hasBtm_Down_)
+                if (hasBtm_Down)
                 {
                     if (hasBtmLeft_Down)
                     {
@@ -734,8 +732,7 @@ public class CellBgController4 : CellBgControllerBase
             {
                 // Even point rows are Y_Type and odd rows are Y_FlipType. The i % 4 checks
                 // elsewhere tell apart the two alternating offsets within each type.
-                Point point = new Point(i, j, i % 2 == 0 ? PointType.Y_Type : PointType.Y_FlipType);
-                calcPoints[i, j] = point;
+                calcPoints[i, j] = new Point(i, j, i % 2 == 0 ? PointType.Y_Type : PointType.Y_FlipType);
             }
         }
 

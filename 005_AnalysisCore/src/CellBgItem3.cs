@@ -64,8 +64,8 @@ public class CellBgItem3 : MonoBehaviour {
         edgeRight.color = color;
     }
 
-    private void SetEdge(Image img, bool hasBtm, EdgePos pos) {
-        if (hasBtm) {
+    private void SetEdge(Image img, bool hasEdge, EdgePos pos) {
+        if (hasEdge) {
             img.gameObject.SetActive(true);
             switch (pos) {
                 case EdgePos.Btm:

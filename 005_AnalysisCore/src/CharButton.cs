@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SelbeRix.Utils;
+using SelbeRix.Word;
 using UnityEngine.UI;
 using DG.Tweening;
 
@@ -31,7 +32,7 @@ public class CharButton : MonoRecyclableObject
 
     private RectTransform _rectRransform;
     private NormalCoinItem normalCoinItem;
-    private PuzzleStarItem puzzleStartItem;
+    private PuzzleStarItem puzzleStarItem;
     [SerializeField]
 	private Text	textChar;
 
@@ -45,7 +46,7 @@ public class CharButton : MonoRecyclableObject
     /// </summary>
     private static int s_globalColorIndex = 0; // 总是从0开始， 使得最前面的颜色 总是相同的。 
 
-    private int _colorIndex = -1; // 设置这个字母的颜色。 
+    private int _colorIndex = GameConst.EmptyValue; // 设置这个字母的颜色。 
     private State _state = State.Free; // 字母状态， 
     private Vector3 _coverScaleOriginal = 1.0f * Vector3.one;
 
@@ -93,7 +94,7 @@ public class CharButton : MonoRecyclableObject
     {
         get
         {
-            return puzzleStartItem;
+            return puzzleStarItem;
         }
     }
 
@@ -124,7 +125,7 @@ public class CharButton : MonoRecyclableObject
 
 	public void UpdateCharBottomBg()
 	{
-		if(_colorIndex != -1)
+		if(_colorIndex != GameConst.EmptyValue)
 		{
 			bottomImage.sprite = GameSprites.Instance.GetFirstLetterSprite(_colorIndex).charBottom;
 		}
@@ -136,7 +137,7 @@ public class CharButton : MonoRecyclableObject
 
     public bool IsTheFirstLetter()
     {
-		return LevelDataMgr.Instance.GetContentInfoByID(ButtonID).TypeId == 1; 
+		return LevelDataMgr.Instance.GetContentInfoByID(ButtonID).TypeId == (int)TypeContent.Entrance; 
 	}
 
 	public void UseRandomBottomBg()
@@ -253,7 +254,7 @@ public class CharButton : MonoRecyclableObject
         
 		// Clearing the colour makes UpdateCharBottomBg fall back to the normal bottom until
 		// InitWithButtonID assigns a first-letter colour.
-		_colorIndex = -1;
+		_colorIndex = GameConst.EmptyValue;
 
         // Kills running tweens on the root first so an unfinished fall, scale or rotate cannot
         // overwrite the scale and rotation set below.
@@ -313,17 +314,17 @@ public class CharButton : MonoRecyclableObject
                     itemName = "PuzzleStarItem";
 
 
-                GameObject normalCoinPrefab = PrefabMgr.Instance.loadItemPrefab(itemName);
-                GameObject normalCoin = GameObject.Instantiate(normalCoinPrefab);
-                normalCoin.transform.SetParent(rewardLayer,false);
-                normalCoin.transform.localScale = Vector3.one;
+                GameObject rewardPrefab = PrefabMgr.Instance.loadItemPrefab(itemName);
+                GameObject rewardGo = GameObject.Instantiate(rewardPrefab);
+                rewardGo.transform.SetParent(rewardLayer,false);
+                rewardGo.transform.localScale = Vector3.one;
 
-                normalCoin.transform.localPosition = Vector3.zero;
+                rewardGo.transform.localPosition = Vector3.zero;
 
                 // Only one of these is expected to be non-null, matching the prefab chosen for the
                 // mode.
-                normalCoinItem = normalCoin.GetComponent<NormalCoinItem>();
-                puzzleStartItem = normalCoin.GetComponent<PuzzleStarItem>();
+                normalCoinItem = rewardGo.GetComponent<NormalCoinItem>();
+                puzzleStarItem = rewardGo.GetComponent<PuzzleStarItem>();
             }
             else
             {
@@ -333,7 +334,7 @@ public class CharButton : MonoRecyclableObject
         else
         {
             normalCoinItem = null;
-            puzzleStartItem = null;
+            puzzleStarItem = null;
             Utility.RemoveAllChildren(rewardLayer);
         }
 
@@ -344,16 +345,16 @@ public class CharButton : MonoRecyclableObject
             if(normalCoinItem != null)
                 normalCoinItem.showCoin(true);
 
-            if(puzzleStartItem != null)
-                puzzleStartItem.showCoin(true);
+            if(puzzleStarItem != null)
+                puzzleStarItem.showCoin(true);
         }
         else
         {
             if(normalCoinItem != null)
                 normalCoinItem.showCoin(false);
 
-            if(puzzleStartItem != null)
-                puzzleStartItem.showCoin(false);
+            if(puzzleStarItem != null)
+                puzzleStarItem.showCoin(false);
         }
     }
 
@@ -365,16 +366,16 @@ public class CharButton : MonoRecyclableObject
             return;
         }
 
-        if (puzzleStartItem != null)
+        if (puzzleStarItem != null)
         {
-            StartCoroutine(puzzleStartItem.ShowFadeEffect(isShow));
+            StartCoroutine(puzzleStarItem.ShowFadeEffect(isShow));
             return;
         }
         // Reached when an effect is requested on a tile with no reward.
         Debugger.LogDError("error here...");
     }
 
-	public void OnEffectivePress(int colorIndex = -1)
+	public void OnEffectivePress(int colorIndex = GameConst.EmptyValue)
 	{
 		// A second press on an already pressed tile changes nothing, so the effect is not rebuilt.
 		if(state != State.Pressed){
@@ -384,14 +385,14 @@ public class CharButton : MonoRecyclableObject
 			rectTransform.SetAsLastSibling();
 			coverImage.gameObject.SetActive(true);
 
-			if(colorIndex != -1)
+			if(colorIndex != GameConst.EmptyValue)
 			{
 				coverImage.sprite = GameSprites.Instance.GetFirstLetterSprite(colorIndex).charBottom;
 			}
 			else
 			{
 				// A tile with no first-letter colour takes the first colour.
-				colorIndex = _colorIndex != -1 ? _colorIndex : 0;
+				colorIndex = _colorIndex != GameConst.EmptyValue ? _colorIndex : 0;
 			}
 
             textChar.color = MonoSingleton<GameTween>.Instance.CharacterButtonPressedColor;
@@ -451,11 +452,11 @@ public class CharButton : MonoRecyclableObject
 		}
 	}
 
-	public void OnHinted(int colorIndex = -1)
+	public void OnHinted(int colorIndex = GameConst.EmptyValue)
 	{
         hinted = true;
         hintImage.gameObject.SetActive(true);
-        if(colorIndex != -1)
+        if(colorIndex != GameConst.EmptyValue)
         {
             hintImage.sprite = GameSprites.Instance.GetFirstLetterSprite(colorIndex).charBottom;
         }

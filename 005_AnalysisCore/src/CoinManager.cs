@@ -80,22 +80,21 @@ public class CoinManager : MonoBehaviour, IMessageObserver
 	public void handleNotification(MessageEvent notification)
 	{
 		string name = notification.Name;
-		string text = name;
-		if (text != null)
+		if (name != null)
 		{
-			if (!(text == "msg_goldcoin_count_changed"))
+			if (!(name == "msg_goldcoin_count_changed"))
 			{
-				if (!(text == "msg_update_coin_text"))
+				if (!(name == "msg_update_coin_text"))
 				{
 					return;
 				}
-				int num = int.Parse(this.coinText.text);
-				int num2 = Singleton<ItemDataMgr>.Instance.Coin - num;
-				int num3 = (int)notification.Body;
-				num3 = ((num3 <= 0) ? 1 : num3);
-				int num4 = num2 / num3;
-				int num5 = int.Parse(this.coinText.text) + num4;
-				this.coinText.text = ((num5 > 0) ? num5 : 0).ToString();
+				int shownCoin = int.Parse(this.coinText.text);
+				int coinDiff = Singleton<ItemDataMgr>.Instance.Coin - shownCoin;
+				int stepsLeft = (int)notification.Body;
+				stepsLeft = ((stepsLeft <= 0) ? 1 : stepsLeft);
+				int coinStep = coinDiff / stepsLeft;
+				int newShownCoin = int.Parse(this.coinText.text) + coinStep;
+				this.coinText.text = ((newShownCoin > 0) ? newShownCoin : 0).ToString();
 			}
 			else
 			{

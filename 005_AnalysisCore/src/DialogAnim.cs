@@ -14,8 +14,8 @@ public class DialogAnim : MonoBehaviour, IDialogAnim
 		{
 			if (this.animType == DialogAnim.AnimType.ScaleOnly || this.animType == DialogAnim.AnimType.Both)
 			{
-				this.rect.localScale = Vector3.one * 0.5f;
-				this.rect.DOScale(1f, 0.2f).OnComplete(delegate()
+				this.rect.localScale = Vector3.one * initScale;
+				this.rect.DOScale(1f, enterTime).OnComplete(delegate()
 				{
 					this.view.OnEnterAnimationOver();
 				});
@@ -29,8 +29,8 @@ public class DialogAnim : MonoBehaviour, IDialogAnim
 		{
 			if (this.animType == DialogAnim.AnimType.FadeOnly || this.animType == DialogAnim.AnimType.Both)
 			{
-				this.canvasGroup.alpha = 0f;
-				this.canvasGroup.DOFade(1f, 0.2f);
+				this.canvasGroup.alpha = initAlpha;
+				this.canvasGroup.DOFade(1f, enterTime);
 				return;
 			}
 			this.canvasGroup.alpha = 1f;
@@ -47,7 +47,7 @@ public class DialogAnim : MonoBehaviour, IDialogAnim
 		{
 			if (this.animType == DialogAnim.AnimType.FadeOnly || this.animType == DialogAnim.AnimType.Both)
 			{
-				this.canvasGroup.DOFade(0f, 0.1f);
+				this.canvasGroup.DOFade(0f, exitTime);
 			}
 			else
 			{
@@ -58,7 +58,7 @@ public class DialogAnim : MonoBehaviour, IDialogAnim
 		{
 			if (this.animType == DialogAnim.AnimType.ScaleOnly || this.animType == DialogAnim.AnimType.Both)
 			{
-				this.rect.DOScale(0f, 0.1f).OnComplete(delegate()
+				this.rect.DOScale(0f, exitTime).OnComplete(delegate()
 				{
 					if (this.view == null)
 					{
@@ -71,7 +71,7 @@ public class DialogAnim : MonoBehaviour, IDialogAnim
 				});
 				return;
 			}
-			this.rect.DOScale(1f, 0.1f).OnComplete(delegate()
+			this.rect.DOScale(1f, exitTime).OnComplete(delegate()
 			{
 				if (this.view == null)
 				{

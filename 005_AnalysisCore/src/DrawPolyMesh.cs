@@ -94,95 +94,93 @@ public class DrawPolyMesh : DrawMeshBase
 
 	private List<Vector3> convertToCircle(List<Vector3> pointList)
 	{
-		List<Vector3> list = new List<Vector3>();
+		List<Vector3> roundedPoints = new List<Vector3>();
 		int i = 0;
 		int count = pointList.Count;
 		while (i < count)
 		{
-			int index = i - 1;
+			int prevIndex = i - 1;
 			if (i == 0)
 			{
-				index = count - 1;
+				prevIndex = count - 1;
 			}
-			int index2 = i + 1;
+			int nextIndex = i + 1;
 			if (i >= count - 1)
 			{
-				index2 = 0;
+				nextIndex = 0;
 			}
-			Vector2 lhs = pointList[index] - pointList[i];
-			Vector2 rhs = pointList[index2] - pointList[i];
+			Vector2 lhs = pointList[prevIndex] - pointList[i];
+			Vector2 rhs = pointList[nextIndex] - pointList[i];
 			float circleRaido_Inc = this.CircleRaido_Inc;
-			float num = lhs.sqrMagnitude;
-			float num2 = rhs.sqrMagnitude;
-			Vector2 ptByInc = this.getPtByInc(pointList[i], lhs, circleRaido_Inc);
+			Vector2 plumbPoint0 = this.getPtByInc(pointList[i], lhs, circleRaido_Inc);
 			float plumbK = this.getPlumbK(lhs);
-			Vector2 ptByInc2 = this.getPtByInc(pointList[i], rhs, circleRaido_Inc);
+			Vector2 plumbPoint1 = this.getPtByInc(pointList[i], rhs, circleRaido_Inc);
 			float plumbK2 = this.getPlumbK(rhs);
 			if (float.IsInfinity(plumbK) && float.IsInfinity(plumbK2))
 			{
-				list.Add(pointList[i]);
+				roundedPoints.Add(pointList[i]);
 			}
 			else
 			{
-				float num3;
-				float num4;
+				float crossX;
+				float crossY;
 				if (float.IsInfinity(plumbK))
 				{
-					num3 = ptByInc.x;
-					num4 = plumbK2 * ptByInc.x + ptByInc2.y - ptByInc2.x * plumbK2;
+					crossX = plumbPoint0.x;
+					crossY = plumbK2 * plumbPoint0.x + plumbPoint1.y - plumbPoint1.x * plumbK2;
 				}
 				else if (float.IsInfinity(plumbK2))
 				{
-					num3 = ptByInc2.x;
-					num4 = plumbK * ptByInc2.x + ptByInc.y - ptByInc.x * plumbK;
+					crossX = plumbPoint1.x;
+					crossY = plumbK * plumbPoint1.x + plumbPoint0.y - plumbPoint0.x * plumbK;
 				}
 				else
 				{
-					num3 = (plumbK * ptByInc.x - plumbK2 * ptByInc2.x + ptByInc2.y - ptByInc.y) / (plumbK - plumbK2);
-					num4 = plumbK * (num3 - ptByInc.x) + ptByInc.y;
+					crossX = (plumbK * plumbPoint0.x - plumbK2 * plumbPoint1.x + plumbPoint1.y - plumbPoint0.y) / (plumbK - plumbK2);
+					crossY = plumbK * (crossX - plumbPoint0.x) + plumbPoint0.y;
 				}
-				Vector2 vector = new Vector2(num3, num4);
-				float magnitude = (vector - ptByInc).magnitude;
-				Vector2 lhs2 = ptByInc - vector;
-				Vector2 rhs2 = ptByInc2 - vector;
+				Vector2 crossPoint = new Vector2(crossX, crossY);
+				float radius = (crossPoint - plumbPoint0).magnitude;
+				Vector2 lhs2 = plumbPoint0 - crossPoint;
+				Vector2 rhs2 = plumbPoint1 - crossPoint;
 				this.crossDir = this.GetCross(lhs2, rhs2);
 				if (this.crossDir == 0f)
 				{
 					this.crossDir = 1f;
 				}
-				this.AddPoint(list, ptByInc);
-				this.SetPoints(list, vector, ptByInc, ptByInc2, magnitude);
-				this.AddPoint(list, ptByInc2);
+				this.AddPoint(roundedPoints, plumbPoint0);
+				this.SetPoints(roundedPoints, crossPoint, plumbPoint0, plumbPoint1, radius);
+				this.AddPoint(roundedPoints, plumbPoint1);
 			}
 			i++;
 		}
-		return list;
+		return roundedPoints;
 	}
 
 	private void SetPoints(List<Vector3> tempPointList, Vector2 crossPoint, Vector2 plumbPoint0, Vector2 plumbPoint1, float radius)
 	{
 		Vector2 lhs = plumbPoint0 - crossPoint;
 		Vector2 rhs = plumbPoint1 - crossPoint;
-		if (Mathf.Abs(Vector2.Dot(lhs.normalized, rhs.normalized)) >= Mathf.Cos(this.Angle_Each / 180f * 3.1415927f))
+		if (Mathf.Abs(Vector2.Dot(lhs.normalized, rhs.normalized)) >= Mathf.Cos(this.Angle_Each / 180f * Mathf.PI))
 		{
 			return;
 		}
-		Vector2 b = (lhs.normalized + rhs.normalized).normalized * radius;
+		Vector2 bisector = (lhs.normalized + rhs.normalized).normalized * radius;
 		float cross = this.GetCross(lhs, rhs);
 		if (cross * this.crossDir > 0f)
 		{
-			this.SetPoints(tempPointList, crossPoint, plumbPoint0, crossPoint + b, radius);
-			this.AddPoint(tempPointList, crossPoint + b);
-			this.SetPoints(tempPointList, crossPoint, crossPoint + b, plumbPoint1, radius);
+			this.SetPoints(tempPointList, crossPoint, plumbPoint0, crossPoint + bisector, radius);
+			this.AddPoint(tempPointList, crossPoint + bisector);
+			this.SetPoints(tempPointList, crossPoint, crossPoint + bisector, plumbPoint1, radius);
 			return;
 		}
 		if (cross * this.crossDir >= 0f)
 		{
 			return;
 		}
-		this.SetPoints(tempPointList, crossPoint, crossPoint + b, plumbPoint1, radius);
-		this.AddPoint(tempPointList, crossPoint + b);
-		this.SetPoints(tempPointList, crossPoint, plumbPoint0, crossPoint + b, radius);
+		this.SetPoints(tempPointList, crossPoint, crossPoint + bisector, plumbPoint1, radius);
+		this.AddPoint(tempPointList, crossPoint + bisector);
+		this.SetPoints(tempPointList, crossPoint, plumbPoint0, crossPoint + bisector, radius);
 	}
 
 	private float GetCross(Vector2 l1, Vector2 l2)
@@ -223,13 +221,12 @@ public class DrawPolyMesh : DrawMeshBase
 
 	private void DrawWithPoly2Tri(List<Vector3> tempPoints)
 	{
-		List<PolygonPoint> list = new List<PolygonPoint>();
+		List<PolygonPoint> polygonPoints = new List<PolygonPoint>();
 		foreach (Vector3 tempPoint in tempPoints)
 		{
-			PolygonPoint item = new PolygonPoint((double)tempPoint.x, (double)tempPoint.y);
-			list.Add(item);
+			polygonPoints.Add(new PolygonPoint(tempPoint.x, tempPoint.y));
 		}
-		Polygon polygon = new Polygon(list);
+		Polygon polygon = new Polygon(polygonPoints);
 		DrawPolyMesh.PolygonInfo polygonInfo = new DrawPolyMesh.PolygonInfo("test", polygon);
 		polygonInfo.Triangulate();
 		if (polygonInfo.LastTriangulationException != null)
@@ -239,38 +236,38 @@ public class DrawPolyMesh : DrawMeshBase
 		}
 		try
 		{
-			this.dic.Clear();
+			this.pointIndexMap.Clear();
 			this.mesh = new Mesh();
 			this.mesh.name = "Polygon";
 			IList<DelaunayTriangle> triangles = polygonInfo.Polygon.Triangles;
 			IList<TriangulationPoint> points = polygonInfo.Polygon.Points;
-			List<TriangulationPoint> list2 = new List<TriangulationPoint>(points);
+			List<TriangulationPoint> vertexOrder = new List<TriangulationPoint>(points);
 			foreach (DelaunayTriangle delaunayTriangle in triangles)
 			{
 				if (delaunayTriangle != null)
 				{
-					foreach (TriangulationPoint item2 in delaunayTriangle.Points)
+					foreach (TriangulationPoint triPoint in delaunayTriangle.Points)
 					{
-						if (list2.IndexOf(item2) < 0)
+						if (vertexOrder.IndexOf(triPoint) < 0)
 						{
-							list2.Add(item2);
+							vertexOrder.Add(triPoint);
 						}
-						if (!this.dic.ContainsKey(item2))
+						if (!this.pointIndexMap.ContainsKey(triPoint))
 						{
-							this.dic.Add(item2, list2.IndexOf(item2));
+							this.pointIndexMap.Add(triPoint, vertexOrder.IndexOf(triPoint));
 						}
 					}
 				}
 			}
 			this.mesh.vertices = tempPoints.ToArray();
-			List<int> list3 = new List<int>();
-			foreach (DelaunayTriangle delaunayTriangle2 in triangles)
+			List<int> triangleIndices = new List<int>();
+			foreach (DelaunayTriangle triangle in triangles)
 			{
-				foreach (TriangulationPoint key in delaunayTriangle2.Points)
+				foreach (TriangulationPoint key in triangle.Points)
 				{
-					if (this.dic.ContainsKey(key))
+					if (this.pointIndexMap.ContainsKey(key))
 					{
-						list3.Add(this.dic[key]);
+						triangleIndices.Add(this.pointIndexMap[key]);
 					}
 					else
 					{
@@ -278,7 +275,7 @@ public class DrawPolyMesh : DrawMeshBase
 					}
 				}
 			}
-			this.mesh.triangles = list3.ToArray();
+			this.mesh.triangles = triangleIndices.ToArray();
 			this.normals = new Vector3[this.mesh.vertices.Length];
 			for (int i = 0; i < this.mesh.vertices.Length; i++)
 			{
@@ -325,7 +322,7 @@ public class DrawPolyMesh : DrawMeshBase
 
 	private float Angle_Each = 25f;
 
-	private Dictionary<TriangulationPoint, int> dic = new Dictionary<TriangulationPoint, int>();
+	private Dictionary<TriangulationPoint, int> pointIndexMap = new Dictionary<TriangulationPoint, int>();
 
 	private List<Vector3> bigTempPoints;
 
@@ -348,21 +345,21 @@ public class DrawPolyMesh : DrawMeshBase
 
 		private static Polygon CleanClone(Polygon polygon)
 		{
-			Polygon polygon2 = new Polygon((from p in polygon.Points
+			Polygon clone = new Polygon((from p in polygon.Points
 			select new PolygonPoint(p.X, p.Y)).ToArray<PolygonPoint>());
 			if (polygon.Holes != null)
 			{
-				foreach (Polygon polygon3 in polygon.Holes)
+				foreach (Polygon hole in polygon.Holes)
 				{
-					polygon2.AddHole(DrawPolyMesh.PolygonInfo.CleanClone(polygon3));
+					clone.AddHole(DrawPolyMesh.PolygonInfo.CleanClone(hole));
 				}
 			}
-			return polygon2;
+			return clone;
 		}
 
 		public void Triangulate()
 		{
-			DateTime now = DateTime.Now;
+			DateTime startTime = DateTime.Now;
 			try
 			{
 				this.LastTriangulationException = null;
@@ -374,8 +371,8 @@ public class DrawPolyMesh : DrawMeshBase
 			{
 				this.LastTriangulationException = ex;
 			}
-			DateTime now2 = DateTime.Now;
-			this.LastTriangulationDuration = now2 - now;
+			DateTime endTime = DateTime.Now;
+			this.LastTriangulationDuration = endTime - startTime;
 		}
 	}
 }

@@ -28,118 +28,118 @@ public class GameBackDoor : MonoBehaviour, IBackdoorListener
 	public void Call(BackdoorCommand callCommand)
 	{
 		Debugger.LogD("GameBackDoor command: " + callCommand.Command.ToLower());
-		bool flag = false;
+		bool handled = false;
 		if (callCommand.Command.ToLower().Equals(DataStorage.GetString(AppService.CATEG_APPPARAMS, "bdcode", string.Empty)))
 		{
 			return;
 		}
 		if (callCommand.Command.ToLower().Equals("hzadtest"))
 		{
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("buildtime"))
 		{
 			string buildInfo = Utility.GetBuildInfo();
 			NativeAlertDialog.OpenAlertDialog("BuildTime", buildInfo, "ok", null);
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("gotolevel"))
 		{
-			int num;
-			if (int.TryParse(callCommand.InputValue, out num))
+			int levelId;
+			if (int.TryParse(callCommand.InputValue, out levelId))
 			{
-				Singleton<LevelDataMgr>.Instance.TopLevelID = num;
+				Singleton<LevelDataMgr>.Instance.TopLevelID = levelId;
 			}
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("clearcd"))
 		{
 			AdsManager.ClearAdCDNow();
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("showleftcd"))
 		{
 			float leftNextAdTime = AdsManager.GetLeftNextAdTime();
 			NativeAlertDialog.OpenAlertDialog("剩余时间", leftNextAdTime.ToString(), "Ok", null);
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("subcoin"))
 		{
 			Singleton<ItemDataMgr>.Instance.UseItem(ItemType.coin, int.Parse(callCommand.InputValue));
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("addcoin"))
 		{
 			Singleton<ItemDataMgr>.Instance.AddItem(ItemType.coin, int.Parse(callCommand.InputValue), ItemSourceType.FromBackDoor, MiniGameID.None);
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("addminicoin"))
 		{
 			Singleton<MiniGamesMgr>.Instance.AddMiniCoin(int.Parse(callCommand.InputValue), ItemSourceType.FromBackDoor, MiniGameID.None);
 			Singleton<MiniGamesMgr>.Instance.IsCheat = true;
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("addpuzzlestar"))
 		{
 			Singleton<DailyPuzzleMgr>.Instance.CurrentMonthlyData().starCount += int.Parse(callCommand.InputValue);
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("quickpass"))
 		{
 			Singleton<LevelDataMgr>.Instance.CheatIsQuickPass = true;
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("quickhint"))
 		{
 			Singleton<LevelDataMgr>.Instance.CheatIsQuickHint = true;
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("quickstuck"))
 		{
 			Singleton<LevelDataMgr>.Instance.CheatIsQuickStuck = true;
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("checkgrid"))
 		{
 			Singleton<LevelDataMgr>.Instance.CheatIsCheckGrid = true;
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("deleteleveldata"))
 		{
 			Singleton<LevelDataMgr>.Instance.ResetLevelProgress();
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("deleteeventdata"))
 		{
 			Singleton<EventDataMgr>.Instance.ResetEventData();
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("deleteitemdata"))
 		{
 			Singleton<ItemDataMgr>.Instance.ResetData();
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("deleteallsavedata"))
 		{
 			this.ResetAllData();
-			flag = true;
+			handled = true;
 		}
 		if (callCommand.Command.ToLower().Equals("coronadata"))
 		{
 			this.ResetAllData();
-			List<int> list = Utility.splitStringToIntList(callCommand.InputValue.ToString(), ",");
-			if (list.Count >= 2)
+			List<int> values = Utility.splitStringToIntList(callCommand.InputValue.ToString(), ",");
+			if (values.Count >= 2)
 			{
 				OldVersionUsefullData oldVersionUsefullData = new OldVersionUsefullData
 				{
-					topLevel = list[0],
-					hintCount = list[1]
+					topLevel = values[0],
+					hintCount = values[1]
 				};
 				Singleton<EventDataMgr>.Instance.ProcessInheritCoronaData(oldVersionUsefullData, ItemSourceType.FromBackDoor);
-				flag = true;
+				handled = true;
 			}
 		}
-		if (flag)
+		if (handled)
 		{
 			NativeAlertDialog.OpenAlertDialog("设置成功", "设置成功", "Ok", null);
 			MessageEventMgr.Instance.SendNotification("msg_cheat_command_over", null, string.Empty);
