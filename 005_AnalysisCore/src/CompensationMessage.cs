@@ -33,9 +33,9 @@ public class CompensationMessage : MonoBehaviour {
         // Assumes the list isn't empty; the button is only shown when it has entries.
         var mailData = _unreadMessageList[0];
         var itemDataList = this.GetCompensationItemDataFromMailData(mailData);
-        var compasaDialog = GameViewMgr.Instance.PopupDialogByDef("CompensationMessageDialog");
-        compasaDialog.GetComponent<CompensationMessageDialog>().SetCompensationData(itemDataList);
-        compasaDialog.GetComponent<CompensationMessageDialog>().SetMessageTitleAndContent(mailData.title, mailData.message);
+        var compensationDialog = GameViewMgr.Instance.PopupDialogByDef("CompensationMessageDialog");
+        compensationDialog.GetComponent<CompensationMessageDialog>().SetCompensationData(itemDataList);
+        compensationDialog.GetComponent<CompensationMessageDialog>().SetMessageTitleAndContent(mailData.title, mailData.message);
         // Rewards are granted when the mail opens and it is marked read right after, so each mail
         // pays out once.
         this.GetRewardOnOpen(itemDataList);

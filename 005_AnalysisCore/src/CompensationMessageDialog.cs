@@ -63,7 +63,7 @@ public class CompensationMessageDialog : BaseView {
 		}
 	}
 
-	public void On_btnClaim_Click(GameObject gameObject)
+	public void On_btnClaim_Click(GameObject go)
 	{
 		Debugger.LogD ("CompensationMessageDialog click claim button event");
 		AddFocusBlock ();

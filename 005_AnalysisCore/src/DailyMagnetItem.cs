@@ -142,7 +142,7 @@ public class DailyMagnetItem : MonoBehaviour
         {
             // value is a float, so the fill stays fractional; the text rounds it, e.g. 2.6 of 5
             // shows "3/5".
-            progressBar.fillAmount = 1 * value / max;
+            progressBar.fillAmount = value / max;
             progress.text = string.Format("{0}/{1}", Mathf.RoundToInt(value), max);
         }, curData.cur, magnetItemData.cur, progressIncreaseTime).OnComplete(()=> {
             curData.cur = magnetItemData.cur;

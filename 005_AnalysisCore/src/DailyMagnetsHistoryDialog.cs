@@ -60,8 +60,8 @@ public class DailyMagnetsHistoryDialog : BaseView {
 			return a.id.CompareTo(b.id);
 		}));
 
-		allPage = allMagets.Count / 9;
-		if (allMagets.Count % 9 != 0) {
+		allPage = allMagets.Count / GameConst.MagnetInPageCount;
+		if (allMagets.Count % GameConst.MagnetInPageCount != 0) {
 			allPage++;
 		}
 
@@ -106,8 +106,8 @@ public class DailyMagnetsHistoryDialog : BaseView {
 	List<MagnetPosData> GetCurPageData()
 	{
 		List<MagnetPosData> curPageData = new List<MagnetPosData>();
-		int begin = curPage * 9;
-		int count = Mathf.Min (9, allMagets.Count - begin);
+		int begin = curPage * GameConst.MagnetInPageCount;
+		int count = Mathf.Min (GameConst.MagnetInPageCount, allMagets.Count - begin);
 		curPageData = allMagets.GetRange(begin, count);
 		return curPageData;
 	}

@@ -70,8 +70,8 @@ public class DailyRewardDialog : BaseView
             if (i != index) {
 
                 //图标也要渐变消失
-                var oCV = selections[i].gameObject.AddComponent<CanvasGroup> ();
-                oCV.DOFade (0, 0.5f);
+                var cardCanvasGroup = selections[i].gameObject.AddComponent<CanvasGroup> ();
+                cardCanvasGroup.DOFade (0, 0.5f);
             }
         }
 
@@ -91,24 +91,24 @@ public class DailyRewardDialog : BaseView
 
         // A CanvasGroup is reused if one exists, so a second one is not stacked on the same
         // object.
-        var cvg1 = anims[index].GetComponent<CanvasGroup> ();
-        if (cvg1 == null) {
-            cvg1 = anims[index].AddComponent<CanvasGroup> ();
+        var animCanvasGroup = anims[index].GetComponent<CanvasGroup> ();
+        if (animCanvasGroup == null) {
+            animCanvasGroup = anims[index].AddComponent<CanvasGroup> ();
         }
 
-        cvg1.DOFade (0, 0.5f).OnComplete (() => {
+        animCanvasGroup.DOFade (0, 0.5f).OnComplete (() => {
             anims[index].gameObject.SetActive (false);
         });
 
         giftIcon.SetActive (true);
-        var cvg = giftIcon.GetComponent<CanvasGroup> ();
-        if (cvg == null) {
-            cvg = giftIcon.AddComponent<CanvasGroup> ();
+        var giftIconCanvasGroup = giftIcon.GetComponent<CanvasGroup> ();
+        if (giftIconCanvasGroup == null) {
+            giftIconCanvasGroup = giftIcon.AddComponent<CanvasGroup> ();
         }
         // Alpha is reset to 0 before fading in, so the icon does not flash at full opacity on its
         // first frame.
-        cvg.alpha = 0f;
-        cvg.DOFade (1, 0.5f);
+        giftIconCanvasGroup.alpha = 0f;
+        giftIconCanvasGroup.DOFade (1, 0.5f);
         claimBtn.SetActive (true);
 
     }
@@ -136,8 +136,8 @@ public class DailyRewardDialog : BaseView
         // refresh.
         MessageEventMgr.Instance.SendNotification ("msg_goldcoin_count_changed");
 
-        var animator = GetComponent<DialogAnim> ();
-        animator.Exit ();
+        var dialogAnim = GetComponent<DialogAnim> ();
+        dialogAnim.Exit ();
     }
     public override void OnExitAnimationOver () {
         base.OnExitAnimationOver ();
@@ -167,21 +167,21 @@ public class DailyRewardDialog : BaseView
             GetCoinNumWeightInfo (weightkeys, weightValues);
             // A weighted random index from the weights list selects the matching entry in the
             // values list. Both lists are filled in the same order.
-            var randomR = Utility.GetRandomIndexByWeights (weightkeys);
+            var randomIndex = Utility.GetRandomIndexByWeights (weightkeys);
             // The chosen value is an item ID, and that item's param, read as a float and cut to an
             // int, is the coin amount.
-            numResult = (int) (float.Parse (DictItemMgr.GetItemByID (weightValues[randomR]).param));
+            numResult = (int) (float.Parse (DictItemMgr.GetItemByID (weightValues[randomIndex]).param));
             Singleton<ItemDataMgr>.Instance.AddItem (ItemType.coin, numResult, ItemSourceType.FromDailyReward, MiniGameID.None);
         } else {
             //发折扣卡
             var weightkeys = new List<int>();
             var weightValues = new List<int>();
             GetPropsWeightInfo (weightkeys, weightValues);
-            var randomR = Utility.GetRandomIndexByWeights (weightkeys);
-            numResult = weightValues[randomR];
+            var randomIndex = Utility.GetRandomIndexByWeights (weightkeys);
+            numResult = weightValues[randomIndex];
             Singleton<ItemDataMgr>.Instance.AddItemByID(numResult, ItemSourceType.FromDailyReward);
             // The item param is the price percent. For example, a param of 70 shows "30%".
-            discountText.text = string.Format("{0}%\n{1}", 100 - (int) (float.Parse(DictItemMgr.GetItemByID(numResult).param)), DictLocalizationMgr.GetText("daily_reward_discount"));
+            discountText.text = string.Format("{0}%\n{1}", GameConst.PercentageFull - (int) (float.Parse(DictItemMgr.GetItemByID(numResult).param)), DictLocalizationMgr.GetText("daily_reward_discount"));
             countDown.SetLeftTime(TimeSpan.FromSeconds(DictGameConstMgr.GetValueByKey<int>("discountDuration")));
         }
 
@@ -205,12 +205,12 @@ public class DailyRewardDialog : BaseView
         string weightStr = DictGameConstMgr.GetValueByKey<string> ("dailyReward");
         string[] weightStrArray = weightStr.Split (new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < weightStrArray.Length; i++) {
-            string[] tempTwoArray = weightStrArray[i].Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            int tempResult;
-            int tempValue;
-            if (tempTwoArray.Length >= 2 && int.TryParse (tempTwoArray[0] + "", out tempResult) && int.TryParse (tempTwoArray[1] + "", out tempValue)) {
-                resultkeys.Add (tempResult);
-                resultValues.Add (tempValue);
+            string[] pair = weightStrArray[i].Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            int weight;
+            int value;
+            if (pair.Length >= 2 && int.TryParse (pair[0], out weight) && int.TryParse (pair[1], out value)) {
+                resultkeys.Add (weight);
+                resultValues.Add (value);
             }
         }
     }
@@ -224,12 +224,12 @@ public class DailyRewardDialog : BaseView
         string weightStr = DictGameConstMgr.GetValueByKey<string> ("railyRewardForTheRich");
         string[] weightStrArray = weightStr.Split (new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < weightStrArray.Length; i++) {
-            string[] tempTwoArray = weightStrArray[i].Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            int tempResult;
-            int tempValue;
-            if (tempTwoArray.Length >= 2 && int.TryParse (tempTwoArray[0] + "", out tempResult) && int.TryParse (tempTwoArray[1] + "", out tempValue)) {
-                resultkeys.Add (tempResult);
-                resultValues.Add (tempValue);
+            string[] pair = weightStrArray[i].Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            int weight;
+            int value;
+            if (pair.Length >= 2 && int.TryParse (pair[0], out weight) && int.TryParse (pair[1], out value)) {
+                resultkeys.Add (weight);
+                resultValues.Add (value);
             }
         }
     }

@@ -177,14 +177,14 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
     void InitRequireData () {
         // This assumes exactly four magnets. GetNowLevel, GetNextLevel and GetMagnetItemDatas also
         // loop over four entries.
-        int num = 4;
+        int magnetCount = GameConst.MonthlyMagnetCount;
         dailyPuzzleMagnetRequireLevels = new List<int> ();
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < magnetCount; i++) {
             dailyPuzzleMagnetRequireLevels.Add (DictGameConstMgr.GetPuzzleStarRequireCount (i));
         }
 
         dailyPuzzleMagnetRewardGolds = new List<int> ();
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < magnetCount; i++) {
             dailyPuzzleMagnetRewardGolds.Add (DictGameConstMgr.GetPuzzleMagnetCoinRewardCount (i));
         }
     }
@@ -207,9 +207,9 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         if (magnetsData != null && magnetsData.Count > 0) {
             btnMagnetHistory.gameObject.SetActive (true);
 
-            bool clk = Singleton<DailyPuzzleMgr>.Instance.IsTeachDailyMagnetHistory;
+            bool historyTeachSeen = Singleton<DailyPuzzleMgr>.Instance.IsTeachDailyMagnetHistory;
             // The history button pulses until the magnet history tutorial has been seen.
-            if (!clk) {
+            if (!historyTeachSeen) {
                 btnMagnetHistoryTween.enabled = true;
             } else {
                 btnMagnetHistoryTween.enabled = false;
@@ -240,10 +240,9 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
     /// thresholds that go up. For example, with thresholds 5,10,15,20 and 12 stars, the level is 2.
     /// </summary>
     int GetNowLevel () {
-        int num = startStar;
         int nowLevel = 0;
         for (int i = 3; i >= 0; --i) {
-            if (num >= dailyPuzzleMagnetRequireLevels[i]) {
+            if (startStar >= dailyPuzzleMagnetRequireLevels[i]) {
                 nowLevel = i + 1;
                 break;
             }
@@ -256,10 +255,10 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
     /// Same as GetNowLevel, but counts the stars earned this round as well.
     /// </summary>
     int GetNextLevel () {
-        int num = startStar + getStar;
+        int totalStar = startStar + getStar;
         int nxtLevel = 0;
         for (int i = 3; i >= 0; --i) {
-            if (num >= dailyPuzzleMagnetRequireLevels[i]) {
+            if (totalStar >= dailyPuzzleMagnetRequireLevels[i]) {
                 nxtLevel = i + 1;
                 break;
             }
@@ -291,7 +290,7 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         int leftStar = startStar;
         int nowStarLevel = GetNowLevel ();
         int lastStarCount = 0;
-        for (int i = 0, imax = 4; i < imax; i++) {
+        for (int i = 0, imax = GameConst.MonthlyMagnetCount; i < imax; i++) {
             int itemNeedStar = dailyPuzzleMagnetRequireLevels[i] - lastStarCount;
             lastStarCount = dailyPuzzleMagnetRequireLevels[i];
             int cur = 0;
@@ -376,11 +375,11 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         // When the start was already past the max, every new star counts as overflow. Only that
         // case sets overflowGold, which drives the coin flight.
         if (tempStartStar >= maxLevelNeedStar) {
-            int gold = tempGetStar * 5;
+            int gold = tempGetStar * GameConst.PuzzleStarToGoldFactor;
             ret += gold;
             overflowGold = gold;
         } else {
-            int gold = (tempStartStar + tempGetStar - maxLevelNeedStar) * 5;
+            int gold = (tempStartStar + tempGetStar - maxLevelNeedStar) * GameConst.PuzzleStarToGoldFactor;
             if (gold > 0) {
                 ret += gold;
             }
@@ -422,12 +421,12 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
     }
 
     private void FlyPuzzleStarItem (Vector3 targetWorldPosition) {
-        var g = Singleton<PrefabMgr>.Instance.loadItemPrefab ("PuzzleStarItem");
-        var o = Instantiate (g);
-        o.transform.position = bugTf.position;
-        o.transform.localScale = 0.01f * Vector3.one;
-        var p = o.GetComponent<PuzzleStarItem> ();
-        p.ResetParentAndFlyToTarget (bugTf.parent, targetWorldPosition, false);
+        var starPrefab = Singleton<PrefabMgr>.Instance.loadItemPrefab ("PuzzleStarItem");
+        var starObj = Instantiate (starPrefab);
+        starObj.transform.position = bugTf.position;
+        starObj.transform.localScale = 0.01f * Vector3.one;
+        var starItem = starObj.GetComponent<PuzzleStarItem> ();
+        starItem.ResetParentAndFlyToTarget (bugTf.parent, targetWorldPosition, false);
     }
 
     IEnumerator ChangeState (int nowStarLevel, List<MagnetItemData> newMagnetDatas) {
@@ -436,9 +435,9 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         // The next magnet is shown as unlocked 1.2s after the current one changes, except after
         // the last magnet.
         if (nowStarLevel < magnetItems.Count - 1) {
-            var nextItem = nowStarLevel + 1;
+            var nextIndex = nowStarLevel + 1;
             yield return new WaitForSeconds (1.2f);
-            magnetItems[nextItem].ChangeState (newMagnetDatas[nextItem], false);
+            magnetItems[nextIndex].ChangeState (newMagnetDatas[nextIndex], false);
         }
     }
 
@@ -514,7 +513,7 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         // Screen transitions close this dialog, except when going from home into the daily puzzle
         // screen.
         if (notification.Name == "msg_on_transit_screen_black") {
-            HandleTransmitEvent (notification.Type);
+            HandleTransitScreenBlack (notification.Type);
         } else if (notification.Name == "msg_on_puzzle_star_fly_over_in_puzzle_summary") {
             HandleParticleEvent (notification.Type);
         }
@@ -533,7 +532,7 @@ public class DailySummaryDialog : BaseView, IMessageObserver {
         puzzleStartHitEffect.SetActive (false);
     }
 
-    private void HandleTransmitEvent (string type) {
+    private void HandleTransitScreenBlack (string type) {
         if (GameViewMgr.Instance.CurrentScreen != null && GameViewMgr.Instance.PreViewScreenName != null && GameViewMgr.Instance.CurrentScreen.name.Contains ("DailyPuzzleScreen") && GameViewMgr.Instance.PreViewScreenName.Contains ("HomeScreen")) {
         } else {
             GameViewMgr.Instance.RemoveDialog (this);

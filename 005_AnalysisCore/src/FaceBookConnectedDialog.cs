@@ -23,7 +23,7 @@ public class FaceBookConnectedDialog : BaseView
 		description.text = DictLocalizationMgr.GetText("facebook_connected");
 		// The figure shown and the coins granted both come from the "firstConnected" constant, so
 		// they always match.
-		giftNum.text = ((int)DictGameConstMgr.GetValueByKey<int>("firstConnected")).ToString();
+		giftNum.text = DictGameConstMgr.GetValueByKey<int>("firstConnected").ToString();
 		//领取奖励
 		KeyValuePair<ItemType, int> getItemKV = GetTargetItemByGift ();
 		// The grant, the reward flag and the sync run on every Start, so each new instance grants

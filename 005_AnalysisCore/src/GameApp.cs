@@ -171,7 +171,7 @@ public class GameApp : MonoBehaviour, IMessageObserver
         {
             // Ratio of design aspect to screen aspect; for 1080x2340 it gives 2340*1080 /
             // (1080*1920) ≈ 1.22.
-            extraUpScaleInHeight = Screen.height * 1080.0f / (Screen.width * 1920.0f);
+            extraUpScaleInHeight = Screen.height * GameConst.DesiginResolution_Width / (Screen.width * GameConst.DesiginResolution_Height);
         }
         return extraUpScaleInHeight;
     }
@@ -183,7 +183,7 @@ public class GameApp : MonoBehaviour, IMessageObserver
         if (IsScreenMoreFatThanDesign())
         {
             // For 1536x2048 it gives 1536*1920 / (2048*1080) ≈ 1.33.
-            extraUpScaleInWidth = Screen.width * 1920.0f / (Screen.height * 1080.0f);
+            extraUpScaleInWidth = Screen.width * GameConst.DesiginResolution_Height / (Screen.height * GameConst.DesiginResolution_Width);
         }
         return extraUpScaleInWidth;
     }

@@ -52,7 +52,7 @@ public class GameBg : MonoBehaviour, IMessageObserver
             }
             else
             {
-                dictPack = DictLevelMgr.GetDictPackByID(1);
+                dictPack = DictLevelMgr.GetDictPackByID(GameConst.PackID_FirstPack);
             }
             bgSpriteName = dictPack.bg;
         }

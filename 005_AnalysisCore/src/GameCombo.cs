@@ -51,7 +51,7 @@ public class GameCombo : MonoBehaviour, IMessageObserver {
     void _processOnLoadLevel() {
         // Streak is reset before the level check so nothing carries over between levels.
         OnBreakCombo();
-        if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == 1) {
+        if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == GameConst.LevelID_FirstLevel) {
             _isComboEnabledInThisLevel = false;
         }
         else {

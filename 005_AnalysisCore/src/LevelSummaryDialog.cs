@@ -143,8 +143,7 @@ public class LevelSummaryDialog : BaseView, IMessageObserver
 			updateRewardInfo();
 
 			this._summaryState = LevelSummaryState.Reward;
-			int packReward = Singleton<LevelDataMgr>.Instance.CurDictPack.reward;
-			Singleton<ItemDataMgr>.Instance.AddItem(ItemType.coin, packReward, ItemSourceType.FromPackReward);
+			Singleton<ItemDataMgr>.Instance.AddItem(ItemType.coin, Singleton<LevelDataMgr>.Instance.CurDictPack.reward, ItemSourceType.FromPackReward);
 		}
 		else
 		{
@@ -162,8 +161,7 @@ public class LevelSummaryDialog : BaseView, IMessageObserver
 
 	private void updateRewardInfo()
 	{
-		var packReward = Singleton<LevelDataMgr>.Instance.CurDictPack.reward;
-		this.textRewardCoinCount.text = "+" + packReward;
+		this.textRewardCoinCount.text = "+" + Singleton<LevelDataMgr>.Instance.CurDictPack.reward;
 	}
 	
 	void _getPackReward()
@@ -414,14 +412,14 @@ public class LevelSummaryDialog : BaseView, IMessageObserver
 		}
 		else if (notification.Name == "msg_on_transit_screen_black")
 		{
-			HandleTransmitEvent(notification.Type);
+			HandleTransitScreenBlack(notification.Type);
 		}
 	}
 
 	/// <summary>
 	/// Removing on a black transition screen means the dialog never outlives a screen change.
 	/// </summary>
-	private void HandleTransmitEvent(string type)
+	private void HandleTransitScreenBlack(string type)
 	{
 		GameViewMgr.Instance.RemoveDialog(this);
 	}
