@@ -356,7 +356,7 @@ public class GameController : MonoBehaviour, IMessageObserver
         {
             if (DailyPuzzleMgr.Instance.isFirstDailyPuzzleDay())
             {
-                levelID = 20180701;
+                levelID = GameConst.DailyPuzzleLevelID_ForTeach;
             }
             else
             {
@@ -381,7 +381,7 @@ public class GameController : MonoBehaviour, IMessageObserver
 
         SetAllCharButtonInitPosBeforeLevelStart(loadLevelResultType);
 
-        yield return new WaitForSeconds(0.015f);
+        yield return new WaitForSeconds(GameConst.TimeDuration_Tiny);
         GameViewMgr.Instance.CurrentScreen.AddFocusBlock();
 
         MessageEventMgr.Instance.SendNotification("msg_level_on_load", null);
@@ -417,7 +417,7 @@ public class GameController : MonoBehaviour, IMessageObserver
 
         if (loadLevelResultType == LoadLevelResultType.Designed)
         {
-            if (GameApp.Mode == GameMode.Normal && LevelDataMgr.Instance.CurrentLevelID == 1 && LevelDataMgr.Instance.IsTopLevel())
+            if (GameApp.Mode == GameMode.Normal && LevelDataMgr.Instance.CurrentLevelID == GameConst.LevelID_FirstLevel && LevelDataMgr.Instance.IsTopLevel())
             {
                 SetAllCharButtonInitPosBeforeLevelStart(LoadLevelResultType.Saved);
                 yield return new WaitForSeconds(0.5f);
@@ -705,8 +705,8 @@ public class GameController : MonoBehaviour, IMessageObserver
             else
             {
                 CharButton lastCharButton = pressedButtonList[pressedButtonList.Count - 1];
-                bool can_press_ct = CheckConnectAvailble(lastCharButton, newCharButton);
-                if (can_press_ct)
+                bool canConnect = CheckConnectAvailble(lastCharButton, newCharButton);
+                if (canConnect)
                 {
                     if (!newCharButton.IsTheFirstLetter())
                     {
@@ -726,9 +726,8 @@ public class GameController : MonoBehaviour, IMessageObserver
             }
         }
 
-        string tmpPressedWord = GetPressedString();
         Hashtable hash = new Hashtable();
-        hash["pressed_word"] = tmpPressedWord;
+        hash["pressed_word"] = GetPressedString();
         MessageEventMgr.Instance.SendNotification("msg_pressed_new_button", hash);
     }
 
@@ -797,7 +796,7 @@ public class GameController : MonoBehaviour, IMessageObserver
                 tryCount++;
 
                 string string_pressed = GetPressedString();
-                if (string_pressed.Length >= 3)
+                if (string_pressed.Length >= GameConst.WordMinLength)
                 {
                     if (IsRightAnswer())
                     {
@@ -1282,7 +1281,7 @@ public class GameController : MonoBehaviour, IMessageObserver
                 CharButton charButton = GetCharButtonByID(cellId);
                 if (charButton.NormalCoin != null)
                 {
-                    ParticlesMngr.instance.PlayFlyCoinAnim(charButton.transform, CoinManager.Current.coinIcon, 1, CurveManager.instance.coinFly, null, internalTime: 0.2f);
+                    ParticlesMngr.instance.PlayFlyCoinAnim(charButton.transform, CoinManager.Current.coinIcon, 1, CurveManager.instance.coinFly, null, intervalTime: 0.2f);
                 }
                 else if (charButton.PuzzleStar != null)
                 {
@@ -1376,9 +1375,9 @@ public class GameController : MonoBehaviour, IMessageObserver
 
     void LevelSummaryCallBack(Hashtable resultTable)
     {
-        LevelSummaryDialog.LevelSummaryState name =
+        LevelSummaryDialog.LevelSummaryState summaryState =
             (LevelSummaryDialog.LevelSummaryState)resultTable["result"];
-        switch (name)
+        switch (summaryState)
         {
             case LevelSummaryDialog.LevelSummaryState.Back:
                 GameUI.GotoLevelSelectView();
@@ -1407,15 +1406,15 @@ public class GameController : MonoBehaviour, IMessageObserver
         _gameUI.FadeAllExceptBg(false);
 
         int starCountOfThisMonth = DailyPuzzleMgr.Instance.GetCurrentMonthlyStar();
-        int startCountOfToday = 0;
+        int starCountOfToday = 0;
         if (isWin)
         {
-            startCountOfToday = DailyPuzzleMgr.Instance.DailyPuzzleDataRecord.startCountToday;
+            starCountOfToday = DailyPuzzleMgr.Instance.DailyPuzzleDataRecord.startCountToday;
         }
 
         Hashtable table = new Hashtable();
         table["daily_star_start"] = starCountOfThisMonth;
-        table["daily_star_get"] = startCountOfToday;
+        table["daily_star_get"] = starCountOfToday;
         table["daily_is_win"] = isWin;
 
         if (isWin)
@@ -1453,8 +1452,7 @@ public class GameController : MonoBehaviour, IMessageObserver
         List<TileInfo> removedInfoList = new List<TileInfo>();
         for (int i = 0; i < pressedButtonList.Count; i++)
         {
-            TileInfo tmpContentInfo = LevelDataMgr.Instance.GetContentInfoByVec2(pressedButtonList[i].real_coordinate);
-            removedInfoList.Add(tmpContentInfo);
+            removedInfoList.Add(LevelDataMgr.Instance.GetContentInfoByVec2(pressedButtonList[i].real_coordinate));
         }
         return removedInfoList;
     }
@@ -1520,9 +1518,7 @@ public class GameController : MonoBehaviour, IMessageObserver
 
     public void handleNotification(MessageEvent notification)
     {
-        string name = notification.Name;
-
-        switch (name)
+        switch (notification.Name)
         {
             case "msg_onAfterShuffle":
                 break;
@@ -1538,13 +1534,13 @@ public class GameController : MonoBehaviour, IMessageObserver
     {
         switch (levelId)
         {
-            case 1:
+            case GameConst.LevelID_Teach_SlideWord:
                 GTADataMgr.Instance.OnFinishedTeach(TeachStepID.ForceSlideLetters);
                 GTADataMgr.Instance.LogStartTutorial();
                 teachController.TeachingModeEntrance(0);
 
                 break;
-            case 2:
+            case GameConst.LevelID_Teach_ForceClue:
 
                 if (!EventDataMgr.Instance.IsTeachTriggeredForceClue)
                 {
@@ -1552,13 +1548,13 @@ public class GameController : MonoBehaviour, IMessageObserver
                 }
 
                 break;
-            case 3:
+            case GameConst.LevelID_Teach_HintAndShuffle:
                 if (!EventDataMgr.Instance.IsTeachTriggeredHintAndShuffle)
                 {
                     MessageEventMgr.Instance.SendNotification("msg_teach_hint_and_shuffle", null);
                 }
                 break;
-            case 4:
+            case GameConst.LevelID_Teach_LevelGridReward:
                 if (!EventDataMgr.Instance.IsTeachTriggeredLevelGridReward)
                 {
                     MessageEventMgr.Instance.SendNotification("msg_teach_level_grid_reward", null);
@@ -1571,7 +1567,7 @@ public class GameController : MonoBehaviour, IMessageObserver
 
         if (EventDataMgr.Instance.IsUserFromCoronaVersion)
         {
-            if (levelId > 3)
+            if (levelId > GameConst.LevelID_Teach_HintAndShuffle)
             {
                 if (!EventDataMgr.Instance.IsTeachTriggeredHintAndShuffle)
                 {
@@ -1583,7 +1579,7 @@ public class GameController : MonoBehaviour, IMessageObserver
 
     private void ProcessGameTeachDailyPuzzle(int levelID)
     {
-        if (levelID == 20180701)
+        if (levelID == GameConst.DailyPuzzleLevelID_ForTeach)
         {
             MessageEventMgr.Instance.SendNotification("msg_teach_daily_puzzle_gameplay", null);
         }
@@ -1638,8 +1634,8 @@ public class GameController : MonoBehaviour, IMessageObserver
         while (++i < button_count)
         {
             bool isAudio = i % MonoSingleton<GameTween>.Instance.test_char_init_audio_interval == 0;
-            Vec2 startCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y + 20);
-            usingCharButtonList[i].TweenOnInit(basicGrid.GetCell3DPositon(startCoordinate, true),
+            Vec2 dropStartCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y + GameConst.CharButtonInitHeightOffset);
+            usingCharButtonList[i].TweenOnInit(basicGrid.GetCell3DPositon(dropStartCoordinate, true),
                basicGrid.GetCell3DPositon(usingCharButtonList[i].real_coordinate, true), 0, isAudio);
 
             if (frame_interval == 1)
@@ -1681,12 +1677,12 @@ public class GameController : MonoBehaviour, IMessageObserver
         int charButtonCount = usingCharButtonList.Count;
         for (int i = 0; i < charButtonCount; i++)
         {
-            Vec2 startCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y);
+            Vec2 dropStartCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y);
             if (loadResultType == LoadLevelResultType.Designed)
             {
-                startCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y + 20);
+                dropStartCoordinate = new Vec2(usingCharButtonList[i].real_coordinate.x, usingCharButtonList[i].real_coordinate.y + GameConst.CharButtonInitHeightOffset);
             }
-            usingCharButtonList[i].transform.localPosition = basicGrid.GetCell3DPositon(startCoordinate, true);
+            usingCharButtonList[i].transform.localPosition = basicGrid.GetCell3DPositon(dropStartCoordinate, true);
         }
     }
     #endregion

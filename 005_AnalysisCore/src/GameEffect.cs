@@ -208,7 +208,7 @@ public class GameEffect : MonoBehaviour, IMessageObserver
         else
         {
             // A short wait before the cells are read.
-            yield return new WaitForSeconds(0.015f);
+            yield return new WaitForSeconds(GameConst.TimeDuration_Tiny);
             foreach (int id in cellIdList)
             {
                 CharButton cb = gameController.GetCharButtonByID(id);
@@ -218,14 +218,14 @@ public class GameEffect : MonoBehaviour, IMessageObserver
                 {
                     cb.SetReward(true, true);
                     Vector3 posTo = cb.rewardLayer.position;
-                    GameObject hitGo = Instantiate(effectPuzzleStarAppear);
-                    hitGo.SetActive(true);
-                    hitGo.transform.SetParent(gameController.GameUI.playGroudScaleLayer, false);
+                    GameObject appearGo = Instantiate(effectPuzzleStarAppear);
+                    appearGo.SetActive(true);
+                    appearGo.transform.SetParent(gameController.GameUI.playGroudScaleLayer, false);
 
-                    hitGo.transform.position = posTo;
+                    appearGo.transform.position = posTo;
                     GameUtils.WaitForSecondsDo(1.0f, () =>
                     {
-                        Destroy(hitGo);
+                        Destroy(appearGo);
                     });
                 }
                 AudioUtils.PlaySound(Audios.jiaobiao_02.ToString());

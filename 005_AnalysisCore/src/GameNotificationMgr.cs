@@ -10,7 +10,7 @@ using System;
 /// </summary>
 public class GameNotificationMgr : ILocalNotifyDelegate
     {
-    private static readonly object o = new object();
+    private static readonly object syncRoot = new object();
 
     [Serializable]
     public class NotificationSaveData
@@ -31,12 +31,12 @@ public class GameNotificationMgr : ILocalNotifyDelegate
     public class NotificationData
     {
         /// <summary>
-        /// The second argument is stored as comebackGold, the gold amount and not a level.
+        /// The second argument is the gold amount stored in comebackGold.
         /// </summary>
-        public NotificationData(int day, int comebackLevel, NotificationType type)
+        public NotificationData(int day, int comebackGold, NotificationType type)
         {
             this.day = day;
-            this.comebackGold = comebackLevel;
+            this.comebackGold = comebackGold;
             this.type = type;
         }
 
@@ -118,15 +118,15 @@ public class GameNotificationMgr : ILocalNotifyDelegate
         // replace the old entries rather than stacking.
         for (int i = 0, max = alllastData.Count; i < max; i++)
         {
-            var temp = alllastData[i];
-            if (temp.type == NotificationType.None)
+            var dayData = alllastData[i];
+            if (dayData.type == NotificationType.None)
             {
                 //不加
                 continue;
             }
-            string contentFmt = GetNotificationFmt(temp);
-            SelbeRix.Utils.Debugger.LogD(string.Format("{0} -> {1}", temp.ToString(), contentFmt));
-            SelbeRix.Notification.LocalNotifyServices.AddNotification(title, contentFmt, tickerText, contentFmt, temp.day, temp.day, notifyHour, notifyMin, NotifyRepeatMode.Day, string.Format("id{0}", temp.day));
+            string contentFmt = GetNotificationFmt(dayData);
+            SelbeRix.Utils.Debugger.LogD(string.Format("{0} -> {1}", dayData.ToString(), contentFmt));
+            SelbeRix.Notification.LocalNotifyServices.AddNotification(title, contentFmt, tickerText, contentFmt, dayData.day, dayData.day, notifyHour, notifyMin, NotifyRepeatMode.Day, string.Format("id{0}", dayData.day));
         }
 
         // Resetting the rewarded flag and stamping today starts a new absence window: days are
@@ -179,7 +179,7 @@ public class GameNotificationMgr : ILocalNotifyDelegate
     {
         List<NotificationData> tempList = new List<NotificationData>();
 
-        bool tempAvaliable = IsComebackAvailable();
+        bool comebackAvailable = IsComebackAvailable();
         NotificationData tempDefault = null;
         for (int i = 1; i <= maxNum; i++)
         {
@@ -193,7 +193,7 @@ public class GameNotificationMgr : ILocalNotifyDelegate
             tempData.type = GetNotificationType(i);
             // Once the reward cap is passed, every entry carries 0 gold, so the texts show 0 and
             // no later payout happens.
-            if (!tempAvaliable)
+            if (!comebackAvailable)
             {
                 tempData.comebackGold = 0;
             }
@@ -280,10 +280,10 @@ public class GameNotificationMgr : ILocalNotifyDelegate
         afterDay = Mathf.Min(maxNum, afterDay);
 
 
-        var temp = _notificationSaveData._alllastData.Find(p => p.day == afterDay);
-        if (temp != null)
+        var dayData = _notificationSaveData._alllastData.Find(p => p.day == afterDay);
+        if (dayData != null)
         {
-            return temp.comebackGold;
+            return dayData.comebackGold;
         }
         return 0;
     }
@@ -313,8 +313,7 @@ public class GameNotificationMgr : ILocalNotifyDelegate
     }
     bool IsAnswerAvailable()
     {
-        string word = GetAnswerWord();
-        return !string.IsNullOrEmpty(word);
+        return !string.IsNullOrEmpty(GetAnswerWord());
     }
     string GetAnswerWord()
     {
@@ -334,26 +333,26 @@ public class GameNotificationMgr : ILocalNotifyDelegate
 
         // Random.Range with ints excludes the upper bound, so the text variant is
         // 1..eachContentCount, e.g. 1 to 3.
-        int eachCount = UnityEngine.Random.Range(1, eachContentCount + 1);
+        int variantIndex = UnityEngine.Random.Range(1, eachContentCount + 1);
 
         switch (data.type)
         {
             case NotificationType.Answer:
-                tempContent = DictLocalizationMgr.GetText(string.Format("notification_answer_content_{0}", eachCount));
+                tempContent = DictLocalizationMgr.GetText(string.Format("notification_answer_content_{0}", variantIndex));
                 string answerWord = GetAnswerWord();
                 // Only templates that contain "{0}" are formatted, so variants without a
                 // placeholder are shown as they are.
                 tempFmt = tempContent.Contains("{0}") ? string.Format(tempContent, answerWord) : (tempContent);
                 break;
             case NotificationType.DailyPuzzle:
-                tempFmt = DictLocalizationMgr.GetText(string.Format("notification_dp_content_{0}", eachCount));
+                tempFmt = DictLocalizationMgr.GetText(string.Format("notification_dp_content_{0}", variantIndex));
                 break;
             case NotificationType.Comeback:
-                tempContent = DictLocalizationMgr.GetText(string.Format("notification_comeback_content_{0}", eachCount));
+                tempContent = DictLocalizationMgr.GetText(string.Format("notification_comeback_content_{0}", variantIndex));
                 tempFmt = tempContent.Contains("{0}") ? string.Format(tempContent, data.comebackGold) : (tempContent);
                 break;
             default:
-                tempFmt = DictLocalizationMgr.GetText(string.Format("notification_normal_content_{0}", eachCount));
+                tempFmt = DictLocalizationMgr.GetText(string.Format("notification_normal_content_{0}", variantIndex));
                 break;
         }
         return tempFmt;
@@ -425,7 +424,7 @@ public class GameNotificationMgr : ILocalNotifyDelegate
         {
             if (_instance == null)
             {
-                lock (o)
+                lock (syncRoot)
                 {
                     if (_instance == null)
                         _instance = new GameNotificationMgr();

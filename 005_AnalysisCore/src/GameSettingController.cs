@@ -110,12 +110,12 @@ public class GameSettingController : BaseView, IMessageObserver
 
 	public void OBtnHomeClick()
 	{
-		PlayGround cur1 = GameViewMgr.Instance.CurrentScreen as PlayGround;
-		LevelSelectScreen2 cur2 = GameViewMgr.Instance.CurrentScreen as LevelSelectScreen2;
-		DailyPuzzleScreen cur3 = GameViewMgr.Instance.CurrentScreen as DailyPuzzleScreen;
+		PlayGround playGround = GameViewMgr.Instance.CurrentScreen as PlayGround;
+		LevelSelectScreen2 levelSelectScreen = GameViewMgr.Instance.CurrentScreen as LevelSelectScreen2;
+		DailyPuzzleScreen dailyPuzzleScreen = GameViewMgr.Instance.CurrentScreen as DailyPuzzleScreen;
 		// Only the play, level-select and daily-puzzle screens queue a jump to HomeScreen; the
 		// level-end Quit log below runs whatever the screen.
-		if (cur1 != null || cur2 != null || cur3 != null) {
+		if (playGround != null || levelSelectScreen != null || dailyPuzzleScreen != null) {
 			if (TranmitData == null) {
 				TranmitData = new TransmitVO();
 			}
@@ -357,10 +357,10 @@ public class GameSettingController : BaseView, IMessageObserver
         string url = "http://www.wordpuzzle.example/privacy/";
         // A privacy URL stored in the app parameters takes the place of the default when it is not
         // empty.
-        string format = DataStorage.GetString(AppService.CATEG_APPPARAMS, "gdpr_privacy_url", null);
-        if (!string.IsNullOrEmpty(format))
+        string privacyUrl = DataStorage.GetString(AppService.CATEG_APPPARAMS, "gdpr_privacy_url", null);
+        if (!string.IsNullOrEmpty(privacyUrl))
         {
-            url = format;
+            url = privacyUrl;
         }
         Debug.Log(url);
         Application.OpenURL(url);

@@ -44,10 +44,10 @@ public class GameSyncDataController : HiSyncDataController
         MessageEventMgr.Instance.SendNotification("onAfterUpdateLocalData", null);
     }
 
-    static System.Action<bool> gk;
+    static System.Action<bool> afterSetServerDataCallback;
     public override System.Action<bool> GetCallBackAfterSetServerData()
     {
-        return gk;
+        return afterSetServerDataCallback;
     }
 
     public override List<string> GetInerestingFields()

@@ -129,18 +129,18 @@ public class GameUI : MonoBehaviour,IMessageObserver
         _buttonWithCountAndCostClue   = btnShowClue.GetComponent<ButtonWithCountAndCostItem>();
 
         _transIconForHint = btnHint.transform.Find("ImageIcon");
-        var cost = Singleton<ItemDataMgr>.Instance.ShuffleCostAfterDiscount();
-        _buttonWithCountAndCostShuffle.SetCostCount(cost);
+        var shuffleCost = Singleton<ItemDataMgr>.Instance.ShuffleCostAfterDiscount();
+        _buttonWithCountAndCostShuffle.SetCostCount(shuffleCost);
         _buttonWithCountAndCostShuffle.ShowCountLayer(false);
         _buttonWithCountAndCostShuffle.ShowCostLayer(false);
         _transIconForShuffle = btnShuffle.transform.Find("ImageIcon");
-        var cost1 = Singleton<ItemDataMgr>.Instance.ClueCostAfterDiscount();
-        _buttonWithCountAndCostClue.SetCostCount(cost1);
+        var clueCost = Singleton<ItemDataMgr>.Instance.ClueCostAfterDiscount();
+        _buttonWithCountAndCostClue.SetCostCount(clueCost);
         _buttonWithCountAndCostClue.ShowCountLayer(false);
         _buttonWithCountAndCostClue.ShowCostLayer(false);
         _transIconForClue = btnShowClue.transform.Find("ImageIcon");
-        var cost2 = Singleton<ItemDataMgr>.Instance.HintCostAfterDiscount();
-        _buttonWithCountAndCostHint.SetCostCount(cost2);
+        var hintCost = Singleton<ItemDataMgr>.Instance.HintCostAfterDiscount();
+        _buttonWithCountAndCostHint.SetCostCount(hintCost);
         _buttonWithCountAndCostHint.ShowCountLayer(false);
         _buttonWithCountAndCostHint.ShowCostLayer(false);
 
@@ -188,7 +188,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
         {
             btnMiniCoin.gameObject.SetActive(false);
         }
-        if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == 1 && Singleton<LevelDataMgr>.Instance.IsTopLevel())
+        if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == GameConst.LevelID_FirstLevel && Singleton<LevelDataMgr>.Instance.IsTopLevel())
         {
             btnExtraCollection.gameObject.SetActive(false);
             btnHint.gameObject.SetActive(false);
@@ -205,7 +205,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
             }
 
         }
-        else if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == 2 && Singleton<LevelDataMgr>.Instance.IsTopLevel())
+        else if (Singleton<LevelDataMgr>.Instance.CurrentLevelID == GameConst.LevelID_Teach_ForceClue && Singleton<LevelDataMgr>.Instance.IsTopLevel())
         {
             if (Singleton<LevelDataMgr>.Instance.IsTopLevel() && Singleton<ExtraWordMgr>.Instance.CollectCountTotal > 0)
             {
@@ -282,7 +282,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
             btnShowClue.interactable = true;
             // An alpha of about 0 means an earlier clue reveal slid the button left and faded it
             // out. Its position is restored before it fades back in.
-            if (btnShowClue.GetComponent<CanvasGroup>().alpha <= 0.000001f)
+            if (btnShowClue.GetComponent<CanvasGroup>().alpha <= GameConst.MinValue)
             {
                 btnShowClue.transform.localPosition = _clueBtnPositionOriginal;
                 btnShowClue.GetComponent<CanvasGroup>().DOFade(1, 0.5f);
@@ -408,11 +408,11 @@ public class GameUI : MonoBehaviour,IMessageObserver
         if (hintDiscountAvailable)
         {
             int percentage = Singleton<ItemDataMgr>.Instance.ItemData.discountPercentageForHint;
-            Int64 expiredTimeFlag = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForHint;
+            Int64 expireFileTime = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForHint;
             // FromFileTime reads the stored value as a Windows file time and returns local time.
             // Subtracting DateTime.Now gives the time left, which becomes negative once the
             // discount has expired.
-            TimeSpan expireTimeSpan = DateTime.FromFileTime(expiredTimeFlag) - DateTime.Now;
+            TimeSpan expireTimeSpan = DateTime.FromFileTime(expireFileTime) - DateTime.Now;
             _buttonWithCountAndCostHint.CountDownClick(expireTimeSpan);
             _buttonWithCountAndCostHint.SetDiscount(percentage);
         }
@@ -423,16 +423,16 @@ public class GameUI : MonoBehaviour,IMessageObserver
         if (shuffleDiscountAvailable)
         {
             int percentage = Singleton<ItemDataMgr>.Instance.ItemData.discountPercentageForShuffle;
-            Int64 expiredTimeFlag = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForShuffle;
-            TimeSpan expireTimeSpan = DateTime.FromFileTime(expiredTimeFlag) - DateTime.Now;
+            Int64 expireFileTime = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForShuffle;
+            TimeSpan expireTimeSpan = DateTime.FromFileTime(expireFileTime) - DateTime.Now;
             _buttonWithCountAndCostShuffle.CountDownClick(expireTimeSpan);
             _buttonWithCountAndCostShuffle.SetDiscount(percentage);
         }
         if (clueDiscountAvailable)
         {
             int percentage = Singleton<ItemDataMgr>.Instance.ItemData.discountPercentageForClue;
-            Int64 expiredTimeFlag = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForClue;
-            TimeSpan expireTimeSpan = DateTime.FromFileTime(expiredTimeFlag) - DateTime.Now;
+            Int64 expireFileTime = Singleton<ItemDataMgr>.Instance.ItemData.disCountPeriodTimeForClue;
+            TimeSpan expireTimeSpan = DateTime.FromFileTime(expireFileTime) - DateTime.Now;
             _buttonWithCountAndCostClue.CountDownClick(expireTimeSpan);
             _buttonWithCountAndCostClue.SetDiscount(percentage);
         }
@@ -616,9 +616,9 @@ public class GameUI : MonoBehaviour,IMessageObserver
         BaseView view = GameViewMgr.Instance.PopupDialogByDef("MiniGameEntranceDialog",ht);
         if (Singleton<EventDataMgr>.Instance.IsTeachMiniGameEntrance==false)
         {
-            Transform temp = view.GetComponent<MiniGameEntranceDialog>().miniGameItemContainer;
+            Transform itemContainer = view.GetComponent<MiniGameEntranceDialog>().miniGameItemContainer;
             BaseView viewTeach = GameViewMgr.Instance.PopupDialogByDef("MiniGameEntranceTeachDialog");
-            viewTeach.GetComponent<MiniGameEntranceTeachDialog>().ReorderHighLightLayer(temp);
+            viewTeach.GetComponent<MiniGameEntranceTeachDialog>().ReorderHighLightLayer(itemContainer);
 
             Singleton<EventDataMgr>.Instance.IsTeachMiniGameEntrance = true;
         }
@@ -802,7 +802,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
         Hashtable ht = new Hashtable {{"content", DictLocalizationMgr.GetText("teach_content_step_3")}};
 
 
-        BaseView viewExtraWordTeach = GameViewMgr.Instance.PopupDialogByDef("TitleAndContentDialog", ht,(resultTable)=>
+        BaseView viewWelcome = GameViewMgr.Instance.PopupDialogByDef("TitleAndContentDialog", ht,(resultTable)=>
         {
             Singleton<GTADataMgr>.Instance.OnNewbieProgress(NewbieStep.showTeachEnjoyTheGame);
         });
@@ -812,8 +812,8 @@ public class GameUI : MonoBehaviour,IMessageObserver
 
     void OnTriggerTeachForceUseClue()
     {
-        int num = DictGameConstMgr.GetValueByKey<int>("clueNumFromTutorial");
-        Singleton<ItemDataMgr>.Instance.AddItem(ItemType.clue, num, ItemSourceType.FromTeach);
+        int clueNum = DictGameConstMgr.GetValueByKey<int>("clueNumFromTutorial");
+        Singleton<ItemDataMgr>.Instance.AddItem(ItemType.clue, clueNum, ItemSourceType.FromTeach);
         UpdateButtonState();
         btnShowClue.gameObject.SetActive(true);
         BaseView viewClueTeachDialog = GameViewMgr.Instance.PopupDialogByDef("ClueTipTeachDialog",null,table=> {
@@ -844,7 +844,7 @@ public class GameUI : MonoBehaviour,IMessageObserver
         // Every button click handler returns early while this flag is set. It is cleared only when
         // the tutorial dialog reports back.
         _blockButtonEvent = true;
-        BaseView viewHintAndShuffle = GameViewMgr.Instance.PopupDialogByDef("HintAndShuffleTeachDialog",null,obj=> {
+        BaseView viewHintAndShuffle = GameViewMgr.Instance.PopupDialogByDef("HintAndShuffleTeachDialog",null,resultTable=> {
 
             _blockButtonEvent = false;
             StartCoroutine(_onHintAndShuffleOver());
@@ -886,15 +886,15 @@ public class GameUI : MonoBehaviour,IMessageObserver
             yield return new WaitForSeconds(2f);
             GameViewMgr.Instance.CurrentScreen.RemoveFocusBlock();
 
-            List<CharButton> rewardButtonList = new List<CharButton>();
+            List<CharButton> hintPathButtonList = new List<CharButton>();
             foreach (int id in gameController.hintController.HintWordPath)
             {
                 CharButton cb = gameController.GetCharButtonByID(id);
-                rewardButtonList.Add(cb);
+                hintPathButtonList.Add(cb);
             }
 
             BaseView viewLevelGridReward = GameViewMgr.Instance.PopupDialogByDef("LevelGridRewardTeachDailyPuzzleDialog");
-            viewLevelGridReward.GetComponent<LevelGridRewardTeachDialog>().ReorderCharButton(rewardButtonList);
+            viewLevelGridReward.GetComponent<LevelGridRewardTeachDialog>().ReorderCharButton(hintPathButtonList);
             Singleton<DailyPuzzleMgr>.Instance.IsTeachDailyPuzzleGame = true;
             
         }

@@ -6,33 +6,33 @@ using DG.Tweening;
 
 public static class GameUtils
 {
-    public static void WaitForFramesDo(int frameCount = 1, Action fuc = null)
+    public static void WaitForFramesDo(int frameCount = 1, Action callback = null)
     {
         // Coroutines run on GameApp.Instance, so they keep going after the calling object is
         // destroyed.
-        GameApp.Instance.StartCoroutine(ToWaitForFramesDo(frameCount, fuc));
+        GameApp.Instance.StartCoroutine(ToWaitForFramesDo(frameCount, callback));
     }
 
-    public static void WaitForSecondsDo(float seconds = 1f, Action fuc = null)
+    public static void WaitForSecondsDo(float seconds = 1f, Action callback = null)
     {
-        GameApp.Instance.StartCoroutine(ToWaitForSecondsDo(seconds, fuc));
+        GameApp.Instance.StartCoroutine(ToWaitForSecondsDo(seconds, callback));
     }
 
-    static IEnumerator ToWaitForSecondsDo(float seconds, Action fuc)
+    static IEnumerator ToWaitForSecondsDo(float seconds, Action callback)
     {
         yield return new WaitForSeconds(seconds);
-        if (fuc != null)
-            fuc.Invoke();
+        if (callback != null)
+            callback.Invoke();
         yield return true;
     }
 
-    static IEnumerator ToWaitForFramesDo(int frameCount, Action fuc)
+    static IEnumerator ToWaitForFramesDo(int frameCount, Action callback)
     {
         // 1 waits one frame; 0 or less runs the callback at once, inside StartCoroutine.
         while (frameCount-- > 0)
             yield return null;
-        if (fuc != null)
-            fuc.Invoke();
+        if (callback != null)
+            callback.Invoke();
         yield return true;
     }
 
@@ -47,11 +47,10 @@ public static class GameUtils
         // Drops the time of day by a round-trip through the short date string in the current
         // culture. 23:00 Monday to 01:00 Tuesday counts as 1 day. The result is negative when the
         // end comes before the start.
-        DateTime dateStart1 = Convert.ToDateTime(dateStart.ToShortDateString());
-        DateTime dateEnd1 = Convert.ToDateTime(dateEnd.ToShortDateString());
+        DateTime startDate = Convert.ToDateTime(dateStart.ToShortDateString());
+        DateTime endDate = Convert.ToDateTime(dateEnd.ToShortDateString());
 
-        var time = dateEnd1 - dateStart1;
-        return time.Days;
+        return (endDate - startDate).Days;
     }
 
     #region 哈希运算
@@ -71,33 +70,33 @@ public static class GameUtils
         }
 
         string result = string.Empty;
-        int temp = 0;
+        int digit = 0;
         while (n > 0)
         {
             // Least significant digit first, prepended: 33 = 1*32 + 1 gives symbol 1 twice.
-            temp = n % 32;
-            result = createPuzzleBase32Code[temp] + result;
+            digit = n % 32;
+            result = createPuzzleBase32Code[digit] + result;
             n /= 32;
         }
         return result;
     }
 
-    public static int Base32To10(string n)
+    public static int Base32To10(string code)
     {
         int result = 0;
-        int index = n.Length - 1;
+        int index = code.Length - 1;
         int pow = 1;
-        int indexOf = 0;
+        int digit = 0;
         for (; index >= 0; --index)
         {
-            indexOf = createPuzzleBase32Code.IndexOf(n[index]);
+            digit = createPuzzleBase32Code.IndexOf(code[index]);
             // The first symbol adds 0 but still moves pow on. Any character not in the table,
             // including a lowercase letter, returns -1.
-            if (indexOf > 0)
+            if (digit > 0)
             {
-                result += indexOf * pow;
+                result += digit * pow;
             }
-            else if (indexOf < 0)
+            else if (digit < 0)
             {
                 return -1;
             }

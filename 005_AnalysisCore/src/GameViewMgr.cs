@@ -123,11 +123,11 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 	{
 		// Waits a short moment before loading the launch screen instead of loading it in the same
 		// frame as Start.
-		yield return new WaitForSeconds(0.015f);
-		GameObject homeScreenPrefab = Singleton<PrefabMgr>.Instance.loadScreenPrefab(LaunchScreen, false);
-		GameObject homeScreenGo = GameObject.Instantiate(homeScreenPrefab) as GameObject;
-		homeScreenGo.transform.SetParent(m_screenParent, false);
-		this._currentScreenView = homeScreenGo.GetComponent<BaseView>();
+		yield return new WaitForSeconds(GameConst.TimeDuration_Tiny);
+		GameObject launchScreenPrefab = Singleton<PrefabMgr>.Instance.loadScreenPrefab(LaunchScreen, false);
+		GameObject launchScreenGo = GameObject.Instantiate(launchScreenPrefab);
+		launchScreenGo.transform.SetParent(m_screenParent, false);
+		this._currentScreenView = launchScreenGo.GetComponent<BaseView>();
 		this._previousScreenName = string.Empty;
 		yield return true;
 	}
@@ -138,7 +138,7 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 	{
 		// A player still on level 1 goes straight into play; everyone else goes to the home
 		// screen.
-		if (Singleton<LevelDataMgr>.Instance.TopLevelID==1)
+		if (Singleton<LevelDataMgr>.Instance.TopLevelID==GameConst.LevelID_FirstLevel)
 		{
 			GameBGMMgr.PlayMusic(GameBGMType.InGame, true);
             Singleton<LevelDataMgr>.Instance.CurrentLevelID = Singleton<LevelDataMgr>.Instance.TopLevelID;
@@ -157,10 +157,10 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 
 	IEnumerator loadLaunchView()
 	{
-		GameObject homeScreenPrefab = Singleton<PrefabMgr>.Instance.loadScreenPrefab(LaunchScreen, false);
-		GameObject homeScreenGo = GameObject.Instantiate(homeScreenPrefab) as GameObject;
-		homeScreenGo.transform.SetParent(m_screenParent, false);
-		this._currentScreenView = homeScreenGo.GetComponent<BaseView>();
+		GameObject launchScreenPrefab = Singleton<PrefabMgr>.Instance.loadScreenPrefab(LaunchScreen, false);
+		GameObject launchScreenGo = GameObject.Instantiate(launchScreenPrefab);
+		launchScreenGo.transform.SetParent(m_screenParent, false);
+		this._currentScreenView = launchScreenGo.GetComponent<BaseView>();
 		this._previousScreenName = string.Empty;
 		yield return true;
 
@@ -194,7 +194,7 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 
 
 		GameObject asset = Singleton<PrefabMgr>.Instance.loadScreenPrefab(p_strTargetName, false);
-		GameObject screenGo = (GameObject)GameObject.Instantiate(asset);
+		GameObject screenGo = GameObject.Instantiate(asset);
 		screenGo.transform.SetParent(m_screenParent, false);
 		_currentScreenView = screenGo.GetComponent<BaseView>();
 		// TranmitData must be set before RunAnimationOnEnter, because views read it while
@@ -216,7 +216,7 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 		// not on the stack yet.
 		TopViewLoseFocus();
 		GameObject dialogPrefab = Singleton<PrefabMgr>.Instance.loadDialogPrefab(targetDialogName, false);
-		GameObject dialogGo = GameObject.Instantiate(dialogPrefab) as GameObject;
+		GameObject dialogGo = GameObject.Instantiate(dialogPrefab);
 		// The object is named after its definition so it can be matched by name later.
 		dialogGo.name = targetDialogName;
 		dialogGo.transform.SetParent(m_dialogParent, false);
@@ -255,8 +255,7 @@ public class GameViewMgr : MonoBehaviour , IMessageObserver
 		if (_dialogList.Count > 0)
 		{
 			int topIndex = _dialogList.Count - 1;
-			BaseView topView = _dialogList[topIndex];
-			return topView;
+			return _dialogList[topIndex];
 		}
 		return null;
 	}

@@ -120,7 +120,7 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         if (BuildSettings.IsDebug)
         {
             m_cgContent.gameObject.SetActive(true);
-            yield return new WaitForSeconds(0.015f);
+            yield return new WaitForSeconds(GameConst.TimeDuration_Tiny);
         }
         else
         {
@@ -149,8 +149,7 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         {
             foreach (var item in usedKeys)
             {
-                string tempKey = WordHelp.GetStringByContentArray(item);
-                tempSolutionKeyList.Add(tempKey);
+                tempSolutionKeyList.Add(WordHelp.GetStringByContentArray(item));
             }
         }
 
@@ -210,12 +209,12 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
     /// </summary>
     private void On_btnQuickPass_Click(GameObject p_go)
     {
-        List<int> allWordunitIds = new List<int>();
+        List<int> allCellIds = new List<int>();
         foreach (var item in Singleton<LevelDataMgr>.Instance.CurLevelInfo.Maps)
         {
-            allWordunitIds.Add(item.id);
+            allCellIds.Add(item.id);
         }
-        gameController.RemoveCharButtonByIdList(allWordunitIds, GameController.RemoveCharButtonType.RightAnswer);
+        gameController.RemoveCharButtonByIdList(allCellIds, GameController.RemoveCharButtonType.RightAnswer);
 
         StartCoroutine(gameController.OnWin());
     }
@@ -296,13 +295,13 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         var dailyReward = DictGameConstMgr.GetValueByKey<string>("dailyReward");
         UnityEngine.Debug.Log("dailyReward: " + dailyReward);
 
-        var usePropFromTutorial = DictGameConstMgr.GetValueByKey<int>("clueNumFromTutorial");
-        UnityEngine.Debug.Log("clueNumFromTutorial: " + usePropFromTutorial);
+        var clueNumFromTutorial = DictGameConstMgr.GetValueByKey<int>("clueNumFromTutorial");
+        UnityEngine.Debug.Log("clueNumFromTutorial: " + clueNumFromTutorial);
 
         var totalLevelCount = DictLevelMgr.GetLevelTotalCount();
         UnityEngine.Debug.Log("totalLevelCount: " + totalLevelCount);
 
-        var levelList = DictLevelMgr.GetDictLevelListByPackID(1);
+        var levelList = DictLevelMgr.GetDictLevelListByPackID(GameConst.PackID_FirstPack);
         Debugger.LogD("levelListCount: " + levelList.Count);
     }
 
@@ -345,12 +344,12 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         System.DateTime timeNow = System.DateTime.Now;
         System.DateTime timeNowUtc = System.DateTime.UtcNow;
 
-        var day1 = Utility.GetDayID(timeNow);
+        var dayIdNow = Utility.GetDayID(timeNow);
 
-        Debugger.LogD("dayIDNow: " + day1 + " " + timeNow.ToString());
+        Debugger.LogD("dayIDNow: " + dayIdNow + " " + timeNow.ToString());
 
-        var day2 = Utility.GetDayID(timeNowUtc);
-        Debugger.LogD("dayIDUtcNow: " + day2 + "  " + timeNowUtc.ToString());
+        var dayIdUtcNow = Utility.GetDayID(timeNowUtc);
+        Debugger.LogD("dayIDUtcNow: " + dayIdUtcNow + "  " + timeNowUtc.ToString());
     }
 
     /// <summary>
@@ -362,7 +361,7 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         Utility.RemoveAllChildren(tempCharLayer);
         foreach (var item in Singleton<LevelDataMgr>.Instance.CurLevelInfo.Maps)
         {
-            var tempGo = GameObject.Instantiate(tempCharButton.gameObject) as GameObject;
+            var tempGo = GameObject.Instantiate(tempCharButton.gameObject);
             tempGo.transform.SetParent(tempCharLayer, false);
             Vector3 tempOffsetPos = new Vector3(-23, 23, 0);
             tempGo.transform.localPosition = (tempOffsetPos / 1.0f) / 100f + gameController.basicGrid.GetCell3DPositon(new Vec2(item.X, item.Y), true);
@@ -393,8 +392,8 @@ public class GameWordTipDebugInfo : MonoBehaviour, IMessageObserver
         var harderLevel = SelbeRix.Utils.DataStorage.GetInt(SelbeRix.App.AppService.CATEG_APPPARAMS, "harderLevel", 0);
         Debugger.LogD("parameter<harderLevel>: " + harderLevel);
 
-        var fistCrossAD = SelbeRix.Utils.DataStorage.GetInt(SelbeRix.App.AppService.CATEG_APPPARAMS, "firstPopAdLv", 0);
-        Debugger.LogD("parameter<fistAdLevel>: " + fistCrossAD);
+        var firstPopAdLevel = SelbeRix.Utils.DataStorage.GetInt(SelbeRix.App.AppService.CATEG_APPPARAMS, "firstPopAdLv", 0);
+        Debugger.LogD("parameter<fistAdLevel>: " + firstPopAdLevel);
     }
 
     void TestDailyPuzzle()

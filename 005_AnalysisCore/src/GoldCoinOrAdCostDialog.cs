@@ -111,11 +111,11 @@ public class GoldCoinOrAdCostDialog : BaseView
     {
         if (AdsManager.IsRewardVideoAvailable(_adsTag))
         {
-            AdsManager.ShowRewardVideo(_adsTag, (RewardVideoStatus obj) =>
+            AdsManager.ShowRewardVideo(_adsTag, (RewardVideoStatus status) =>
             {
                 // Only a Successed status records a result; for any other status the dialog stays
                 // open.
-                if(obj == RewardVideoStatus.Successed)
+                if(status == RewardVideoStatus.Successed)
                 {
                     _resultTable.Add("result", true);
                     _resultTable.Add("source", ItemSourceType.FromRewardVideo);

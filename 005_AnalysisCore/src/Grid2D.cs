@@ -216,10 +216,10 @@ public class Grid2D : MonoBehaviour
     /// </summary>
     public Vector3 GetPlayGroundScale()
     {
-        int min  = Mathf.Clamp(_xCount, GRID_COUNT_HORIZON_MIN, GRID_COUNT_HORIZON_MAX);
+        int scaleIndex  = Mathf.Clamp(_xCount, GRID_COUNT_HORIZON_MIN, GRID_COUNT_HORIZON_MAX);
         float[] scale = new float[8] { 1f, 1f,1f,1f , 0.8f, 0.7f, 0.6f, 0.5f };
-        Debugger.LogDFormat("-------------LevelMapSize<{0},{1}> scale:{2}----------------", _xCount, _yCount, scale[min]);
-        return new Vector3(scale[min], scale[min], scale[min]);
+        Debugger.LogDFormat("-------------LevelMapSize<{0},{1}> scale:{2}----------------", _xCount, _yCount, scale[scaleIndex]);
+        return new Vector3(scale[scaleIndex], scale[scaleIndex], scale[scaleIndex]);
     }
 
     private Vector2 GetCellPositon(int xID, int yID)

@@ -73,10 +73,10 @@ public class HelpSupportDialog : BaseView {
     public void ClickDetails()
     {
         string url = "http://www.wordpuzzle.example/privacy/";
-        string format = SelbeRix.Utils.DataStorage.GetString(SelbeRix.App.AppService.CATEG_APPPARAMS, "gdpr_privacy_url", null);
-        if (!string.IsNullOrEmpty(format))
+        string privacyUrl = SelbeRix.Utils.DataStorage.GetString(SelbeRix.App.AppService.CATEG_APPPARAMS, "gdpr_privacy_url", null);
+        if (!string.IsNullOrEmpty(privacyUrl))
         {
-            url = format;
+            url = privacyUrl;
         }
         Application.OpenURL(url);
     }

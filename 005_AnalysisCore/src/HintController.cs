@@ -28,7 +28,7 @@ public class HintController : MonoBehaviour,IMessageObserver
     private bool needShowAgainLater = false;
     private string _curWord = string.Empty;
     private string _superWord = string.Empty;
-    private List<int> _hitWordPath = new List<int>();
+    private List<int> _hintWordPath = new List<int>();
     private List<CharButton> _hintedCharButtonList = new List<CharButton>();
     
     const float ShowHintLetterCellInterval = 0.5f;
@@ -43,7 +43,7 @@ public class HintController : MonoBehaviour,IMessageObserver
 
     public List<int> HintWordPath
     {
-        get { return _hitWordPath; }
+        get { return _hintWordPath; }
     }
 
     void Start()
@@ -99,20 +99,20 @@ public class HintController : MonoBehaviour,IMessageObserver
 
         if (GameApp.Mode == GameMode.Daily)
         {
-            int starCoinSlide = -1;
+            int starCoinCellId = -1;
 
-            if (_hitWordPath.Count > 1)
+            if (_hintWordPath.Count > 1)
             {
                 // Random.Range with int bounds excludes the upper bound, so the index runs
                 // 1..Count-1 and the path's first cell never gets the star coin.
-                int index = Random.Range(1, _hitWordPath.Count);
-                starCoinSlide = _hitWordPath[index];
+                int index = Random.Range(1, _hintWordPath.Count);
+                starCoinCellId = _hintWordPath[index];
             }
 
             // Only positive ids pass, so a one-cell path or a cell id of 0 gives no reward.
-            if (starCoinSlide > 0 )
+            if (starCoinCellId > 0 )
             {
-                Singleton<DailyPuzzleMgr>.Instance.GenerateLevelRewardIfNecessary(starCoinSlide);
+                Singleton<DailyPuzzleMgr>.Instance.GenerateLevelRewardIfNecessary(starCoinCellId);
                 MessageEventMgr.Instance.SendNotification("msg_on_puzzle_star_coin_appear", null, string.Empty);
             }
         }
@@ -151,7 +151,7 @@ public class HintController : MonoBehaviour,IMessageObserver
 
         _curWord = string.Empty;
         bool useNormalHint = false;
-        _hitWordPath.Clear();
+        _hintWordPath.Clear();
 
         if (gameController.IsWin())
         {
@@ -159,15 +159,15 @@ public class HintController : MonoBehaviour,IMessageObserver
         }
 
         // get super hint
-        List<ContentInfo[]> firstHint = Singleton<LevelDataMgr>.Instance.CurLevelInfo.SuperHint();
+        List<ContentInfo[]> hintList = Singleton<LevelDataMgr>.Instance.CurLevelInfo.SuperHint();
 
         // The super hint is tried first and the normal hint list only when it is empty. Only the
         // first entry of the chosen list is used.
-        if (firstHint.Count <= 0)
+        if (hintList.Count <= 0)
         {
             Debugger.LogD("no super hint, try to use normal hint");
             // try to get original hint
-            firstHint = Singleton<LevelDataMgr>.Instance.CurLevelInfo.Hint();
+            hintList = Singleton<LevelDataMgr>.Instance.CurLevelInfo.Hint();
             useNormalHint = true;
         }
         else
@@ -175,21 +175,21 @@ public class HintController : MonoBehaviour,IMessageObserver
             Debugger.LogD("use super hint");
         }
 
-        if (firstHint.Count <= 0)
+        if (hintList.Count <= 0)
         {
             Debugger.LogD("game get stuck");
         }
         else
         {
-            ContentInfo[] firstWordHint = firstHint[0];
+            ContentInfo[] firstWordHint = hintList[0];
             if (firstWordHint.Length > 0)
             {
                 foreach (var item in firstWordHint)
                 {
-                    // Letters and ids are added in the same order, so _hitWordPath[i] is the cell
+                    // Letters and ids are added in the same order, so _hintWordPath[i] is the cell
                     // of _curWord[i].
                     _curWord += Singleton<LevelDataMgr>.Instance.GetCharValueByCoordinate(new Vec2(item.X, item.Y));
-                    _hitWordPath.Add(item.id);
+                    _hintWordPath.Add(item.id);
                 }
             }
             else
@@ -238,7 +238,7 @@ public class HintController : MonoBehaviour,IMessageObserver
         //判断是否有提示
         //判断提示是否为空
         
-        if (_hitWordPath.Count <= 0 || string.IsNullOrEmpty(_curWord) || _nextHintedIndex >= _curWord.Length || (GameConst.HintWholeWord && _usedHintThisStep))
+        if (_hintWordPath.Count <= 0 || string.IsNullOrEmpty(_curWord) || _nextHintedIndex >= _curWord.Length || (GameConst.HintWholeWord && _usedHintThisStep))
         {
             // Nothing to reveal: there is no word, or every letter is already shown (in whole-word
             // mode, once a hint ran this step, while the word is still being shown too).
@@ -315,12 +315,12 @@ public class HintController : MonoBehaviour,IMessageObserver
         // a replay shows again the letters revealed so far.
         if (GameConst.HintWholeWord)
         {
-            int colorIndex = gameController.GetCharButtonByID(_hitWordPath[0]).ColorIndex;
+            int colorIndex = gameController.GetCharButtonByID(_hintWordPath[0]).ColorIndex;
             CharButton lastCharButton = null;
             _nextHintedIndex = 0;
             while (_nextHintedIndex < _curWord.Length)
             {
-                CharButton target = gameController.GetCharButtonByID(_hitWordPath[_nextHintedIndex]);
+                CharButton target = gameController.GetCharButtonByID(_hintWordPath[_nextHintedIndex]);
                 ExcuteHintEffect(target, colorIndex);
                 if (_nextHintedIndex > 0)
                 {
@@ -341,7 +341,7 @@ public class HintController : MonoBehaviour,IMessageObserver
         {
             for (int i = replay ? 0 : _nextHintedIndex++; i < _nextHintedIndex; i++)
             {
-                CharButton target = gameController.GetCharButtonByID(_hitWordPath[i]);
+                CharButton target = gameController.GetCharButtonByID(_hintWordPath[i]);
                 ExcuteHintEffect(target, -1);
                 _hintedCharButtonList.Add(target);
             }

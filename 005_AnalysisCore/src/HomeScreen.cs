@@ -102,11 +102,11 @@ public class HomeScreen : BaseView, IMessageObserver
     /// </summary>
     bool CheckDailyTimeAvailable()
     {
-        string text = string.Empty;
-        bool result = DailyPuzzleMgr.Instance.CheckDailyTimeAvailable(out text);
-        if (text.Length > 0)
+        string messageKey = string.Empty;
+        bool result = DailyPuzzleMgr.Instance.CheckDailyTimeAvailable(out messageKey);
+        if (messageKey.Length > 0)
         {
-            Hashtable msgTable = new Hashtable { { "content", DictLocalizationMgr.GetText(text) } };
+            Hashtable msgTable = new Hashtable { { "content", DictLocalizationMgr.GetText(messageKey) } };
             var dlg = GameViewMgr.Instance.PopupDialogByDef("SimpleMessageDialog", msgTable, (Hashtable resultTable) =>
             {
 
@@ -230,7 +230,7 @@ public class HomeScreen : BaseView, IMessageObserver
             // level 1 to avoid loading a level that doesn't exist.
             if (LevelDataMgr.Instance.CurrentLevelID > DictLevelMgr.GetLevelTotalCount())
             {   // 通关时，点击new game会报错，在这里强制让levelid等于1
-                LevelDataMgr.Instance.CurrentLevelID = 1;
+                LevelDataMgr.Instance.CurrentLevelID = GameConst.LevelID_FirstLevel;
             }
             GameViewMgr.Instance.GotoScreenByName("PlayGroundScreen");
         }
@@ -263,9 +263,9 @@ public class HomeScreen : BaseView, IMessageObserver
 
     public IList<string> ListNotificationInterests()
     {
-        IList<string> il = new List<string>();
-        il.Add("fbConnected");
-        return il;
+        IList<string> interests = new List<string>();
+        interests.Add("fbConnected");
+        return interests;
     }
 
     void OnDestroy()

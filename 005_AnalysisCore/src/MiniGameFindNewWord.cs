@@ -197,8 +197,8 @@ public class MiniGameFindNewWord : BaseView {
 
     private void SetTitle()
     {
-        string id = string.Format("minigame_game_title_{0}", gameID);
-        gameTitle.text = DictLocalizationMgr.GetText(id);
+        string titleKey = string.Format("minigame_game_title_{0}", gameID);
+        gameTitle.text = DictLocalizationMgr.GetText(titleKey);
     }
 
     private void InitGridPos(int level)
@@ -256,11 +256,11 @@ public class MiniGameFindNewWord : BaseView {
         StartCoroutine(ResetWordItems());
     }
 
-    private MiniGameWordSetType GetWordLevel(int tempCurCount, int totalCount) {
+    private MiniGameWordSetType GetWordLevel(int roundCount, int totalCount) {
         // The rounds are split into thirds: with 20 cells, rounds 1-6 use simple, 7-13 normal and
         // 14 onward hard.
-        float averageCount = ((float)totalCount / 3.0f);
-        int levelIndex = Mathf.FloorToInt((float)tempCurCount / averageCount);
+        float averageCount = totalCount / 3.0f;
+        int levelIndex = Mathf.FloorToInt(roundCount / averageCount);
         if (levelIndex < 1)
         {
             return MiniGameWordSetType.simple;
@@ -307,8 +307,8 @@ public class MiniGameFindNewWord : BaseView {
             case DisplayType.Next:
                 if (IsNowTeaching())
                 {
-                    string id = string.Format("minigame_step_{0}", nowTeachStep);
-                    content = string.Format(DictLocalizationMgr.GetText(id), newWord);
+                    string stepKey = string.Format("minigame_step_{0}", nowTeachStep);
+                    content = string.Format(DictLocalizationMgr.GetText(stepKey), newWord);
                 }
                 else
                 {
@@ -382,10 +382,10 @@ public class MiniGameFindNewWord : BaseView {
 
     private void GenerateWordItem(int count) {
         // Picks count distinct cells at random each round, so words move around between rounds.
-        List<int> gridIDList = Utility.getRandomList(this.gridIDList, count);
+        List<int> pickedGridIDs = Utility.getRandomList(this.gridIDList, count);
         for (int i = 0; i < count; i++)
         {
-            int gridID = gridIDList[i];
+            int gridID = pickedGridIDs[i];
 
             GameObject go = Instantiate(miniGameWordItemPrefab);
             go.transform.SetParent(contentLayer, false);
@@ -502,7 +502,7 @@ public class MiniGameFindNewWord : BaseView {
         // The coin reward is credited at once; the fly animation is only for show and goes to the
         // coin manager moved under this view.
         ItemDataMgr.Instance.AddItem(ItemType.coin, reward, ItemSourceType.FromMiniGame, (MiniGameID)gameID);
-        ParticlesMngr.instance.PlayFlyCoinAnim(wordItem.transform, CoinManager.Current.coinIcon.transform, reward, CurveManager.instance.coinFly, null, internalTime: 0.2f);//预制在GameCanvas下的CoinManager
+        ParticlesMngr.instance.PlayFlyCoinAnim(wordItem.transform, CoinManager.Current.coinIcon.transform, reward, CurveManager.instance.coinFly, null, intervalTime: 0.2f);//预制在GameCanvas下的CoinManager
         
         SetCloseBtn();
         if (IsWin())
@@ -553,7 +553,6 @@ public class MiniGameFindNewWord : BaseView {
 
     private void UpdateScores() {
         MiniGamesMgr.Instance.AddScore(1);
-        int scores = MiniGamesMgr.Instance.GetScore();
         string tip = DictLocalizationMgr.GetText("minigame_game_score");
         // The shown score is the round number, not the manager's total score.
         gameScore.text = string.Format(tip, currentCount);
@@ -566,7 +565,7 @@ public class MiniGameFindNewWord : BaseView {
         {
             // Result 0 comes from the quit dialog's confirm button; any other result keeps the
             // game open.
-            case 0:
+            case TransmitKeyValue.VALUE_SUCCESS:
                 if (curGame != null) {
                     GTADataMgr.Instance.OnMinigameQuit((MiniGameID)gameID, curGame.gameTimes, MiniGamesMgr.Instance.GetScore());
                 }
@@ -603,8 +602,7 @@ public class MiniGameFindNewWord : BaseView {
         // Cells are numbered row by row: with 4 columns, cell 6 is row 1, column 2.
         int rowIndex = gridID / ColCount;
         int colIndex = gridID % ColCount;
-        Vector3 pos = zeroLocalPos + new Vector3(colIndex * IntervalX, rowIndex * IntervalY);
-        return pos;
+        return zeroLocalPos + new Vector3(colIndex * IntervalX, rowIndex * IntervalY);
     }
     #endregion
 

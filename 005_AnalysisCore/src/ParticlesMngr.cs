@@ -99,8 +99,7 @@ public class ParticlesMngr : MonoBehaviour
     /// </summary>
     private void LoadPreLoadEffects()
     {
-        var arrayList = Resources.LoadAll<GameObject>(PRELOD_PARTICLE_PATH);
-        allParticles = arrayList.ToList();
+        allParticles = Resources.LoadAll<GameObject>(PRELOD_PARTICLE_PATH).ToList();
     }
 
     private void IndexParticles()
@@ -130,16 +129,16 @@ public class ParticlesMngr : MonoBehaviour
     /// <summary>
     /// 在指定世界坐标播放指定的特效
     /// </summary>
-    /// <param name="wordPosition">世界坐标</param>
+    /// <param name="worldPosition">世界坐标</param>
     /// <param name="type">特效类型</param>
     /// <param name="delayHideTime">隐藏时间</param>
-    public GameObject PlayParticleAt(Vector3 wordPosition, ParticleType type,float delayHideTime)
+    public GameObject PlayParticleAt(Vector3 worldPosition, ParticleType type,float delayHideTime)
     {
         var particle = particlePools[type].Get();
         AddParticleChild(particle,type);
         particle.transform.SetParent(particleLayer,false);
         particle.name = type.ToString();
-        particle.transform.position = wordPosition;
+        particle.transform.position = worldPosition;
         particle.SetActive(true);
         // Zero also throws, not only negatives, so delayHideTime must be strictly greater than 0.
         if (delayHideTime>0)
@@ -160,13 +159,13 @@ public class ParticlesMngr : MonoBehaviour
     /// <summary>
     /// 将特效附加到指定的父物体下面
     /// </summary>
-    /// <param name="wordPosition">世界坐标</param>
+    /// <param name="worldPosition">世界坐标</param>
     /// <param name="type">特效类型</param>
     /// <param name="parent">父物体</param>
     /// <param name="addInPool">是否加入对象池管理</param>
     /// <param name="path">路径</param>
     /// <returns></returns>
-    public GameObject PlayParticleAt(Vector3 wordPosition, ParticleType type, Transform parent,bool addInPool,string path = DYNAMIC_PARTICLE_PATH)
+    public GameObject PlayParticleAt(Vector3 worldPosition, ParticleType type, Transform parent,bool addInPool,string path = DYNAMIC_PARTICLE_PATH)
     {
         GameObject particle = null;
         // The pooled branch uses the type's preloaded or dynamic prefab. The other branch loads the
@@ -188,7 +187,7 @@ public class ParticlesMngr : MonoBehaviour
             }
         }
         particle.name = type.ToString();
-        particle.transform.position = wordPosition;
+        particle.transform.position = worldPosition;
         return particle;
     }
     
@@ -232,25 +231,25 @@ public class ParticlesMngr : MonoBehaviour
         target.transform.GetChild(0).localPosition = Vector3.zero;
     }
 
-    public void PlayFollowFlyParticle(Vector3 startWordPos, ParticleType type, Vector3 wordPos, Action<Object> callBack, Object target, CurveFlyConfig config = null,bool matchCanvasZ = false)
+    public void PlayFollowFlyParticle(Vector3 startWorldPos, ParticleType type, Vector3 endWorldPos, Action<Object> callBack, Object target, CurveFlyConfig config = null,bool matchCanvasZ = false)
     {
         Vector3 realEndPos;
         Vector3 realStartPos;
         if (matchCanvasZ)
         {
-            var sp = canvas.worldCamera.WorldToScreenPoint(startWordPos);
+            var sp = canvas.worldCamera.WorldToScreenPoint(startWorldPos);
             // Screen z is depth from the camera. With the default -10, a point 30 units deep
             // becomes 20 units deep after converting back to world space.
             sp.z += layer3DDeltaDis;//对2D物体的显示物体进行Z轴缩小，从而确保2D的物体显示在3D物体的上面
-            var ep = canvas.worldCamera.WorldToScreenPoint(wordPos);
+            var ep = canvas.worldCamera.WorldToScreenPoint(endWorldPos);
             ep.z += layer3DDeltaDis;//对2D物体的显示物体进行Z轴缩小，从而确保2D的物体显示在3D物体的上面
             realStartPos = canvas.worldCamera.ScreenToWorldPoint(sp);
             realEndPos = canvas.worldCamera.ScreenToWorldPoint(ep);
         }
         else
         {
-            realStartPos = startWordPos;
-            realEndPos = wordPos;
+            realStartPos = startWorldPos;
+            realEndPos = endWorldPos;
         }
 
         
@@ -315,14 +314,14 @@ public class ParticlesMngr : MonoBehaviour
     /// <param name="config"></param>
     /// <param name="callBack"></param>
     /// <param name="increment">金币跳动幅度</param>
-    /// <param name="internalTime">金币跳动间隔</param>
-    public void PlayFlyCoinAnim(Transform startPos, Transform endPos, int coinNum, CurveFlyConfig config, Action callBack, int increment = 50, float internalTime = 0.2f)
+    /// <param name="intervalTime">金币跳动间隔</param>
+    public void PlayFlyCoinAnim(Transform startPos, Transform endPos, int coinNum, CurveFlyConfig config, Action callBack, int increment = 50, float intervalTime = 0.2f)
     {
         var start = startPos != null ? startPos.position : screenCenter.position;
         if (endPos != null)
         {
             var end = endPos.position;
-            StartCoroutine(Fly(start, end, coinNum, config, callBack, increment,internalTime));
+            StartCoroutine(Fly(start, end, coinNum, config, callBack, increment,intervalTime));
         }
         else
         {
@@ -335,11 +334,11 @@ public class ParticlesMngr : MonoBehaviour
                 {
                     callBack.Invoke();
                 }
-            }, increment, internalTime));
+            }, increment, intervalTime));
         }
     }
 
-    private IEnumerator Fly(Vector3 startPos,Vector3 endPos, int coinNum, CurveFlyConfig config, Action callBack, int increment = 50, float internalTime = 0.2f)
+    private IEnumerator Fly(Vector3 startPos,Vector3 endPos, int coinNum, CurveFlyConfig config, Action callBack, int increment = 50, float intervalTime = 0.2f)
     {
         yield return null;
         GameViewMgr.Instance.TopViewLoseFocus();
@@ -370,7 +369,7 @@ public class ParticlesMngr : MonoBehaviour
                 MessageEventMgr.Instance.SendNotification("msg_update_coin_text", --num);
                 AudioUtils.PlaySound(Audios.jinbi.ToString());
             }, null, p,false);
-            yield return new WaitForSeconds(internalTime);
+            yield return new WaitForSeconds(intervalTime);
         }
         // This waits one coinFly flight time after the last launch, so the last coin can arrive
         // before focus and the button are restored.
@@ -468,8 +467,7 @@ public class ParticlesMngr : MonoBehaviour
         isCastingMsg = true;
         while (msgQueue.Count > 0)
         {
-            var msg = msgQueue[0].message;
-            messageText.text = msg;
+            messageText.text = msgQueue[0].message;
         
             messageBody.DOAnchorPosY(messageOffsetY - ScreenSafeArea.GetToTopDistance(), msgTimeConfig.x);
             yield return new WaitForSeconds(msgTimeConfig.y + msgTimeConfig.x);
