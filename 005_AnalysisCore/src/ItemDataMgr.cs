@@ -188,12 +188,12 @@
                 {
                     // Type 1 grants coins with param parsed as an integer; types 10 to 13 read
                     // param as a float truncated to a whole percentage, so "80.9" becomes 80.
-                    case 1:
+                    case (int)ItemType.coin:
                         AddItem(ItemType.coin, int.Parse(dictItem.param), sourceType);
                         break;
                     // A common card overwrites all three item discounts, replacing any card still
                     // running for a single item.
-                    case 10:
+                    case (int)ItemType.discountCardCommon:
                         _itemData.discountPercentageForHint = (int)float.Parse(dictItem.param);
                         _itemData.disCountPeriodTimeForHint = periodFiletime;
                         _itemData.discountPercentageForShuffle = (int)float.Parse(dictItem.param);
@@ -202,17 +202,17 @@
                         _itemData.disCountPeriodTimeForClue = periodFiletime;
                         AddItem(ItemType.discountCardCommon, 1, sourceType);
                         break;
-                    case 11:
+                    case (int)ItemType.discountCardHint:
                         _itemData.discountPercentageForHint = (int)float.Parse(dictItem.param);
                         _itemData.disCountPeriodTimeForHint = periodFiletime;
                         AddItem(ItemType.discountCardHint, 1, sourceType);
                         break;
-                    case 12:
+                    case (int)ItemType.discountCardShuffle:
                         _itemData.discountPercentageForShuffle = (int)float.Parse(dictItem.param);
                         _itemData.disCountPeriodTimeForShuffle = periodFiletime;
                         AddItem(ItemType.discountCardShuffle, 1, sourceType);
                         break;
-                    case 13:
+                    case (int)ItemType.discountCardClue:
                         _itemData.discountPercentageForClue = (int)float.Parse(dictItem.param);
                         _itemData.disCountPeriodTimeForClue = periodFiletime;
                         AddItem(ItemType.discountCardClue, 1, sourceType);
@@ -231,18 +231,14 @@
         /// </summary>
         public void UseItem(ItemType item, int count)
         {
-            int finalCount = 0;
-
             switch (item)
             {
                 case ItemType.clue:
                     Clue -= count;
-                    finalCount = Clue;
                     MessageEventMgr.Instance.SendNotification("msg_clue_count_changed", null);
                     break;
                 case ItemType.coin:
                     Coin -= count;
-                    finalCount = Coin;
 
                     Singleton<EventDataMgr>.Instance.CoinSpendCount += count;
 
@@ -250,12 +246,10 @@
                     break;
                 case ItemType.hint:
                     Hint -= count;
-                    finalCount = Hint;
                     MessageEventMgr.Instance.SendNotification("msg_hint_count_changed", null);
                     break;
                 case ItemType.shuffle:
                     Shuffle -= count;
-                    finalCount = Shuffle;
                     MessageEventMgr.Instance.SendNotification("msg_shuffle_count_changed", null);
                     break;
                 default:

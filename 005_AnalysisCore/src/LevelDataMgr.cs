@@ -485,19 +485,19 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
     }
     public bool CheckLastLevelOfPack()
     {
-        var nextLdLevelId = CurrentLevelID + 1;
+        var nextLevelId = CurrentLevelID + 1;
         // Past the last level counts as the end of a pack; this check also keeps the lookup below
         // from getting a missing level.
-        if (nextLdLevelId > DictLevelMgr.GetLevelTotalCount())
+        if (nextLevelId > DictLevelMgr.GetLevelTotalCount())
         {
             return true;
         }
 
         // check
-        var nextLdLevelDict = DictLevelMgr.GetDictLeveByID(nextLdLevelId);
+        var nextDictLevel = DictLevelMgr.GetDictLeveByID(nextLevelId);
         // Pack ids are assumed to rise with level id, so a higher packId on the next level means
         // this one closes its pack.
-        if (nextLdLevelDict.packId > CurDictLevel.packId)
+        if (nextDictLevel.packId > CurDictLevel.packId)
         {
             return true;
         }
@@ -510,10 +510,10 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
 
     public bool CheckGameStuck()
     {
-        var superHint = Singleton<LevelDataMgr>.Instance.CurLevelInfo.Hint();
+        var hints = Singleton<LevelDataMgr>.Instance.CurLevelInfo.Hint();
 
         // No hint move left means the board is stuck; an empty hint list counts as stuck.
-        if (superHint.Count <= 0)
+        if (hints.Count <= 0)
         {
             return true;
         }
@@ -657,10 +657,7 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
 
     public SelbeRix.Word.LevelInfo GetInitLevelInfoByID(int levelID)
     {
-        var levelInfo = WordDB.GetLevelInfo(levelID);
-
-
-        return levelInfo;
+        return WordDB.GetLevelInfo(levelID);
     }
 
     /// <summary>
@@ -742,8 +739,7 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
         // new.
         if (IsTopLevel() && loadType == LoadLevelType.Normal)
         {
-            var reward = CurDictLevel.reward;
-            GenerateLevelReward(reward);
+            GenerateLevelReward(CurDictLevel.reward);
         }
 
         if (IsTopLevel())
@@ -856,8 +852,7 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
         {
             if ((contenttInfo.X == coordinate.x) && (contenttInfo.Y == coordinate.y))
             {
-                var tileInfo = new TileInfo() { X = contenttInfo.X, Y = contenttInfo.Y };
-                return tileInfo;
+                return new TileInfo() { X = contenttInfo.X, Y = contenttInfo.Y };
             }
         }
         return null;
@@ -885,7 +880,7 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
                         // Maps found count 1 and 2 onto two consecutive steps after
                         // correctAnswerInLevel1_1; this relies on those enum values being
                         // adjacent.
-                        NewbieStep key = (NewbieStep)(NewbieStep.correctAnswerInLevel1_1 + count - 1);
+                        NewbieStep key = NewbieStep.correctAnswerInLevel1_1 + count - 1;
                         Singleton<GTADataMgr>.Instance.OnNewbieProgress(key);
                     }
                     break;
@@ -954,8 +949,7 @@ public class LevelDataMgr : Singleton<LevelDataMgr>
         {
             // Keeps the same number of remaining rewards but moves them to random cells, as cell
             // ids may change in a shuffle.
-            var genLevelRewardCount = CurrentLevelRewardLeft();
-            GenerateLevelReward(genLevelRewardCount);
+            GenerateLevelReward(CurrentLevelRewardLeft());
         }
 
 

@@ -117,7 +117,7 @@ public class LevelSelectScreen2 : BaseView, IMessageObserver
     IEnumerator CreateUI()
     {
         boards = new List<LevelSelectBoard>();
-        List<DictBoard> packsData = DictLevelMgr.GetDictBoardList();
+        List<DictBoard> boardsData = DictLevelMgr.GetDictBoardList();
         bool finishAllLevel = this.levelDataMgr.CheckPassWholeGame();
 
         if (GameConst.LoadingOnEnterLevelSelectScreen)
@@ -125,24 +125,24 @@ public class LevelSelectScreen2 : BaseView, IMessageObserver
             LoadingMgr.ShowLoading();
         }
 
-        for (int i = 0, iMax = packsData.Count; i < iMax; i++)
+        for (int i = 0, iMax = boardsData.Count; i < iMax; i++)
         {
             int countPerFrame = 10;
 
             GameObject go = Instantiate<GameObject>(packPrefab);
-            go.name = packsData[i].name;
-            LevelSelectBoard lsp = go.GetComponent<LevelSelectBoard>();
-            lsp.owner = this;
+            go.name = boardsData[i].name;
+            LevelSelectBoard board = go.GetComponent<LevelSelectBoard>();
+            board.owner = this;
 
             go.transform.SetParent(packsContainer, false);
-            lsp.SetBoardData(this.levelDataMgr, packsData[i], OnClickLevelItem, OnClickPack, OnClickBoard, i == iMax - 1);
-            boards.Add(lsp);
+            board.SetBoardData(this.levelDataMgr, boardsData[i], OnClickLevelItem, OnClickPack, OnClickBoard, i == iMax - 1);
+            boards.Add(board);
 
             // After the whole game is cleared no board matches, so topBoard falls back to the
             // first board.
-            if (!finishAllLevel && lsp.data.id == levelDataMgr.TopDictBoard.id)
+            if (!finishAllLevel && board.data.id == levelDataMgr.TopDictBoard.id)
             {
-                topBoard = lsp;
+                topBoard = board;
             }
 
             if (GameConst.LoadingOnEnterLevelSelectScreen && i % countPerFrame == 0)
@@ -347,18 +347,18 @@ public class LevelSelectScreen2 : BaseView, IMessageObserver
         // and a full board gives 1040+800+506+160=2506.
         int toShowIndex = boards.IndexOf(target);
         float viewportHeight = scrollView.viewport.rect.height;
-        float boardFullHeight = 1012f;
+        float boardFullHeight = LevelSelectBoard.fullyExtendedHeight;
 
         if (DictLevelMgr.GetDictLevelListByBoardID(target.data.id).Count <= 5)
         {   // 每行结束补充一个额外的高度
             // Boards with 5 levels or fewer are drawn shorter.
-            boardFullHeight = 781.12f;
+            boardFullHeight = LevelSelectBoard.halfExtendedHeight;
         }
 
         // Updates the layout so the viewport and container heights are current.
         Canvas.ForceUpdateCanvases();
-        float distanceToCenterUpperLimit = toShowIndex * 520f
-                                            + toShowIndex * 0f
+        float distanceToCenterUpperLimit = toShowIndex * LevelSelectBoard.noExtendedHeight
+                                            + toShowIndex * LevelSelectBoard.spacing
                                             + 0.5f * viewportHeight
                                             + 0.5f * boardFullHeight
                                             + 160f;

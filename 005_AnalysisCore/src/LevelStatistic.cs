@@ -71,10 +71,10 @@ public class LevelStatistic
 
     public string GetStartPackByTopLevel(int topLevel, out int packIndex)
     {
-        int perLevelPack = 25;
+        int levelsPerPack = 25;
         // 25 levels per pack. Gives ceiling(topLevel/25) − 1 as a zero-based index: level 25 → 0,
         // 26 → 1, 1000 → 39. Level 0 and levels past 1000 give -1 and null.
-        int index = topLevel / perLevelPack + (topLevel % perLevelPack == 0 ? 0 : 1) - 1;
+        int index = topLevel / levelsPerPack + (topLevel % levelsPerPack == 0 ? 0 : 1) - 1;
         if (index >= 0 && Instance.packs.Count > index)
         {
             packIndex = index;

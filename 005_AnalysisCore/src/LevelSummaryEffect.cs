@@ -38,8 +38,8 @@ public class LevelSummaryEffect : MonoBehaviour {
         }
         else
         {
-            int a = DictLevelMgr.GetLevelIndexInPack(Singleton<LevelDataMgr>.Instance.CurrentLevelID);
-            fillAmount = (float)a / levelCount;
+            int levelIndex = DictLevelMgr.GetLevelIndexInPack(Singleton<LevelDataMgr>.Instance.CurrentLevelID);
+            fillAmount = (float)levelIndex / levelCount;
         }
 
         newIndex = DictLevelMgr.GetLevelIndexInPack(Singleton<LevelDataMgr>.Instance.CurrentLevelID) + 1;

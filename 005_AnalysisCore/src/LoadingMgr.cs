@@ -21,10 +21,10 @@ public class LoadingMgr : MonoBehaviour
         // loads and instantiates the prefab again.
         if (instance.loading == null)
         {
-            GameObject obj = Resources.Load(loadingPrefabPath) as GameObject;
-            if (obj)
+            GameObject prefab = Resources.Load(loadingPrefabPath) as GameObject;
+            if (prefab)
             {               
-                instance.loading = Instantiate(obj, instance.transform, false);
+                instance.loading = Instantiate(prefab, instance.transform, false);
             }
         }
         else

@@ -15,27 +15,26 @@ public class MagnetDragItem : MonoBehaviour , IBeginDragHandler, IDragHandler, I
 
     Vector2 offset = Vector2.zero;
 
-    internal void SetData(MagnetPosData magnetPosData, DailyMagnetsHistoryDialog.EdgeBound tempParentBound) {
+    internal void SetData(MagnetPosData magnetPosData, DailyMagnetsHistoryDialog.EdgeBound containerBound) {
         curMagnetPosData = magnetPosData;
 
-        Sprite tempSp = Singleton<DailyPuzzleMgr>.Instance.GetSpriteByFridgeMagnetID(magnetPosData.id, isFindFinished: true);
-        magnetIcon.sprite = tempSp;
+        magnetIcon.sprite = Singleton<DailyPuzzleMgr>.Instance.GetSpriteByFridgeMagnetID(magnetPosData.id, isFindFinished: true);
         magnetIcon.SetNativeSize();
 
         this.transform.localPosition = magnetPosData.localPos;
 
-        parentBound = GetTransformBound(tempParentBound);
+        parentBound = GetTransformBound(containerBound);
     }
 
     /// <summary>
     /// The bound is shrunk by half the magnet's size, so clamping its centre keeps the whole image
     /// inside.
     /// </summary>
-    DailyMagnetsHistoryDialog.EdgeBound GetTransformBound(DailyMagnetsHistoryDialog.EdgeBound tempParentBound)
+    DailyMagnetsHistoryDialog.EdgeBound GetTransformBound(DailyMagnetsHistoryDialog.EdgeBound containerBound)
     {
         var rect = (transform as RectTransform).rect;
 
-        return new DailyMagnetsHistoryDialog.EdgeBound(tempParentBound.left + rect.width/2, tempParentBound.right - rect.width/2, tempParentBound.top - rect.height/2, tempParentBound.btm + rect.height / 2);
+        return new DailyMagnetsHistoryDialog.EdgeBound(containerBound.left + rect.width/2, containerBound.right - rect.width/2, containerBound.top - rect.height/2, containerBound.btm + rect.height / 2);
     }
 
 

@@ -50,14 +50,13 @@ public class MathUtils2D{
     /// </summary>
     public static Vector2 AnchorConvert(Vector2 size, Vector2 baseAnchor, Vector2 targetAnchor)
     {
-        Vector2 P_anchor = new Vector2(targetAnchor.x - baseAnchor.x,
+        Vector2 anchorDelta = new Vector2(targetAnchor.x - baseAnchor.x,
         targetAnchor.y - baseAnchor.y);
-        return AnchorConvert(size, P_anchor);
+        return AnchorConvert(size, anchorDelta);
     }
     public static Vector2 AnchorConvert(Vector2 size, Vector2 convert)
     {
-        Vector2 r = new Vector2(size.x * convert.x, size.y * convert.y);
-        return r;
+        return new Vector2(size.x * convert.x, size.y * convert.y);
     }
 
 }

@@ -26,9 +26,9 @@ public class MiniGameEntranceDialog : BaseView {
     private void InitMiniGameData()
     {
         UpdateCoinText();
-        foreach (DictMiniGame tempGame in DictMiniGameMgr.s_miniGameMap.Values)
+        foreach (DictMiniGame miniGame in DictMiniGameMgr.s_miniGameMap.Values)
         {
-            GenerateMiniGameItem(tempGame);
+            GenerateMiniGameItem(miniGame);
         }
     }
 
@@ -36,7 +36,7 @@ public class MiniGameEntranceDialog : BaseView {
         textMiniCoinCount.text = MiniGamesMgr.Instance.GetMiniCoinCount().ToString();
     }
 
-    private void GenerateMiniGameItem(DictMiniGame tempGame)
+    private void GenerateMiniGameItem(DictMiniGame miniGame)
     {
         GameObject go = Instantiate(miniGameItemPrefab);
         MiniGameEntranceItem item = go.GetComponent<MiniGameEntranceItem>();
@@ -45,7 +45,7 @@ public class MiniGameEntranceDialog : BaseView {
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
 
-        item.Init(tempGame, ClickEntrenceItem);
+        item.Init(miniGame, ClickEntrenceItem);
     }
 
     void ClickEntrenceItem(MiniGameEntranceItem item)
@@ -72,8 +72,7 @@ public class MiniGameEntranceDialog : BaseView {
             GameUtils.WaitForSecondsDo(0.5f, RunAnimationOnExit);
         }else
         {
-            string tip = DictLocalizationMgr.GetText("minigame_tips_1");
-            ParticlesMngr.instance.ShowUrgentMsg(tip, true);
+            ParticlesMngr.instance.ShowUrgentMsg(DictLocalizationMgr.GetText("minigame_tips_1"), true);
         }
     }
 

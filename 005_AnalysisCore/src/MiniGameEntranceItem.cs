@@ -22,21 +22,20 @@ public class MiniGameEntranceItem : MonoBehaviour {
     /// A null game leaves the item as it was, and then miniGameInfo may still be null when
     /// UpdateInfo runs.
     /// </summary>
-    internal void Init(DictMiniGame tempGame, System.Action<MiniGameEntranceItem> act) {
+    internal void Init(DictMiniGame miniGame, System.Action<MiniGameEntranceItem> onClick) {
 		
-		if(tempGame==null)
+		if(miniGame==null)
 		{
 			return;
 		}
 			
-		miniGameInfo=tempGame;
+		miniGameInfo=miniGame;
 
-		callOnClick = act;
-        string key = string.Format("minigame_game_title_{0}", tempGame.id);
-        gameName.text = DictLocalizationMgr.GetText(key);
+		callOnClick = onClick;
+        gameName.text = DictLocalizationMgr.GetText(string.Format("minigame_game_title_{0}", miniGame.id));
         
 
-		gameCost.text = tempGame.entranceCost.ToString();
+		gameCost.text = miniGame.entranceCost.ToString();
 		UpdateInfo();
     }
 

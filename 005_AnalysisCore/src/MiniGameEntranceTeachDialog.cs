@@ -15,7 +15,7 @@ public class MiniGameEntranceTeachDialog : BaseView
 	public Text textContent;
 	public Transform upperLayer;
 	private Transform _miniGameItemLayer;
-	private Transform _btnParentOriginal;
+	private Transform _itemLayerOriginalParent;
 	private bool _isExiting;
 	
 	private void Start()
@@ -46,7 +46,7 @@ public class MiniGameEntranceTeachDialog : BaseView
 	public void ReorderHighLightLayer(Transform miniGameItemParentLayer)
 	{
 		_miniGameItemLayer = miniGameItemParentLayer;
-		_btnParentOriginal = miniGameItemParentLayer.parent;
+		_itemLayerOriginalParent = miniGameItemParentLayer.parent;
 		
 		GameUtils.WaitForSecondsDo(0.5f, () =>
 		{
@@ -95,7 +95,7 @@ public class MiniGameEntranceTeachDialog : BaseView
 		
 		_isExiting = true;
 		SetMiniGameItemEnable(true);
-		_miniGameItemLayer.SetParent(_btnParentOriginal, true);
+		_miniGameItemLayer.SetParent(_itemLayerOriginalParent, true);
 		DialogAnim dialogAnim = this.GetComponent<DialogAnim>();
 		dialogAnim.Exit();
 	}

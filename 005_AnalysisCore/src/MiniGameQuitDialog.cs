@@ -19,7 +19,7 @@ public class MiniGameQuitDialog : BaseView {
         RunAnimationOnExit();
         Hashtable hash = new Hashtable();
         // 0 means quit; the caller treats only 0 as confirmation.
-        hash.Add("result", 0); 
+        hash.Add("result", TransmitKeyValue.VALUE_SUCCESS); 
         // The callback is optional; without one the dialog just closes.
         if (TranmitData.callBack != null)
         {
@@ -32,7 +32,7 @@ public class MiniGameQuitDialog : BaseView {
         RunAnimationOnExit();
         Hashtable hash = new Hashtable();
         // 2 means stay; any value other than 0 leaves the mini-game running.
-        hash.Add("result", 2);
+        hash.Add("result", TransmitKeyValue.VALUE_CANCEL);
         if (TranmitData.callBack != null)
         {
             TranmitData.callBack(hash);
