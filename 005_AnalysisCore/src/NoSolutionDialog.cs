@@ -90,9 +90,9 @@ public class NoSolutionDialog : BaseView
 	{
 		if (AdsManager.IsRewardVideoAvailable(_adsTag))
 			AdsManager.ShowRewardVideo(_adsTag,
-				(canShowReward) =>
+				(status) =>
 				{
-					if (canShowReward == RewardVideoStatus.Successed)
+					if (status == RewardVideoStatus.Successed)
 					{
 						// Add throws if the key already exists, so the reward path is meant to
 						// finish only once per dialog.

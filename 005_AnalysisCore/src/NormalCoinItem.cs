@@ -72,7 +72,7 @@ public class NormalCoinItem : MonoBehaviour , IMessageObserver
 
 
 
-    public void ResetParentAndFlyToTarget(Transform parentLayer, Vector3 worldPosition, bool isIsGame = true)
+    public void ResetParentAndFlyToTarget(Transform parentLayer, Vector3 worldPosition, bool isInGame = true)
     {
       
     }
@@ -83,11 +83,9 @@ public class NormalCoinItem : MonoBehaviour , IMessageObserver
     /// </summary>
     public IList<string> ListNotificationInterests()
     {
-        IList<string> s;
         var list = new List<string>();
         list.Add("msg_levelinitdropover");
-        s = list;
-        return s;
+        return list;
     }
 
     public void handleNotification(MessageEvent notification)

@@ -86,14 +86,14 @@ public class OldVersionUsefulDataConverter : Singleton<OldVersionUsefulDataConve
         {
             // A positive item-recorder count wins. The app-recorder value is used only otherwise:
             // item 3, app 8 gives 3; item 0, app 8 gives 8.
-            int target = hintCountByNormal;
+            int hintCount = hintCountByNormal;
             if(hintCountByItem > 0)
             {
-                target = hintCountByItem;
+                hintCount = hintCountByItem;
             }
 
-            Debugger.LogDWarning(".......have hint in old version..... need restore hint in current version :" + target);
-            coronaVersionData.hintCount = target;
+            Debugger.LogDWarning(".......have hint in old version..... need restore hint in current version :" + hintCount);
+            coronaVersionData.hintCount = hintCount;
             haveUsefulData = true;
         }
 

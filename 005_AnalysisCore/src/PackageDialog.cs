@@ -64,12 +64,12 @@ public class PackageDialog : BaseView, IMessageObserver
 		}
 
 		// An empty localized tag hides the discount badge.
-		string id = DictLocalizationMgr.GetText (tagId[iapIndex]);
-		if (string.IsNullOrEmpty (id)) {
+		string tagText = DictLocalizationMgr.GetText (tagId[iapIndex]);
+		if (string.IsNullOrEmpty (tagText)) {
 			discount.SetActive (false);
 		} else {
 			discount.SetActive (true);
-			tagInfo.text = id;
+			tagInfo.text = tagText;
 		}
 		
 	}

@@ -81,9 +81,8 @@ public class PuzzleStarItem : MonoBehaviour,IMessageObserver
     {
     }
 
-    public void ResetParentAndFlyToTarget(Transform parentLayer, Vector3 worldPosition, bool isIsGame = true)
+    public void ResetParentAndFlyToTarget(Transform parentLayer, Vector3 worldPosition, bool isInGame = true)
     {
-        Vector3 originalPos = transform.position;
         // worldPositionStays is true so the star keeps its on-screen spot while moving into the
         // new layer.
         this.transform.SetParent(parentLayer, true);
@@ -119,7 +118,7 @@ public class PuzzleStarItem : MonoBehaviour,IMessageObserver
         {
             // The notification name depends on whether the flight was started in a level or on the
             // puzzle summary screen.
-            if(isIsGame)
+            if(isInGame)
             MessageEventMgr.Instance.SendNotification("msg_on_puzzle_star_fly_over");
             else
                 MessageEventMgr.Instance.SendNotification("msg_on_puzzle_star_fly_over_in_puzzle_summary");

@@ -46,8 +46,7 @@ public class QuestionareDialog : BaseView {
     void Start() {
         coinAnim.SetActive(false);
         ButtonMsgMark.RegisterButtonEvent4View(this);
-        string result = Utility.loadText(QuestionareDialog.questionConfigPath);
-        allQuestions = Utility.JsonToClass<AllQuestions>(result);
+        allQuestions = Utility.JsonToClass<AllQuestions>(Utility.loadText(QuestionareDialog.questionConfigPath));
 		for (int i = 0; i < options.Length; i++)
 		{
 			// Every option button reports its click here, so selecting an option is what moves the
@@ -82,11 +81,11 @@ public class QuestionareDialog : BaseView {
     /// </summary>
     void On_btnLaterEnd_Click()
     {
-        Dictionary<SelbeRix.Common.ParamKey, string> value = new Dictionary<SelbeRix.Common.ParamKey, string>();
-        value.Add(ParamKey.val_1, string.Join(",", answers));
-        value.Add(ParamKey.val_2, "0");
+        Dictionary<SelbeRix.Common.ParamKey, string> eventParams = new Dictionary<SelbeRix.Common.ParamKey, string>();
+        eventParams.Add(ParamKey.val_1, string.Join(",", answers));
+        eventParams.Add(ParamKey.val_2, "0");
         Debugger.LogDWarning("Game Gta Data upload feedback laster");
-        GameApp.Instance.gtaService.LogEvent("feedback", value);
+        GameApp.Instance.gtaService.LogEvent("feedback", eventParams);
         RunAnimationOnExit();
     }
 
@@ -137,24 +136,24 @@ public class QuestionareDialog : BaseView {
         }
         if (currentIndex < allQuestions.dataList.Count)
         {
-            Question p = allQuestions.dataList[currentIndex];
-            tittle.text = DictLocalizationMgr.GetText(p.tittle);
+            Question question = allQuestions.dataList[currentIndex];
+            tittle.text = DictLocalizationMgr.GetText(question.tittle);
             // An empty option string hides its button, so a question may offer fewer than four
             // choices; ids stay fixed at 1 to 4 by slot.
-            if (!string.IsNullOrEmpty(p.option1))
+            if (!string.IsNullOrEmpty(question.option1))
             {
                 options[0].gameObject.SetActive(true);
-                optionsText[0].text = DictLocalizationMgr.GetText(p.option1);
+                optionsText[0].text = DictLocalizationMgr.GetText(question.option1);
                 options[0].id = 1;
             }
             else {
                 options[0].gameObject.SetActive(false);
 
             }
-            if (!string.IsNullOrEmpty(p.option2))
+            if (!string.IsNullOrEmpty(question.option2))
             {
                 options[1].gameObject.SetActive(true);
-                optionsText[1].text = DictLocalizationMgr.GetText(p.option2);
+                optionsText[1].text = DictLocalizationMgr.GetText(question.option2);
                 options[1].id = 2;
             }
             else
@@ -162,10 +161,10 @@ public class QuestionareDialog : BaseView {
                 options[1].gameObject.SetActive(false);
 
             }
-            if (!string.IsNullOrEmpty(p.option3))
+            if (!string.IsNullOrEmpty(question.option3))
             {
                 options[2].gameObject.SetActive(true);
-                optionsText[2].text = DictLocalizationMgr.GetText(p.option3);
+                optionsText[2].text = DictLocalizationMgr.GetText(question.option3);
                 options[2].id = 3;
             }
             else
@@ -173,10 +172,10 @@ public class QuestionareDialog : BaseView {
                 options[2].gameObject.SetActive(false);
 
             }
-            if (!string.IsNullOrEmpty(p.option4))
+            if (!string.IsNullOrEmpty(question.option4))
             {
                 options[3].gameObject.SetActive(true);
-                optionsText[3].text = DictLocalizationMgr.GetText(p.option4);
+                optionsText[3].text = DictLocalizationMgr.GetText(question.option4);
                 options[3].id = 4;
             }
             else
@@ -216,12 +215,12 @@ public class QuestionareDialog : BaseView {
     }
 
     void On_btnRate_Click() {
-        Dictionary<SelbeRix.Common.ParamKey, string> value = new Dictionary<SelbeRix.Common.ParamKey, string>();
-        value.Add(ParamKey.val_1, string.Join(",", answers));
+        Dictionary<SelbeRix.Common.ParamKey, string> eventParams = new Dictionary<SelbeRix.Common.ParamKey, string>();
+        eventParams.Add(ParamKey.val_1, string.Join(",", answers));
         // val_2 "1" marks that the player chose to rate, compared with "0" on the later button.
-        value.Add(ParamKey.val_2, "1");
+        eventParams.Add(ParamKey.val_2, "1");
         Debugger.LogDWarning("Game Gta Data upload feedback rate");
-        GameApp.Instance.gtaService.LogEvent("feedback", value);
+        GameApp.Instance.gtaService.LogEvent("feedback", eventParams);
         RateReview.RateApp();
         Singleton<GTADataMgr>.Instance.LogRated();
         RunAnimationOnExit();

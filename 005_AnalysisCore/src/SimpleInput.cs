@@ -102,16 +102,16 @@ public class SimpleInput : MonoBehaviour, IPointerClickHandler
             return;
         }
 
-        string _text = keyboard.text;
-        if (lastFrameInput != _text)
+        string keyboardText = keyboard.text;
+        if (lastFrameInput != keyboardText)
         {
             // When onValueChanged is set, it decides the accepted text (it may set text), else the
             // raw keyboard text is taken. The result is written back so rejected characters
             // disappear.
             if (onValueChanged != null)
-                onValueChanged(_text);
+                onValueChanged(keyboardText);
             else
-                text = _text;
+                text = keyboardText;
             keyboard.text = text;
             lastFrameInput = text;
         }

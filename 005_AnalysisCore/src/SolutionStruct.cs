@@ -16,13 +16,13 @@ public class SolutionStruct: IDisposable
         
     }
 
-    public SolutionStruct(SolutionStruct tmp)
+    public SolutionStruct(SolutionStruct source)
     {
         // The copy gets new lists, so adding or removing items on it leaves the source lists
         // unchanged.
-        wordIndexSequence = new List<int>(tmp.wordIndexSequence);
-        wordSequence = new List<string>(tmp.wordSequence);
-        wordSolutionList = new List<GridPath>(tmp.wordSolutionList);
+        wordIndexSequence = new List<int>(source.wordIndexSequence);
+        wordSequence = new List<string>(source.wordSequence);
+        wordSolutionList = new List<GridPath>(source.wordSolutionList);
     }
 
     public void Dispose()

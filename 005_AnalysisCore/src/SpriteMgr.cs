@@ -66,27 +66,27 @@ public class SpriteMgr : Singleton<SpriteMgr>
     /// <summary>
     /// to fill in packThumb pool of data
     /// </summary>
-    private void FillSpriteDataFromAtlas(UnityEngine.Object[] _atlas, Dictionary<string, Sprite> spritePool)
+    private void FillSpriteDataFromAtlas(UnityEngine.Object[] atlasObjects, Dictionary<string, Sprite> targetPool)
     {
-        for (int i = 0; i < _atlas.Length; i++)
+        for (int i = 0; i < atlasObjects.Length; i++)
         {
             // Resources.LoadAll on an atlas returns the texture as well as its sprites, so only
             // Sprite objects are kept.
-            if (_atlas[i].GetType() == typeof(Sprite))
+            if (atlasObjects[i].GetType() == typeof(Sprite))
             {
                 // The first sprite with a given name wins. Later duplicates, even from other
                 // atlases, are logged and dropped.
-                if (!spritePool.ContainsKey(_atlas[i].name))
+                if (!targetPool.ContainsKey(atlasObjects[i].name))
                 {
-                    spritePool.Add(_atlas[i].name, _atlas[i] as Sprite);
+                    targetPool.Add(atlasObjects[i].name, atlasObjects[i] as Sprite);
                 }
                 else
-                    Debug.LogError(string.Format("Same name: {0},will not import to Pool!", _atlas[i].name));
+                    Debug.LogError(string.Format("Same name: {0},will not import to Pool!", atlasObjects[i].name));
             }
         }
         // This checks the whole shared pool, not this atlas, so it only logs when no sprite at all
         // has been pooled.
-        if (spritePool.Count <= 0)
+        if (targetPool.Count <= 0)
             Debug.LogError("图集为空");
     }
 
@@ -119,11 +119,11 @@ public class SpriteMgr : Singleton<SpriteMgr>
                 {
                     string newPath = pathFromResource + "_" + loopId.ToString();
                     // Resources.Load serves only as an existence test before LoadAll.
-                    UnityEngine.Object tmppackThumbAtlas = Resources.Load(FolderSprites + newPath);
-                    if (tmppackThumbAtlas != null)
+                    UnityEngine.Object atlasAsset = Resources.Load(FolderSprites + newPath);
+                    if (atlasAsset != null)
                     {
-                        UnityEngine.Object[] tmpList2 = Resources.LoadAll(FolderSprites + newPath);
-                        FillSpriteDataFromAtlas(tmpList2, packThumbPool);
+                        UnityEngine.Object[] atlasObjects = Resources.LoadAll(FolderSprites + newPath);
+                        FillSpriteDataFromAtlas(atlasObjects, packThumbPool);
                     }
                     else
                         break;

@@ -158,13 +158,13 @@ public class TeachController : MonoBehaviour,IMessageObserver
 		// Distance is Count - 1, so <= visits every cell of the path.
 		for (int i = 0; i <= path.Distance(); i++)
 		{
-			CharButton temp = gameController.GetCharButtonByPos(path.GetMidVecByIndex(i));
+			CharButton charButton = gameController.GetCharButtonByPos(path.GetMidVecByIndex(i));
 
 			yield return new WaitForSeconds(0.1f);
             
             // worldPositionStays keeps each button in place while it moves to the layer above the
             // mask.
-            temp.transform.SetParent(charButtonLayer, true);
+            charButton.transform.SetParent(charButtonLayer, true);
 		}
 		// The demo may start only after every cell has been lifted.
 		_allowSimulatePlay = true;
@@ -211,8 +211,8 @@ public class TeachController : MonoBehaviour,IMessageObserver
 		handTransform.DOLocalPath(movePath.ToArray(),timeTotal).SetEase(Ease.Linear);
 		for (var i=0; i <= path.Distance(); i++)
 		{
-			CharButton temp = gameController.GetCharButtonByPos(path.GetMidVecByIndex(i));
-			gameController.AutoOnCharacterButtonPointerEnter(temp, false);
+			CharButton charButton = gameController.GetCharButtonByPos(path.GetMidVecByIndex(i));
+			gameController.AutoOnCharacterButtonPointerEnter(charButton, false);
 			// Half a step after the first press, later presses fire midway toward each cell. With
 			// distance 3 they fire at 0, 0.2, 0.6 and 1.0 s.
 			if (i == 0)
@@ -263,9 +263,9 @@ public class TeachController : MonoBehaviour,IMessageObserver
         textTeachContent.text = teachText;
     }
 
-    private void _showTeachContent(bool isShow, bool withAnimal) {
+    private void _showTeachContent(bool isShow, bool withAnimation) {
 
-        if (withAnimal)
+        if (withAnimation)
         {
             if (isShow)
             {

@@ -131,11 +131,11 @@ public class UIPositionHelper : MonoSingleton<UIPositionHelper>
 
 	void AddEmpty( ref RectTransform record ,string name )
 	{
-		GameObject emp = new GameObject (name);
-		emp.transform.SetParent (transform);
-		record = emp.GetComponent<RectTransform> ();
+		GameObject markerObject = new GameObject (name);
+		markerObject.transform.SetParent (transform);
+		record = markerObject.GetComponent<RectTransform> ();
 		if (record == null) {
-			record = emp.AddComponent<RectTransform> ();
+			record = markerObject.AddComponent<RectTransform> ();
 		}
 	}
 

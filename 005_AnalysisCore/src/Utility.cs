@@ -227,12 +227,12 @@ public class Utility:MonoBehaviour
 		return byteArray;
 	}
 
-	public static T[] GetTypeArray<T>(GameObject[] temps)
+	public static T[] GetTypeArray<T>(GameObject[] gameObjects)
 	{
-		T[] componentArray= new T[temps.Length];
-		for(int i=0; i < temps.Length; ++i)
+		T[] componentArray= new T[gameObjects.Length];
+		for(int i=0; i < gameObjects.Length; ++i)
 		{
-			componentArray [i] = temps [i].GetComponent<T> ();
+			componentArray [i] = gameObjects [i].GetComponent<T> ();
 		}
 		return componentArray;
 	}
@@ -313,10 +313,10 @@ public class Utility:MonoBehaviour
 
 		int originCount = originList.Count;
 		while (true) {
-			int szOrigin = Random.Range(0, originCount);
-			T objItem = originList [szOrigin];
-			if (!indexList.Contains (szOrigin)) {
-				indexList.Add (szOrigin);
+			int randomIndex = Random.Range(0, originCount);
+			T objItem = originList [randomIndex];
+			if (!indexList.Contains (randomIndex)) {
+				indexList.Add (randomIndex);
 				list.Add (objItem);
 				if (list.Count >= selectCount) {
 					break;
@@ -365,12 +365,12 @@ public class Utility:MonoBehaviour
 		Vector3[] corners = new Vector3[4];
 		target.GetWorldCorners (corners);
 
-		Vector3 minorigin = new Vector3 (float.MaxValue, float.MaxValue, float.MaxValue);
+		Vector3 minCorner = new Vector3 (float.MaxValue, float.MaxValue, float.MaxValue);
 		for (int i = 0; i<4; i++) {
-			minorigin = Vector3.Min (corners [i], minorigin);
+			minCorner = Vector3.Min (corners [i], minCorner);
 		}
 
-		return minorigin;
+		return minCorner;
 	}
 
 	public static Vector3 GetCornerUp(RectTransform target)
@@ -378,12 +378,12 @@ public class Utility:MonoBehaviour
 		Vector3[] corners = new Vector3[4];
 		target.GetWorldCorners (corners);
 		
-		Vector3 maxorigin = new Vector3 (float.MinValue, float.MinValue, float.MinValue);
+		Vector3 maxCorner = new Vector3 (float.MinValue, float.MinValue, float.MinValue);
 
 		for (int i = 0; i<4; i++) {
-			maxorigin = Vector3.Max (corners [i], maxorigin);
+			maxCorner = Vector3.Max (corners [i], maxCorner);
 		}
 
-		return maxorigin;
+		return maxCorner;
 	}
 }

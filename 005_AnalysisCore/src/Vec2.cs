@@ -62,22 +62,22 @@ public class Vec2
 	/// Reads "x*y" or another separator, e.g. "3*-1" gives (3,-1). Returns null unless there are
 	/// exactly two integer parts.
 	/// </summary>
-	public static Vec2 Parse(string jsn_string , char split = '*')
+	public static Vec2 Parse(string text , char split = '*')
 	{
-		string[] idArray = jsn_string.Split(split);
-		Vec2 id = new Vec2();
-		if (idArray.Length != 2)
+		string[] parts = text.Split(split);
+		Vec2 result = new Vec2();
+		if (parts.Length != 2)
 		{
 			return null;
 		}
-		if (!int.TryParse(idArray[0], out id.x))
+		if (!int.TryParse(parts[0], out result.x))
 		{
 			return null;
 		}
-		if (!int.TryParse(idArray[1], out id.y))
+		if (!int.TryParse(parts[1], out result.y))
 		{
 			return null;
 		}
-		return id;
+		return result;
 	}
 }
